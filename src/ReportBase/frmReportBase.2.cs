@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+using C1.Win.C1Chart;
+using C1.Win.C1FlexGrid;
+using C1.Win.C1Ribbon;
+using FileSearch;
+using ManageControl;
+using SystemClass;
+using WsTrekkerWinServices;
+using SwilControls;
+namespace ReportBase
+{
+    public partial class frmReportBase : BaseForms.frmBaseC1Form
+    {
+        #region Variable Declaration
+        #endregion Variable Declaration
+    }
+}

@@ -1,0 +1,390 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using SwilControls;
+using System.IO;
+using System.Drawing.Printing;
+using C1.Win.C1FlexGrid;
+using C1.Win.C1FlexGridPrintable;
+using C1.Win.Olap;
+using C1.Win.C1Preview;
+using BaseForms;
+using C1.C1Report;
+using C1.Win.C1Report;
+using System.Drawing.Imaging;
+using C1.Win.C1Chart;
+
+
+namespace Trekker07
+{
+    public partial class frmReportbaseNew:BaseForms.frmBaseC1Form
+    {
+
+        /// <summary>
+        /// Exports the active grid, pivot view, raw-data grid or report preview to an .xlsx
+        /// workbook. It then either opens the file locally or, when IsFromUpload is set, uploads it
+        /// and deletes the local copy. Dispatch is by the exact runtime type of ActiveControl, so a
+        /// subclass of SwilFlexGrid or of the preview control falls through to the "SelectGrid"
+        /// message.
+        /// </summary>
+        public void ExportUpLoadExcelxData()
+        {
+            dlgSave.Filter = "Excel Files(*.xlsx)|";
+            string DefaultExtension = ".xlsx";
+            // Sets Path before any branch runs, because the direct-open paths below write to Path
+            // without asking the user.
+            GetFileNameToExport(DefaultExtension);
+
+            if (this.ActiveControl.GetType() == typeof(SwilFlexGrid) )
+            {
+                SwilFlexGrid tempgrid;
+                tempgrid = (SwilFlexGrid)this.ActiveControl;
+                if (tempgrid.DataSource != null)
+                {
+                    // Exports only when the bound source holds at least one row. A DataSet, or a
+                    // type derived from it, is checked through the table named by DataMember. A
+                    // DataView is checked through its underlying Table, so rows hidden by the
+                    // view's filter still count. Any other source type falls to the no-data
+                    // message.
+                    if (((tempgrid.DataSource.GetType() == typeof(System.Data.DataSet)) || (tempgrid.DataSource.GetType().IsSubclassOf(typeof(System.Data.DataSet)))) && ((DataSet)tempgrid.DataSource).Tables[tempgrid.DataMember].Rows.Count > 0 || (tempgrid.DataSource.GetType() == typeof(System.Data.DataTable)) && ((DataTable)tempgrid.DataSource).Rows.Count > 0 || (tempgrid.DataSource.GetType() == typeof(System.Data.DataView)) && ((DataView)tempgrid.DataSource).Table.Rows.Count > 0)
+                    {
+                        // Prepares the grid for export, and DesetGrid below reverses it. Both
+                        // calls must stay paired on every path that reaches SaveExcel.
+                        SetGridForExportToExcel(tempgrid);
+
+                        if (!IsFromUpload)
+                        {
+                            try
+                            {
+                                // VisibleOnly drops hidden rows and columns. IncludeFixedCells
+                                // keeps the header rows and columns in the workbook.
+                                tempgrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                System.Diagnostics.Process.Start(Path);
+                            }
+                            catch (IOException excIO)
+                            {
+                                // An IOException, for example from a file held open elsewhere,
+                                // gives the user one more chance to choose a location through the
+                                // save dialog. Any failure in this retry is reported against the
+                                // original IOException.
+                                try
+                                {
+                                    if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                    {
+                                        // The dialog filter carries no pattern, so the extension
+                                        // is appended here. Path is appended to as it already
+                                        // stands, so "Report.xlsx" becomes "Report.xlsx.xlsx".
+                                        Path = Path + DefaultExtension;
+
+                                        tempgrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        System.Diagnostics.Process.Start(Path);
+                                    }
+                                }
+                                catch (Exception Exc)
+                                {
+                                    SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                            }
+                        }
+                        else
+                        {
+                            UploadFormat = "Excelx";
+                            // The upload path comes from GetFileNameAndPath and is separate from
+                            // Path, so upload never overwrites the export file chosen earlier.
+                            GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+
+
+                            try
+                            {
+                                tempgrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+
+                            }
+                            catch (IOException excIO)
+                            {
+                                try
+                                {
+                                    if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                    {
+                                        // The retry uploads from Path rather than from a name
+                                        // picked in the dialog.
+                                        UploadPath = Path;
+
+                                        tempgrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    }
+                                }
+                                catch (Exception Exc)
+                                {
+                                    SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                            }
+
+                            // Upload and delete run after the try blocks. They run even when the
+                            // save failed and was only reported, so UploadOnWeb can receive a path
+                            // with no file behind it.
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            // The local workbook is temporary in upload mode and is removed once
+                            // it has been handed to UploadOnWeb.
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                        }
+                        // Runs in both modes, after the file is written or uploaded, so the user
+                        // sees the grid as it was before export.
+                        DesetGrid(tempgrid);
+                    }
+                    else
+                    {
+                        if (IsFromUpload == true)
+                        {
+                            // The form caption is truncated to at most 30 characters for the
+                            // message title. Math.Min keeps Substring in range when the caption is
+                            // shorter.
+                            SystemClass.GlobalError.Show("NoDataUpld", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                        }
+                        else
+                        {
+                            SystemClass.GlobalError.Show("NoDataExp", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                        }
+                    }
+                }
+                else
+                {
+                    if (IsFromUpload == true)
+                    {
+                        SystemClass.GlobalError.Show("NoDataUpld", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                    else
+                    {
+                        SystemClass.GlobalError.Show("NoDataExp", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                }
+            }
+            else if (this.ActiveControl.GetType() == typeof(SwilOLAPPage))
+            {
+                // A pivot page holds two grids. Only the one that currently has focus is exported,
+                // and only if it is bound. If neither grid is focused, the no-data message is
+                // shown.
+                if (((SwilOLAPPage)this.ActiveControl).OlapGrid.Focused && ((SwilOLAPPage)this.ActiveControl).OlapGrid.DataSource != null)
+                {
+                    // The pivot grid's preparation returns the cell ranges it changed. That
+                    // collection must be passed back to DesetGrid so the same ranges are restored.
+                    CellRangeCollection cellrangecollection = SetGridForExportToExcel(((SwilOLAPPage)this.ActiveControl).OlapGrid);
+
+                    if (!IsFromUpload)
+                    {
+                        try
+                        {
+                            ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                            System.Diagnostics.Process.Start(Path);
+                        }
+                        catch (IOException excIO)
+                        {
+                            try
+                            {
+                                if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                {
+                                    Path = Path + DefaultExtension;
+
+                                    ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                                    System.Diagnostics.Process.Start(Path);
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                            }
+                        }
+                        catch (Exception Exc)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                        }
+                    }
+                    else
+                    {
+                        UploadFormat = "Excelx";
+                        GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+
+                        try
+                        {
+                            ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+
+                        }
+                        catch (IOException excIO)
+                        {
+                            try
+                            {
+                                if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                {
+                                    UploadPath = Path;
+
+                                    ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                            }
+                        }
+                        catch (Exception Exc)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                        }
+
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                    // Restores the OLAP grid using the ranges captured before saving, in both open
+                    // and upload modes.
+                    DesetGrid(((SwilOLAPPage)this.ActiveControl).OlapGrid, cellrangecollection);
+                }
+                else if (((SwilOLAPPage)this.ActiveControl).RawDataGrid.Focused && ((SwilOLAPPage)this.ActiveControl).RawDataGrid.DataSource != null)
+                {
+                    SetGridForExportToExcel(((SwilOLAPPage)this.ActiveControl).RawDataGrid);
+                    if (!IsFromUpload)
+                    {
+                        try
+                        {
+                            ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            System.Diagnostics.Process.Start(Path);
+                        }
+                        catch (IOException excIO)
+                        {
+                            try
+                            {
+                                if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                {
+                                    Path = Path + DefaultExtension;
+
+                                    ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    System.Diagnostics.Process.Start(Path);
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                            }
+                        }
+                        catch (Exception Exc)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                        }
+                    }
+                    else
+                    {
+                        UploadFormat = "Excelx";
+                        GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+
+
+                        try
+                        {
+                            ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+
+                        }
+                        catch (IOException excIO)
+                        {
+                            try
+                            {
+                                if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                                {
+                                    UploadPath = Path;
+                                    ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                }
+                            }
+                            catch (Exception Exc)
+                            {
+                                SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                            }
+                        }
+                        catch (Exception Exc)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                        }
+
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                    DesetGrid(((SwilOLAPPage)this.ActiveControl).RawDataGrid);
+                }
+                else
+                {
+                    if (IsFromUpload == true)
+                    {
+                        SystemClass.GlobalError.Show("NoDataUpld", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                    else
+                    {
+                        SystemClass.GlobalError.Show("NoDataExp", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+                    }
+                }
+
+            }
+            else if (this.ActiveControl.GetType() == typeof(C1PrintPreviewControl))
+            {
+                C1PrintPreviewControl c1prePreview;
+                c1prePreview = (C1PrintPreviewControl)this.ActiveControl;
+
+                if (!IsFromUpload)
+                {
+                    // The preview's Document is cast to C1Report. A preview showing any other
+                    // document type would throw an InvalidCastException here.
+                    C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
+                    // In the open path, the report render has no IOException retry, unlike the
+                    // grid branches. Any exception leaves this method.
+                    objReport.RenderToFile(Path, FileFormatEnum.Excelx);
+                    System.Diagnostics.Process.Start(Path);
+                }
+                else
+                {
+                    UploadFormat = "Excelx";
+                    GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
+                    try
+                    {
+                        // The report is rendered straight to Excelx. No grid preparation or
+                        // restore is needed for the report branch.
+                        objReport.RenderToFile(UploadPath, FileFormatEnum.Excelx);
+
+                    }
+                    catch (IOException excIO)
+                    {
+                        try
+                        {
+                            if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                            {
+                                UploadPath = Path;
+                                objReport.RenderToFile(UploadPath, FileFormatEnum.Excelx);
+                            }
+                        }
+                        catch (Exception Exc)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, excIO, true, Exc.Message, "Export");
+                        }
+                    }
+                    catch (Exception Exc)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                    }
+
+                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                    File.Delete(UploadPath);
+                    SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                }
+            }
+            else
+            {
+                // Shown when the focused control is none of the supported export sources.
+                SystemClass.GlobalError.Show("SelectGrid", this.Text.Substring(0, Math.Min(this.Text.Length, 30)), System.Windows.Forms.MessageBoxButtons.OK);
+            }
+
+        }
+    }
+}
