@@ -6,7 +6,7 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using BaseForms;
 using C1.Win.Olap;
-using SwilControls;
+using BrironexControls;
 using ErrorClass;
 using GeneralClass;
 using C1.Win.C1FlexGridPrintable;

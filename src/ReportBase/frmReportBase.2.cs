@@ -6,7 +6,7 @@ using FileSearch;
 using ManageControl;
 using SystemClass;
 using WsTrekkerWinServices;
-using SwilControls;
+using BrironexControls;
 namespace ReportBase
 {
     public partial class frmReportBase : BaseForms.frmBaseC1Form

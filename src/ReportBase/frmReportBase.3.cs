@@ -11,7 +11,7 @@ using C1.Win.C1Ribbon;
 using C1.Win.C1Sizer;
 using ErrorClass;
 using GeneralClass;
-using SwilControls;
+using BrironexControls;
 
 namespace ReportBase
 {
@@ -46,22 +46,22 @@ namespace ReportBase
                 dr = SystemClass.General.gbldsRights.Tables[0].Rows.Find(1); //Set Column
                 if (dr != null)
                 {
-                    tsbSetGridLayout.Enabled = !GeneralClass.SwilConvert.ToBoolean(dr["RightNoAccess"]);
-                    CTMSItemSetColumn.Enabled = !GeneralClass.SwilConvert.ToBoolean(dr["RightNoAccess"]);
+                    tsbSetGridLayout.Enabled = !GeneralClass.BrironexConvert.ToBoolean(dr["RightNoAccess"]);
+                    CTMSItemSetColumn.Enabled = !GeneralClass.BrironexConvert.ToBoolean(dr["RightNoAccess"]);
                 }
 
                 // This form's own rights row is looked up by its Tag, converted to Int64. If no
                 // row matches, email, export and upload stay as designed and ExtraSP is not set
                 // from the table.
-                dr = SystemClass.General.gbldsRights.Tables[0].Rows.Find(GeneralClass.SwilConvert.ToInt64(this.Tag));
+                dr = SystemClass.General.gbldsRights.Tables[0].Rows.Find(GeneralClass.BrironexConvert.ToInt64(this.Tag));
                 if (dr != null)
                 {
                     // A true RightLockPrint enables email, export and upload, and false disables
                     // all three.
-                    tsbEmail.Enabled = CTMSItemEmail.Enabled = GeneralClass.SwilConvert.ToBoolean(dr["RightLockPrint"]);
-                    tsbExport.Enabled = CTMSItemExport.Enabled = GeneralClass.SwilConvert.ToBoolean(dr["RightLockPrint"]);
-                    rsbUpload.Enabled = GeneralClass.SwilConvert.ToBoolean(dr["RightLockPrint"]);
-                    ExtraSP = GeneralClass.SwilConvert.ToString(dr["SPName"]);
+                    tsbEmail.Enabled = CTMSItemEmail.Enabled = GeneralClass.BrironexConvert.ToBoolean(dr["RightLockPrint"]);
+                    tsbExport.Enabled = CTMSItemExport.Enabled = GeneralClass.BrironexConvert.ToBoolean(dr["RightLockPrint"]);
+                    rsbUpload.Enabled = GeneralClass.BrironexConvert.ToBoolean(dr["RightLockPrint"]);
+                    ExtraSP = GeneralClass.BrironexConvert.ToString(dr["SPName"]);
                 }
             }
             lblFooter.Text = "";
@@ -210,7 +210,7 @@ namespace ReportBase
             // maps the key.
             if (rbnBase.SelectedTab != null)
             {
-                // Each group named here must contain the listed items as SwilRibbonToggleButton,
+                // Each group named here must contain the listed items as BrironexRibbonToggleButton,
                 // because the casts below throw an InvalidCastException for any other item type.
                 if (rbnBase.SelectedTab.Groups.Contains("rgbProduct"))
                 {
@@ -219,27 +219,27 @@ namespace ReportBase
                     // rgbStation and department in rgbPayroll.
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.C)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProdCategory"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProdCategory"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.M)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbMktg"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbMktg"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.B)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbBrand"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbBrand"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.P)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProduct"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProduct"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.S)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbStrength"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbStrength"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.O)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProductGp1"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbProduct"].Items["rtgbProductGp1"]);
                     }
                 }
             #endregion
@@ -250,57 +250,57 @@ namespace ReportBase
                 {
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.R)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbRegion"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbRegion"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.A)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArea"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArea"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.L)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbLocality"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbLocality"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.W)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbVendor"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbVendor"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.T)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbVendorAccount"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbVendorAccount"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.F)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbReferBy"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbReferBy"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.N)
                     {
                         // The sales-person toggle responds only while it is visible. The other
                         // toggles respond regardless.
-                        if (((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArSalesPer"]).Visible)
+                        if (((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArSalesPer"]).Visible)
                         {
-                            ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArSalesPer"]);
+                            ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbArSalesPer"]);
                         }
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.U)
                     {
                         // Ctrl+Alt+U toggles rtgbProductGp2 here and rtgbProductGp3 in rgbStation.
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbProductGp2"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbProductGp2"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.Z)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngZone"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngZone"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.G)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngRegion"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngRegion"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.H)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngArea"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngArea"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.J)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngLocality"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbArea"].Items["rtgbMngLocality"]);
                     }
                 }
                 #endregion  
@@ -311,50 +311,50 @@ namespace ReportBase
                 {
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.R)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbRegion"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbRegion"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.A)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArea"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArea"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.L)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbLocality"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbLocality"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.W)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbVendor"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbVendor"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.T)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbVendorAccount"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbVendorAccount"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.F)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbReferBy"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbReferBy"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.N)
                     {
-                        if (((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArSalesPer"]).Visible)
+                        if (((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArSalesPer"]).Visible)
                         {
-                            ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArSalesPer"]);
+                            ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbArSalesPer"]);
                         }
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.Z)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngZone"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngZone"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.G)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngRegion"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngRegion"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.H)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngArea"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngArea"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.J)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngLocality"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbAreaWp"].Items["rtgbMngLocality"]);
                     }
                 }
                 #endregion
@@ -365,42 +365,42 @@ namespace ReportBase
                 {
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.Y)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbCountry"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbCountry"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.E)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbState"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbState"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.D)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbDistrict"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbDistrict"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.I)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStation"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStation"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.W)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatVendor"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatVendor"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.T)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatVendorAccount"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatVendorAccount"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.F)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatReferBy"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStatReferBy"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.N)
                     {
-                        if (((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStSalesPer"]).Visible)
+                        if (((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStSalesPer"]).Visible)
                         {
-                            ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStSalesPer"]);
+                            ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbStSalesPer"]);
                         }
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.U)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbProductGp3"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbStation"].Items["rtgbProductGp3"]);
                     }
                 }
                 #endregion
@@ -410,38 +410,38 @@ namespace ReportBase
                 {
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.R)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbRegion"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbRegion"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.A)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbArea"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbArea"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.I)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbStation"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbStation"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.L)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbLocality"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbLocality"]);
                     }
 
                     // A second chain starts here, but its keys differ from the first chain's, so
                     // one press still toggles at most one payroll button.
                     if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.Y)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbCountry"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbCountry"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.E)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbState"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbState"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.D)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbDistrict"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbDistrict"]);
                     }
                     else if (!e.Shift && e.Control && e.Alt && e.KeyCode == Keys.T)
                     {
-                        ShortKeyPressChanged((SwilRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbDepartment"]);
+                        ShortKeyPressChanged((BrironexRibbonToggleButton)rbnBase.SelectedTab.Groups["rgbPayroll"].Items["rtgbDepartment"]);
                     }
                 }
                 #endregion

@@ -7,7 +7,7 @@ using C1.Win.C1Report;
 using SystemClass;
 using BaseForms;
 using GeneralClass;
-using SwilControls;
+using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
@@ -326,8 +326,8 @@ namespace ReportBase
             this.btnSeries.dsSeries = null; // To reset the Series.
             // The column indexes are fixed positions in the combo's column layout. Reordering the
             // combo's columns changes which values are read here.
-            this.btnSeries.TranAlias = SwilConvert.ToString(cboTranType.Columns[2].Value); // To set the Tran Alias, to get the series name.
-            this.btnSeries.DocType = SwilConvert.ToString(cboTranType.Columns[4].Value);
+            this.btnSeries.TranAlias = BrironexConvert.ToString(cboTranType.Columns[2].Value); // To set the Tran Alias, to get the series name.
+            this.btnSeries.DocType = BrironexConvert.ToString(cboTranType.Columns[4].Value);
         }
 
         public void GetTranNameDtl()
@@ -337,11 +337,11 @@ namespace ReportBase
             this.btnSeries.dtFilter = null; // To reset the Filter.
             // The detail combo has a different column layout from cboTranType. It also clears
             // dtFilter and sets the form's own TranAlias, ChlnTranAlias and OnlyCrNote.
-            TranAlias = SwilConvert.ToString(cboTranTypeDtl.Columns[2].Value); //added for distinguish between Sales & PurchRetailInvoice
-            ChlnTranAlias = SwilConvert.ToString(cboTranTypeDtl.Columns[3].Value); //added for distinguish between SalesInvoice(WP) & SalesInvoice(NonWP)
-            this.btnSeries.TranAlias = SwilConvert.ToString(cboTranTypeDtl.Columns[4].Value); // To set the Tran Alias, to get the series name.
-            this.btnSeries.DocType = SwilConvert.ToString(cboTranTypeDtl.Columns[8].Value);
-            OnlyCrNote = SwilConvert.ToBoolean(cboTranTypeDtl.Columns[9].Value);
+            TranAlias = BrironexConvert.ToString(cboTranTypeDtl.Columns[2].Value); //added for distinguish between Sales & PurchRetailInvoice
+            ChlnTranAlias = BrironexConvert.ToString(cboTranTypeDtl.Columns[3].Value); //added for distinguish between SalesInvoice(WP) & SalesInvoice(NonWP)
+            this.btnSeries.TranAlias = BrironexConvert.ToString(cboTranTypeDtl.Columns[4].Value); // To set the Tran Alias, to get the series name.
+            this.btnSeries.DocType = BrironexConvert.ToString(cboTranTypeDtl.Columns[8].Value);
+            OnlyCrNote = BrironexConvert.ToBoolean(cboTranTypeDtl.Columns[9].Value);
         }
 
         private void tsbPrint_Click(object sender, EventArgs e)
@@ -526,7 +526,7 @@ namespace ReportBase
             DataRow drParameter = dsParameter.Tables[0].NewRow();
             drParameter["ReptName"] = ReportName;
             drParameter["ParameterName"] = cboFormat.Name;
-            drParameter["ParameterValue"] = SwilConvert.ToString(cboFormat.SelectedValue);
+            drParameter["ParameterValue"] = BrironexConvert.ToString(cboFormat.SelectedValue);
             drParameter["FKUserID"] = General.gblstrUserID;
             dsParameter.Tables[0].Rows.Add(drParameter);
             objwsGeneral.wsSetRptParameter(dsParameter);
@@ -577,54 +577,54 @@ namespace ReportBase
                                 {
                                     if (ribbonitem.Visible == true)
                                     {
-                                        if (ribbonitem is SwilRibbonCheckBox)
+                                        if (ribbonitem is BrironexRibbonCheckBox)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilRibbonCheckBox)ribbonitem).Checked;
+                                            dtValue.Rows[0][col] = ((BrironexRibbonCheckBox)ribbonitem).Checked;
                                         }
-                                        else if (ribbonitem is SwilRibbonTextBox)
+                                        else if (ribbonitem is BrironexRibbonTextBox)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilRibbonTextBox)ribbonitem).Text;
+                                            dtValue.Rows[0][col] = ((BrironexRibbonTextBox)ribbonitem).Text;
                                         }
-                                        else if (ribbonitem is SwilRibbonComboBox)
+                                        else if (ribbonitem is BrironexRibbonComboBox)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilRibbonComboBox)ribbonitem).Text;
+                                            dtValue.Rows[0][col] = ((BrironexRibbonComboBox)ribbonitem).Text;
                                         }
-                                        else if (ribbonitem is SwilComboBoxHost)
+                                        else if (ribbonitem is BrironexComboBoxHost)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilComboBoxHost)ribbonitem).SelectedItem;
+                                            dtValue.Rows[0][col] = ((BrironexComboBoxHost)ribbonitem).SelectedItem;
                                         }
-                                        else if (ribbonitem is SwilRadioButtonHost)
+                                        else if (ribbonitem is BrironexRadioButtonHost)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilRadioButtonHost)ribbonitem).Checked;
+                                            dtValue.Rows[0][col] = ((BrironexRadioButtonHost)ribbonitem).Checked;
                                         }
-                                        if (ribbonitem is SwilCheckBoxHost)
+                                        if (ribbonitem is BrironexCheckBoxHost)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilCheckBoxHost)ribbonitem).Checked;
+                                            dtValue.Rows[0][col] = ((BrironexCheckBoxHost)ribbonitem).Checked;
                                         }
-                                        else if (ribbonitem is SwilTextBoxHost)
+                                        else if (ribbonitem is BrironexTextBoxHost)
                                         {
                                             DataColumn col = new DataColumn("Value" + columnNo, typeof(System.String));
                                             dtValue.Columns.Add(col);
                                             columnNo++;
-                                            dtValue.Rows[0][col] = ((SwilTextBoxHost)ribbonitem).Text;
+                                            dtValue.Rows[0][col] = ((BrironexTextBoxHost)ribbonitem).Text;
                                         }
                                         else if (ribbonitem is RibbonDatePicker)
                                         {
@@ -800,7 +800,7 @@ namespace ReportBase
                         // refused and 1 April is accepted.
                         if (General.gbldtRptLockDate.Date != DateTime.MinValue.Date)
                         {
-                            if (SwilConvert.ToDateTime(dtpFromDate.Value).Date <= General.gbldtRptLockDate.Date)
+                            if (BrironexConvert.ToDateTime(dtpFromDate.Value).Date <= General.gbldtRptLockDate.Date)
                             {
                                 GlobalError.Show("RptSecChkFail", "Invalid Date", MessageBoxButtons.OK);
                                 IsValidDate = false;

@@ -7,7 +7,7 @@ using SystemClass;
 using ManageServer;
 using System.Windows.Forms;
 
-using SwilControls;
+using BrironexControls;
 
 namespace ReportBase
 {
@@ -41,7 +41,7 @@ namespace ReportBase
 
             #region Control Declaration
 
-            this.lblFooter = new SwilLabel(components, 221, 400, 56, 13, "swilLabel1", "lblFooter");
+            this.lblFooter = new BrironexLabel(components, 221, 400, 56, 13, "swilLabel1", "lblFooter");
             this.lblFooter.AutoSize = true;
             this.lblFooter.Visible = false;
             this.gbBase.Location=new System.Drawing.Point(0, 156);
@@ -50,55 +50,55 @@ namespace ReportBase
             // Context Menu of Grid View.
 
             // CMSRptBase
-            this.CTMSRptBase=new SwilContextMenuStrip(components, "CTMSRptBase", 151, 158);
+            this.CTMSRptBase=new BrironexContextMenuStrip(components, "CTMSRptBase", 151, 158);
 
             // CTMSItemPrint
-            this.CTMSItemPrint=new SwilToolStripMenuItem("CTMSItemPrint", "Print", 155, 22);
+            this.CTMSItemPrint=new BrironexToolStripMenuItem("CTMSItemPrint", "Print", 155, 22);
             this.CTMSItemPrint.Click+=new EventHandler(CTMSItemPrint_Click);
             
             // CTMSItemPrintTemplate
-            this.CTMSItemPrintTemplate=new SwilToolStripMenuItem("CTMSItemPrintTemplate", "PrintTemplate", 155, 22);
+            this.CTMSItemPrintTemplate=new BrironexToolStripMenuItem("CTMSItemPrintTemplate", "PrintTemplate", 155, 22);
             this.CTMSItemPrintTemplate.Click+=new EventHandler(CTMSItemPrintTemplate_Click);
 
             // CTMSItemPreview
-            this.CTMSItemPreview=new SwilToolStripMenuItem("CTMSItemPreview", "Preview", 155, 22);
+            this.CTMSItemPreview=new BrironexToolStripMenuItem("CTMSItemPreview", "Preview", 155, 22);
             this.CTMSItemPreview.Click+=new EventHandler(CTMSItemPreview_Click);
             
             // CTMSItemExport
-            this.CTMSItemExport=new SwilToolStripMenuItem("CTMSItemExport", "Export", 155, 22);
+            this.CTMSItemExport=new BrironexToolStripMenuItem("CTMSItemExport", "Export", 155, 22);
             
             // CTMSItemEmail
-            this.CTMSItemEmail=new SwilToolStripMenuItem("CTMSItemEmail", "Email", 155, 22);
+            this.CTMSItemEmail=new BrironexToolStripMenuItem("CTMSItemEmail", "Email", 155, 22);
             this.CTMSItemEmail.Click+=new EventHandler(CTMSItemEmail_Click);
 
             // CTMSItemGraph
-            this.CTMSItemGraph=new SwilToolStripMenuItem("CTMSItemGraph", "Graph", 155, 22);
+            this.CTMSItemGraph=new BrironexToolStripMenuItem("CTMSItemGraph", "Graph", 155, 22);
             this.CTMSItemGraph.Click+=new EventHandler(CTMSItemGraph_Click);
 
             // CTMSItemFind
-            this.CTMSItemFind = new SwilToolStripMenuItem("CTMSItemFind", "Find", 155, 22);
+            this.CTMSItemFind = new BrironexToolStripMenuItem("CTMSItemFind", "Find", 155, 22);
             this.CTMSItemFind.Click+=new EventHandler(CTMSItemFind_Click);
 
             // toolStripSeparator1
             this.toolStripSeparator1=new System.Windows.Forms.ToolStripSeparator();
 
             // CTMSItemSetColumn
-            this.CTMSItemSetColumn=new SwilToolStripMenuItem("CTMSItemSetColumn", "Set Grid layout", 155, 22);
+            this.CTMSItemSetColumn=new BrironexToolStripMenuItem("CTMSItemSetColumn", "Set Grid layout", 155, 22);
             this.CTMSItemSetColumn.Click+=new EventHandler(CTMSItemSetColumn_Click);
 
             // CTMSItemLayout
-            this.CTMSItemLayout = new SwilToolStripMenuItem("CTMSItemLayout", "Save Layout", 155, 22);
+            this.CTMSItemLayout = new BrironexToolStripMenuItem("CTMSItemLayout", "Save Layout", 155, 22);
             this.CTMSItemLayout.Click+=new EventHandler(CTMSItemLayout_Click);
 
             //CTMSItemRemove
-            this.CTMSItemRemove = new SwilToolStripMenuItem("CTMSItemRemove", "Remove Row", 155, 22);
+            this.CTMSItemRemove = new BrironexToolStripMenuItem("CTMSItemRemove", "Remove Row", 155, 22);
             this.CTMSItemRemove.Click += new EventHandler(CTMSItemRemove_Click);
 
             // toolStripSeparator2
             this.toolStripSeparator2=new System.Windows.Forms.ToolStripSeparator();
       
             //CTMSItemExit
-            this.CTMSItemExit=new SwilToolStripMenuItem("CTMSItemExit", "Exit", 155, 22);
+            this.CTMSItemExit=new BrironexToolStripMenuItem("CTMSItemExit", "Exit", 155, 22);
             this.CTMSItemExit.Click+=new EventHandler(CTMSItemExit_Click);
             this.CTMSRptBase.Items.AddRange(new System.Windows.Forms.ToolStripItem[]
                     {
@@ -119,35 +119,35 @@ namespace ReportBase
 
             // Report Grid Export ContextMenu
             // CTMSItemExcel
-            this.CTMSItemExcel=new SwilToolStripMenuItem("CTMSItemExcel", "Excel(.xls)", 160, 22);
+            this.CTMSItemExcel=new BrironexToolStripMenuItem("CTMSItemExcel", "Excel(.xls)", 160, 22);
             this.CTMSItemExcel.Click+=new EventHandler(CTMSItemExcel_Click);
 
             // CTMSItemExcelx
-            this.CTMSItemExcelx=new SwilToolStripMenuItem("CTMSItemExcelx", "Excel(.xlsx)", 160, 22);
+            this.CTMSItemExcelx=new BrironexToolStripMenuItem("CTMSItemExcelx", "Excel(.xlsx)", 160, 22);
             this.CTMSItemExcelx.Click+=new EventHandler(CTMSItemExcelx_Click);
 
             // CTMSItemText
-            this.CTMSItemText=new SwilToolStripMenuItem("CTMSItemText", "Text", 160, 22);
+            this.CTMSItemText=new BrironexToolStripMenuItem("CTMSItemText", "Text", 160, 22);
             this.CTMSItemText.Click+=new EventHandler(CTMSItemText_Click);
 
             // CTMSItemPdf
-            this.CTMSItemPdf=new SwilToolStripMenuItem("CTMSItemPdf", "PDF", 160, 22);
+            this.CTMSItemPdf=new BrironexToolStripMenuItem("CTMSItemPdf", "PDF", 160, 22);
             this.CTMSItemPdf.Click+=new EventHandler(CTMSItemPdf_Click);
 
             // CTMSItemHTML
-            this.CTMSItemHTML=new SwilToolStripMenuItem("CTMSItemHTML", "HTML", 160, 22);
+            this.CTMSItemHTML=new BrironexToolStripMenuItem("CTMSItemHTML", "HTML", 160, 22);
             this.CTMSItemHTML.Click+=new EventHandler(CTMSItemHTML_Click);
 
             // CTMSItemXML
-            this.CTMSItemXML=new SwilToolStripMenuItem("CTMSItemXML", "XML", 160, 22);
+            this.CTMSItemXML=new BrironexToolStripMenuItem("CTMSItemXML", "XML", 160, 22);
             this.CTMSItemXML.Click+=new EventHandler(CTMSItemXML_Click);
 
             // CTMSItemRTF
-            this.CTMSItemRTF=new SwilToolStripMenuItem("CTMSItemRTF", "RTF", 160, 22);
+            this.CTMSItemRTF=new BrironexToolStripMenuItem("CTMSItemRTF", "RTF", 160, 22);
             this.CTMSItemRTF.Click+=new EventHandler(CTMSItemRTF_Click);
 
             // CTMSItemAdvanceOption
-            this.CTMSItemAdvanceOption=new SwilToolStripMenuItem("CTMSItemAdvanceOption", "Advance Option", 160, 22);
+            this.CTMSItemAdvanceOption=new BrironexToolStripMenuItem("CTMSItemAdvanceOption", "Advance Option", 160, 22);
             this.CTMSItemAdvanceOption.Click+=new EventHandler(CTMSItemAdvanceOption_Click);
             this.CTMSItemExport.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[]
                         {
@@ -167,20 +167,20 @@ namespace ReportBase
 
             #region Home Tab
 
-            rgbDateRange = new SwilRibbonGroup("rgbDateRange", "Date Range", false);
+            rgbDateRange = new BrironexRibbonGroup("rgbDateRange", "Date Range", false);
 
-            this.dtpFromDate=new SwilRibbonDatePicker("dtpFromDate", ">=", 20, 65);
+            this.dtpFromDate=new BrironexRibbonDatePicker("dtpFromDate", ">=", 20, 65);
             this.dtpFromDate.Value = General.gbldtFRDate;
 
-            this.dtpToDate=new SwilRibbonDatePicker("dtpToDate", "<=", 20, 65);
+            this.dtpToDate=new BrironexRibbonDatePicker("dtpToDate", "<=", 20, 65);
             this.dtpToDate.Value = DateTime.Today.Date <= General.gbldtCurrTODate.Date ? DateTime.Today : General.gbldtCurrTODate;
 
             rgbDateRange.Items.Add(this.dtpFromDate);
             rgbDateRange.Items.Add(this.dtpToDate);
 
-            rgbView = new SwilRibbonGroup("rgbView", "",true);
+            rgbView = new BrironexRibbonGroup("rgbView", "",true);
 
-            this.btnView=new SwilRibbonButton("btnView", "View", "Alt+W", "View(<i><u>Alt+W</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, Resources.FormView, Resources.FormView);
+            this.btnView=new BrironexRibbonButton("btnView", "View", "Alt+W", "View(<i><u>Alt+W</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, Resources.FormView, Resources.FormView);
             this.btnView.SupportedGroupSizing = C1.Win.C1Ribbon.SupportedGroupSizing.GroupSize;
             this.btnView.Click+=new EventHandler(btnView_Click);
             
@@ -198,102 +198,102 @@ namespace ReportBase
             this.tsbChartType=new RibbonSplitButton("Chart Type");
             this.tsbPalette=new RibbonSplitButton("Palette");
 
-            this.btnShowTitle=new SwilRibbonToggleButton();
+            this.btnShowTitle=new BrironexRibbonToggleButton();
             this.btnShowTitle.Text="Show Title";
             this.btnShowTitle.Click+=new EventHandler(btnShowTitle_Click);
-            this.btnShowGridLines=new SwilRibbonToggleButton();
+            this.btnShowGridLines=new BrironexRibbonToggleButton();
             this.btnShowGridLines.Text="Show Gridlines";
             this.btnShowGridLines.Click+=new EventHandler(btnShowGridLines_Click);
-            this.btnStacked=new SwilRibbonToggleButton();
+            this.btnStacked=new BrironexRibbonToggleButton();
             this.btnStacked.Text="Stacked";
             this.btnStacked.Click+=new EventHandler(btnStacked_Click);
-            this.btnTotalOnly=new SwilRibbonToggleButton();
+            this.btnTotalOnly=new BrironexRibbonToggleButton();
             this.btnTotalOnly.Text="Totals Only";
             this.btnTotalOnly.Click+=new EventHandler(btnTotalOnly_Click);
             
-            this.btnChartBar=new SwilRibbonToggleButton();
+            this.btnChartBar=new BrironexRibbonToggleButton();
             this.btnChartBar.Text="Bar";
             this.btnChartBar.Click+=new EventHandler(btnChartBar_Click);
-            this.btnChartColumn=new SwilRibbonToggleButton();
+            this.btnChartColumn=new BrironexRibbonToggleButton();
             this.btnChartColumn.Text="Column";
             this.btnChartColumn.Click+=new EventHandler(btnChartColumn_Click);
-            this.btnChartArea=new SwilRibbonToggleButton();
+            this.btnChartArea=new BrironexRibbonToggleButton();
             this.btnChartArea.Text="Area";
             this.btnChartArea.Click+=new EventHandler(btnChartArea_Click);
-            this.btnChartLine=new SwilRibbonToggleButton();
+            this.btnChartLine=new BrironexRibbonToggleButton();
             this.btnChartLine.Text="Line";
             this.btnChartLine.Click+=new EventHandler(btnChartLine_Click);
-            this.btnChartScatter=new SwilRibbonToggleButton();
+            this.btnChartScatter=new BrironexRibbonToggleButton();
             this.btnChartScatter.Text="Scatter";
             this.btnChartScatter.Click+=new EventHandler(btnChartScatter_Click);
-            this.btnChartPie=new SwilRibbonToggleButton();
+            this.btnChartPie=new BrironexRibbonToggleButton();
             this.btnChartPie.Text="Pie";
             this.btnChartPie.Click+=new EventHandler(btnChartPie_Click);
 
-            this.btnStanderd=new SwilRibbonToggleButton();
+            this.btnStanderd=new BrironexRibbonToggleButton();
             this.btnStanderd.Text="Standard";
             this.btnStanderd.Click+=new EventHandler(btnStanderd_Click);
-            this.btnOffice=new SwilRibbonToggleButton();
+            this.btnOffice=new BrironexRibbonToggleButton();
             this.btnOffice.Text="Office";
             this.btnOffice.Click+=new EventHandler(btnOffice_Click);
-            this.btnGrayScale=new SwilRibbonToggleButton();
+            this.btnGrayScale=new BrironexRibbonToggleButton();
             this.btnGrayScale.Text="GrayScale";
             this.btnGrayScale.Click+=new EventHandler(btnGrayScale_Click);
-            this.btnApex=new SwilRibbonToggleButton();
+            this.btnApex=new BrironexRibbonToggleButton();
             this.btnApex.Text="Apex";
             this.btnApex.Click+=new EventHandler(btnApex_Click);
-            this.btnAspect=new SwilRibbonToggleButton();
+            this.btnAspect=new BrironexRibbonToggleButton();
             this.btnAspect.Text="Aspect";
             this.btnAspect.Click+=new EventHandler(btnAspect_Click);
-            this.btnCivic=new SwilRibbonToggleButton();
+            this.btnCivic=new BrironexRibbonToggleButton();
             this.btnCivic.Text="Civic";
             this.btnCivic.Click+=new EventHandler(btnCivic_Click);
-            this.btnConcourse=new SwilRibbonToggleButton();
+            this.btnConcourse=new BrironexRibbonToggleButton();
             this.btnConcourse.Text="Concourse";
             this.btnConcourse.Click+=new EventHandler(btnConcourse_Click);
-            this.btnEquity=new SwilRibbonToggleButton();
+            this.btnEquity=new BrironexRibbonToggleButton();
             this.btnEquity.Text="Equity";
             this.btnEquity.Click+=new EventHandler(btnEquity_Click);
-            this.btnFlow=new SwilRibbonToggleButton();
+            this.btnFlow=new BrironexRibbonToggleButton();
             this.btnFlow.Text="Flow";
             this.btnFlow.Click+=new EventHandler(btnFlow_Click);
-            this.btnFoundry=new SwilRibbonToggleButton();
+            this.btnFoundry=new BrironexRibbonToggleButton();
             this.btnFoundry.Text="Foundry";
             this.btnFoundry.Click+=new EventHandler(btnFoundry_Click);
-            this.btnMedian=new SwilRibbonToggleButton();
+            this.btnMedian=new BrironexRibbonToggleButton();
             this.btnMedian.Text="Median";
             this.btnMedian.Click+=new EventHandler(btnMedian_Click);
-            this.btnMetro=new SwilRibbonToggleButton();
+            this.btnMetro=new BrironexRibbonToggleButton();
             this.btnMetro.Text="Metro";
             this.btnMetro.Click+=new EventHandler(btnMetro_Click);
-            this.btnModule=new SwilRibbonToggleButton();
+            this.btnModule=new BrironexRibbonToggleButton();
             this.btnModule.Text="Module";
             this.btnModule.Click+=new EventHandler(btnModule_Click);
-            this.btnOpulent=new SwilRibbonToggleButton();
+            this.btnOpulent=new BrironexRibbonToggleButton();
             this.btnOpulent.Text="Opulent";
             this.btnOpulent.Click+=new EventHandler(btnOpulent_Click);
-            this.btnOriel=new SwilRibbonToggleButton();
+            this.btnOriel=new BrironexRibbonToggleButton();
             this.btnOriel.Text="Oriel";
             this.btnOriel.Click+=new EventHandler(btnOriel_Click);
-            this.btnOrigin=new SwilRibbonToggleButton();
+            this.btnOrigin=new BrironexRibbonToggleButton();
             this.btnOrigin.Text="Origin";
             this.btnOrigin.Click+=new EventHandler(btnOrigin_Click);
-            this.btnPaper=new SwilRibbonToggleButton();
+            this.btnPaper=new BrironexRibbonToggleButton();
             this.btnPaper.Text="Paper";
             this.btnPaper.Click+=new EventHandler(btnPaper_Click);
-            this.btnSolstice=new SwilRibbonToggleButton();
+            this.btnSolstice=new BrironexRibbonToggleButton();
             this.btnSolstice.Text="Solstice";
             this.btnSolstice.Click+=new EventHandler(btnSolstice_Click);
-            this.btnTechnic=new SwilRibbonToggleButton();
+            this.btnTechnic=new BrironexRibbonToggleButton();
             this.btnTechnic.Text="Technic";
             this.btnTechnic.Click+=new EventHandler(btnTechnic_Click);
-            this.btnTrek=new SwilRibbonToggleButton();
+            this.btnTrek=new BrironexRibbonToggleButton();
             this.btnTrek.Text="Trek";
             this.btnTrek.Click+=new EventHandler(btnTrek_Click);
-            this.btnUrban=new SwilRibbonToggleButton();
+            this.btnUrban=new BrironexRibbonToggleButton();
             this.btnUrban.Text="Urban";
             this.btnUrban.Click+=new EventHandler(btnUrban_Click);
-            this.btnVerve=new SwilRibbonToggleButton();
+            this.btnVerve=new BrironexRibbonToggleButton();
             this.btnVerve.Text="Verve";
             this.btnVerve.Click+=new EventHandler(btnVerve_Click);
 
@@ -344,27 +344,27 @@ namespace ReportBase
             tsbTotalRows = new RibbonSplitButton("Total Rows");
             tsbTotalCols = new RibbonSplitButton("Total Columns");
 
-            this.btnShowZeros=new SwilRibbonToggleButton();
+            this.btnShowZeros=new BrironexRibbonToggleButton();
             this.btnShowZeros.Text="Show Zeros";
             this.btnShowZeros.Click+=new EventHandler(btnShowZeros_Click);
           
-            this.btnRowGrandTotals=new SwilRibbonToggleButton();
+            this.btnRowGrandTotals=new BrironexRibbonToggleButton();
             this.btnRowGrandTotals.Text="Grand Totals";
             this.btnRowGrandTotals.Click+=new EventHandler(btnRowGrandTotals_Click);
-            this.btnRowSubtotals=new SwilRibbonToggleButton();
+            this.btnRowSubtotals=new BrironexRibbonToggleButton();
             this.btnRowSubtotals.Text="Subtotals";
             this.btnRowSubtotals.Click+=new EventHandler(btnRowSubtotals_Click);
-            this.btnRowNoTotals=new SwilRibbonToggleButton();
+            this.btnRowNoTotals=new BrironexRibbonToggleButton();
             this.btnRowNoTotals.Text="None";
             this.btnRowNoTotals.Click+=new EventHandler(btnRowNoTotals_Click);
             
-            this.btnColGrandTotals=new SwilRibbonToggleButton();
+            this.btnColGrandTotals=new BrironexRibbonToggleButton();
             this.btnColGrandTotals.Text="Grand Totals";
             this.btnColGrandTotals.Click+=new EventHandler(btnColGrandTotals_Click);
-            this.btnColSubtotals=new SwilRibbonToggleButton();
+            this.btnColSubtotals=new BrironexRibbonToggleButton();
             this.btnColSubtotals.Text="Subtotals";
             this.btnColSubtotals.Click+=new EventHandler(btnColSubtotals_Click);
-            this.btnColNoTotals=new SwilRibbonToggleButton();
+            this.btnColNoTotals=new BrironexRibbonToggleButton();
             this.btnColNoTotals.Text="None";
             this.btnColNoTotals.Click+=new EventHandler(btnColNoTotals_Click);
 
@@ -381,34 +381,34 @@ namespace ReportBase
             #region Analysis Tab
             this.lblBlank1 = new RibbonLabel();
             this.lblBlank2 = new RibbonLabel();
-            this.btnOpen=new SwilButtonHost();
+            this.btnOpen=new BrironexButtonHost();
             this.btnOpen.Width=60;
             this.btnOpen.Text = "Open";
             this.btnOpen.Click+=new EventHandler(btnOpen_Click);
-            this.btnRemove=new SwilButtonHost();
+            this.btnRemove=new BrironexButtonHost();
             this.btnRemove.Width=60;
             this.btnRemove.Text = "Remove";
             this.btnRemove.Click+=new EventHandler(btnRemove_Click);
-            this.cboOpen=new SwilComboBoxHost("cboOpen", "", 0, 165, true);
-            ((SwilControls.ComboBoxRibbon)(this.cboOpen.Control)).ComboBox.BeforeDropDown += new SwilComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
+            this.cboOpen=new BrironexComboBoxHost("cboOpen", "", 0, 165, true);
+            ((BrironexControls.ComboBoxRibbon)(this.cboOpen.Control)).ComboBox.BeforeDropDown += new BrironexComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
             this.txtSave = new RibbonTextBox();
             this.txtSave.TextAreaWidth=160;
-            this.btnSave=new SwilButtonHost();
+            this.btnSave=new BrironexButtonHost();
             this.btnSave.Width=60;
             this.btnSave.Text = "Save";
             this.btnSave.Click+=new EventHandler(btnSave_Click);
 
-            this.btnExport = new SwilButtonHost();
+            this.btnExport = new BrironexButtonHost();
             this.btnExport.Width=60;
             this.btnExport.Text = "Export";
             this.btnExport.Click += new EventHandler(btnExport_Click);
 
-            this.btnImport = new SwilButtonHost();
+            this.btnImport = new BrironexButtonHost();
             this.btnImport.Width=60;
             this.btnImport.Text = "Import";
             this.btnImport.Click += new EventHandler(btnImport_Click); 
 
-            this.rgbAnalysis = new SwilRibbonGroup("rgbAnalysis", "");
+            this.rgbAnalysis = new BrironexRibbonGroup("rgbAnalysis", "");
             this.rgbAnalysis.Items.Add(this.cboOpen);
             this.rgbAnalysis.Items.Add(this.lblBlank1);
             this.rgbAnalysis.Items.Add(this.txtSave);
@@ -426,7 +426,7 @@ namespace ReportBase
             if (this.ViewType == 'R' && this.IsAnalysisTab)
             {
                 //rtabAnalysis
-                rtabAnalysis = new SwilRibbonTab("rtabAnalysis", "&2.Analysis");
+                rtabAnalysis = new BrironexRibbonTab("rtabAnalysis", "&2.Analysis");
                 this.rbnBase.Tabs.Add(this.rtabAnalysis);
                 this.rtabAnalysis.Groups.Add(this.rgbAnalysis);
             }
@@ -435,57 +435,57 @@ namespace ReportBase
 
             #region View
 
-            this.rtabView = new SwilRibbonTab("rtabView", this.ViewType == 'R' && this.IsAnalysisTab ? "&3.View" : "&2.View");
+            this.rtabView = new BrironexRibbonTab("rtabView", this.ViewType == 'R' && this.IsAnalysisTab ? "&3.View" : "&2.View");
             this.rbnBase.Tabs.Add(this.rtabView);
 
-            this.tsbPrint = new SwilRibbonButton("tsbPrint", "Print", "Alt+P", "Print the Report(<i><u>Alt+P</u></i>)", global::Trekker07.Report.Properties.Resources.Print1, global::Trekker07.Report.Properties.Resources.Print1);
+            this.tsbPrint = new BrironexRibbonButton("tsbPrint", "Print", "Alt+P", "Print the Report(<i><u>Alt+P</u></i>)", global::Trekker07.Report.Properties.Resources.Print1, global::Trekker07.Report.Properties.Resources.Print1);
             this.tsbPrint.Click+=new EventHandler(tsbPrint_Click);
 
-            this.tsbPrintTemplate = new SwilRibbonButton("tsbPrintTemplate", "Print Template", "Alt+N", "Print Template(<i><u>Alt+N</u></i>)", global::Trekker07.Report.Properties.Resources.New21, global::Trekker07.Report.Properties.Resources.New21);
+            this.tsbPrintTemplate = new BrironexRibbonButton("tsbPrintTemplate", "Print Template", "Alt+N", "Print Template(<i><u>Alt+N</u></i>)", global::Trekker07.Report.Properties.Resources.New21, global::Trekker07.Report.Properties.Resources.New21);
             this.tsbPrintTemplate.Click+=new EventHandler(tsbPrintTemplate_Click);
 
-            this.tsbPreview = new SwilRibbonButton("tsbPreview", "Preview", "Alt+V", "Preview The Report(<i><u>Alt+V</u></i>)", global::Trekker07.Report.Properties.Resources.Preview, global::Trekker07.Report.Properties.Resources.Preview);
+            this.tsbPreview = new BrironexRibbonButton("tsbPreview", "Preview", "Alt+V", "Preview The Report(<i><u>Alt+V</u></i>)", global::Trekker07.Report.Properties.Resources.Preview, global::Trekker07.Report.Properties.Resources.Preview);
             this.tsbPreview.Click+=new EventHandler(tsbPreview_Click);
 
-            this.rbtnPrintChart = new SwilRibbonButton("rbtnPrintChart", "Print Chart", "Alt+C", "Print Chart(<i><u>Alt+C</u></i>)", global::Trekker07.Report.Properties.Resources.CancelEntry, global::Trekker07.Report.Properties.Resources.CancelEntry);
+            this.rbtnPrintChart = new BrironexRibbonButton("rbtnPrintChart", "Print Chart", "Alt+C", "Print Chart(<i><u>Alt+C</u></i>)", global::Trekker07.Report.Properties.Resources.CancelEntry, global::Trekker07.Report.Properties.Resources.CancelEntry);
             this.rbtnPrintChart.Click+=new EventHandler(rbtnPrintChart_Click);
 
-            this.tsbSaveGridLayout = new SwilRibbonButton("tsbSaveGridLayout", "Save Layout", "Alt+L", "Save Layout(<i><u>Alt+L</u></i>)", global::Trekker07.Report.Properties.Resources.SaveLayout, global::Trekker07.Report.Properties.Resources.SaveLayout);
+            this.tsbSaveGridLayout = new BrironexRibbonButton("tsbSaveGridLayout", "Save Layout", "Alt+L", "Save Layout(<i><u>Alt+L</u></i>)", global::Trekker07.Report.Properties.Resources.SaveLayout, global::Trekker07.Report.Properties.Resources.SaveLayout);
             this.tsbSaveGridLayout.Click+=new EventHandler(tsbSaveGridLayout_Click);
 
-            this.tsbSetGridLayout = new SwilRibbonButton("tsbSetGridLayout", "Set Grid Layout", "Alt+G", "Set Grid Layout(<i><u>Alt+G</u></i>)", global::Trekker07.Report.Properties.Resources.SetGridLayout, global::Trekker07.Report.Properties.Resources.SetGridLayout);
+            this.tsbSetGridLayout = new BrironexRibbonButton("tsbSetGridLayout", "Set Grid Layout", "Alt+G", "Set Grid Layout(<i><u>Alt+G</u></i>)", global::Trekker07.Report.Properties.Resources.SetGridLayout, global::Trekker07.Report.Properties.Resources.SetGridLayout);
             this.tsbSetGridLayout.Click += new EventHandler(tsbSetGridLayout_Click);
 
-            this.tsbPrintOption = new SwilRibbonButton("tsbPrintOption", "Print Option", "Alt+O", "Print Option(<i><u>Alt+O</u></i>)", global::Trekker07.Report.Properties.Resources.PrintOptions, global::Trekker07.Report.Properties.Resources.PrintOptions);
+            this.tsbPrintOption = new BrironexRibbonButton("tsbPrintOption", "Print Option", "Alt+O", "Print Option(<i><u>Alt+O</u></i>)", global::Trekker07.Report.Properties.Resources.PrintOptions, global::Trekker07.Report.Properties.Resources.PrintOptions);
             this.tsbPrintOption.Click += new EventHandler(tsbPrintOption_Click);
 
-            this.tsbEmail = new SwilRibbonButton("tsbEmail", "Email", "Alt+A", "Email(<i><u>Alt+A</u></i>)", global::Trekker07.Report.Properties.Resources.CancelChanges, global::Trekker07.Report.Properties.Resources.CancelChanges);
+            this.tsbEmail = new BrironexRibbonButton("tsbEmail", "Email", "Alt+A", "Email(<i><u>Alt+A</u></i>)", global::Trekker07.Report.Properties.Resources.CancelChanges, global::Trekker07.Report.Properties.Resources.CancelChanges);
             this.tsbEmail.Click+=new EventHandler(tsbEmail_Click);
 
-            this.tsbExport=new SwilRibbonSplitButton("tsbExport", "Export", "Export(<i><u>Alt+T</u></i>)", global::Trekker07.Report.Properties.Resources.Export, global::Trekker07.Report.Properties.Resources.Export);
+            this.tsbExport=new BrironexRibbonSplitButton("tsbExport", "Export", "Export(<i><u>Alt+T</u></i>)", global::Trekker07.Report.Properties.Resources.Export, global::Trekker07.Report.Properties.Resources.Export);
 
-            this.tsbExportExcel = new SwilRibbonButton("tsbExportExcel", "Excel(.xls)", "", "");
+            this.tsbExportExcel = new BrironexRibbonButton("tsbExportExcel", "Excel(.xls)", "", "");
             this.tsbExportExcel.Click+=new EventHandler(tsbExportExcel_Click);
 
-            this.tsbExportExcelx = new SwilRibbonButton("tsbExportExcelx", "Excel(.xlsx)", "", "");
+            this.tsbExportExcelx = new BrironexRibbonButton("tsbExportExcelx", "Excel(.xlsx)", "", "");
             this.tsbExportExcelx.Click+=new EventHandler(tsbExportExcelx_Click);
 
-            this.tsbExportText = new SwilRibbonButton("tsbExportText", "Text", "", "");
+            this.tsbExportText = new BrironexRibbonButton("tsbExportText", "Text", "", "");
             this.tsbExportText.Click+=new EventHandler(tsbExportText_Click);
 
-            this.tsbExportPDF = new SwilRibbonButton("tsbExportPDF", "PDF", "", "");
+            this.tsbExportPDF = new BrironexRibbonButton("tsbExportPDF", "PDF", "", "");
             this.tsbExportPDF.Click+=new EventHandler(tsbExportPDF_Click);
 
-            this.tsbExportHTML = new SwilRibbonButton("tsbExportHTML", "HTML", "", "");
+            this.tsbExportHTML = new BrironexRibbonButton("tsbExportHTML", "HTML", "", "");
             this.tsbExportHTML.Click+=new EventHandler(tsbExportHTML_Click);
 
-            this.tsbExportXML = new SwilRibbonButton("tsbExportXML", "XML", "", "");
+            this.tsbExportXML = new BrironexRibbonButton("tsbExportXML", "XML", "", "");
             this.tsbExportXML.Click+=new EventHandler(tsbExportXML_Click);
 
-            this.tsbExportRTF = new SwilRibbonButton("tsbExportRTF", "RTF", "", "");
+            this.tsbExportRTF = new BrironexRibbonButton("tsbExportRTF", "RTF", "", "");
             this.tsbExportRTF.Click+=new EventHandler(tsbExportRTF_Click);
 
-            this.tsbExportAdvanceOptions = new SwilRibbonButton("tsbExportAdvanceOptions", "Advance Options", "", "");
+            this.tsbExportAdvanceOptions = new BrironexRibbonButton("tsbExportAdvanceOptions", "Advance Options", "", "");
             this.tsbExportAdvanceOptions.Click+=new EventHandler(tsbExportAdvanceOptions_Click);
             
             this.tsbExport.Items.Add(this.tsbExportExcel);
@@ -497,29 +497,29 @@ namespace ReportBase
             this.tsbExport.Items.Add(this.tsbExportRTF);
             this.tsbExport.Items.Add(this.tsbExportAdvanceOptions);
 
-            this.tsRptBase = new SwilRibbonGroup("tsRptBase", "",true);
+            this.tsRptBase = new BrironexRibbonGroup("tsRptBase", "",true);
 
-            this.rbtnFind = new SwilRibbonButton("rbtnFind", "Find", "Alt+F", "Find (<i><u>Alt+F</u></i>)", global::Trekker07.Report.Properties.Resources.Find, global::Trekker07.Report.Properties.Resources.Find);
+            this.rbtnFind = new BrironexRibbonButton("rbtnFind", "Find", "Alt+F", "Find (<i><u>Alt+F</u></i>)", global::Trekker07.Report.Properties.Resources.Find, global::Trekker07.Report.Properties.Resources.Find);
             this.rbtnFind.Click+=new EventHandler(rbtnFind_Click);
 
-            this.rsbUpload = new SwilRibbonSplitButton("rbtnUpload", "Upload", "Upload(<i><u>Alt+U</u></i>)", global::Trekker07.Report.Properties.Resources.OpenVoucher, global::Trekker07.Report.Properties.Resources.OpenVoucher);
+            this.rsbUpload = new BrironexRibbonSplitButton("rbtnUpload", "Upload", "Upload(<i><u>Alt+U</u></i>)", global::Trekker07.Report.Properties.Resources.OpenVoucher, global::Trekker07.Report.Properties.Resources.OpenVoucher);
 
-            this.rbtnUploadExcel = new SwilRibbonButton("rbtnUploadExcel", "Excel(.xls)", "", "");
+            this.rbtnUploadExcel = new BrironexRibbonButton("rbtnUploadExcel", "Excel(.xls)", "", "");
             this.rbtnUploadExcel.Click+=new EventHandler(rbtnUploadExcel_Click);
 
-            this.rbtnUploadExcelx = new SwilRibbonButton("rbtnUploadExcelx", "Excel(.xlsx)", "", "");
+            this.rbtnUploadExcelx = new BrironexRibbonButton("rbtnUploadExcelx", "Excel(.xlsx)", "", "");
             this.rbtnUploadExcelx.Click+=new EventHandler(rbtnUploadExcelx_Click);
 
-            this.rbtnUploadXML = new SwilRibbonButton("rbtnUploadXML", "XML", "", "");
+            this.rbtnUploadXML = new BrironexRibbonButton("rbtnUploadXML", "XML", "", "");
             this.rbtnUploadXML.Click+=new EventHandler(rbtnUploadXML_Click);
 
-            this.rbtnUploadRTF = new SwilRibbonButton("rbtnUploadRTF", "RTF", "", "");
+            this.rbtnUploadRTF = new BrironexRibbonButton("rbtnUploadRTF", "RTF", "", "");
             this.rbtnUploadRTF.Click+=new EventHandler(rbtnUploadRTF_Click);
 
-            this.rbtnUploadPDF = new SwilRibbonButton("rbtnUploadPDF", "PDF", "", "");
+            this.rbtnUploadPDF = new BrironexRibbonButton("rbtnUploadPDF", "PDF", "", "");
             this.rbtnUploadPDF.Click+=new EventHandler(rbtnUploadPDF_Click);
 
-            this.rbtnUploadHTML = new SwilRibbonButton("rbtnUploadHTML", "HTML", "", "");
+            this.rbtnUploadHTML = new BrironexRibbonButton("rbtnUploadHTML", "HTML", "", "");
             this.rbtnUploadHTML.Click+=new EventHandler(rbtnUploadHTML_Click);
 
             this.rsbUpload.Items.Add(this.rbtnUploadExcel);
@@ -529,14 +529,14 @@ namespace ReportBase
             this.rsbUpload.Items.Add(this.rbtnUploadRTF);
             this.rsbUpload.Items.Add(this.rbtnUploadHTML);
 
-            this.rgbFormat = new SwilRibbonGroup("rgbFormat", "Print/Preview Report in Format");
+            this.rgbFormat = new BrironexRibbonGroup("rgbFormat", "Print/Preview Report in Format");
 
             this.cboFormat = new Trekker07.Custom_Controls.cboPrintFormatHost("cboFormat", "Format File", 60, 150, true);
 
-            this.rbtnPrintFormat = new SwilRibbonButton("rbtnPrintFormat", "Print ", "Ctrl+F", "Print Format(<i><u>Ctrl+F</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, Resources.ChangeTaxType, Resources.ChangeTaxType);
+            this.rbtnPrintFormat = new BrironexRibbonButton("rbtnPrintFormat", "Print ", "Ctrl+F", "Print Format(<i><u>Ctrl+F</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, Resources.ChangeTaxType, Resources.ChangeTaxType);
             this.rbtnPrintFormat.Click+=new EventHandler(rbtnPrintFormat_Click);
 
-            this.rbtnPreviewFormat = new SwilRibbonButton("rbtnPreviewFormat", "Preview ", "Ctrl+E", "Preview Format(<i><u>Ctrl+E</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, global::Trekker07.Report.Properties.Resources.Ctrl_I, global::Trekker07.Report.Properties.Resources.Ctrl_I);
+            this.rbtnPreviewFormat = new BrironexRibbonButton("rbtnPreviewFormat", "Preview ", "Ctrl+E", "Preview Format(<i><u>Ctrl+E</u></i>)", C1.Win.C1Ribbon.TextImageRelation.ImageAboveText, global::Trekker07.Report.Properties.Resources.Ctrl_I, global::Trekker07.Report.Properties.Resources.Ctrl_I);
             this.rbtnPreviewFormat.Click+=new EventHandler(rbtnPreviewFormat_Click);
 
             this.rgbFormat.Items.Add(this.cboFormat);
@@ -612,12 +612,12 @@ namespace ReportBase
 
         #region Variable Declaration
         #region Context Menu
-        protected SwilRibbonSplitButton tsbExport;
-        public  SwilRibbonButton tsbExportExcel, tsbExportExcelx, tsbExportText, tsbExportPDF, tsbExportHTML, tsbExportXML, tsbExportRTF,tsbExportAdvanceOptions;
-        protected SwilRibbonButton tsbPrint, tsbPrintTemplate, tsbPreview, rbtnPrintChart,tsbSaveGridLayout,tsbEmail,tsbSetGridLayout,tsbPrintOption;
-        protected internal SwilContextMenuStrip CTMSRptBase;
-        protected internal SwilContextMenuStrip CTMSRptSearch;
-        internal SwilToolStripMenuItem  CTMSItemPrint, CTMSItemPrintTemplate, CTMSItemPreview, CTMSItemExport, CTMSItemEmail, CTMSItemGraph,CTMSItemExit,CTMSItemSetColumn,CTMSItemLayout,CTMSItemRemove,CTMSItemExcel, CTMSItemExcelx, CTMSItemText, CTMSItemPdf, CTMSItemHTML, CTMSItemXML, CTMSItemRTF,CTMSItemAdvanceOption, CTMSItemFind;
+        protected BrironexRibbonSplitButton tsbExport;
+        public  BrironexRibbonButton tsbExportExcel, tsbExportExcelx, tsbExportText, tsbExportPDF, tsbExportHTML, tsbExportXML, tsbExportRTF,tsbExportAdvanceOptions;
+        protected BrironexRibbonButton tsbPrint, tsbPrintTemplate, tsbPreview, rbtnPrintChart,tsbSaveGridLayout,tsbEmail,tsbSetGridLayout,tsbPrintOption;
+        protected internal BrironexContextMenuStrip CTMSRptBase;
+        protected internal BrironexContextMenuStrip CTMSRptSearch;
+        internal BrironexToolStripMenuItem  CTMSItemPrint, CTMSItemPrintTemplate, CTMSItemPreview, CTMSItemExport, CTMSItemEmail, CTMSItemGraph,CTMSItemExit,CTMSItemSetColumn,CTMSItemLayout,CTMSItemRemove,CTMSItemExcel, CTMSItemExcelx, CTMSItemText, CTMSItemPdf, CTMSItemHTML, CTMSItemXML, CTMSItemRTF,CTMSItemAdvanceOption, CTMSItemFind;
         internal System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         internal System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         
@@ -626,14 +626,14 @@ namespace ReportBase
         #endregion
 
         #region Toolbar
-        protected internal SwilRibbonGroup tsRptBase;
-        protected internal SwilRibbonButton rbtnFind;
+        protected internal BrironexRibbonGroup tsRptBase;
+        protected internal BrironexRibbonButton rbtnFind;
         #endregion
 
         #region ChartPanel
-        protected internal SwilRibbonGroup rgbDateRange, rgbView;
-        protected internal SwilRibbonButton btnView;
-        protected internal SwilRibbonDatePicker dtpFromDate, dtpToDate;
+        protected internal BrironexRibbonGroup rgbDateRange, rgbView;
+        protected internal BrironexRibbonButton btnView;
+        protected internal BrironexRibbonDatePicker dtpFromDate, dtpToDate;
         #endregion
 
         #region ReportPanel
@@ -642,22 +642,22 @@ namespace ReportBase
         #endregion
 
         #region Panels
-        public SwilRibbonGroup rgbFormat,rgbAnalysis;
+        public BrironexRibbonGroup rgbFormat,rgbAnalysis;
         #endregion
 
         #region Controls
         public Trekker07.Custom_Controls.cboPrintFormatHost cboFormat;
-        public SwilButtonHost btnImport, btnExport, btnRemove;
+        public BrironexButtonHost btnImport, btnExport, btnRemove;
         #endregion
 
         #region Format
-        protected SwilRibbonButton rbtnPrintFormat, rbtnPreviewFormat;
+        protected BrironexRibbonButton rbtnPrintFormat, rbtnPreviewFormat;
         #endregion
         #endregion
 
         #region Upload Excel,PDF, HTML, RTF.
-        protected SwilRibbonSplitButton rsbUpload;
-        protected SwilRibbonButton rbtnUploadExcel, rbtnUploadExcelx, rbtnUploadXML, rbtnUploadRTF, rbtnUploadPDF, rbtnUploadHTML;
+        protected BrironexRibbonSplitButton rsbUpload;
+        protected BrironexRibbonButton rbtnUploadExcel, rbtnUploadExcelx, rbtnUploadXML, rbtnUploadRTF, rbtnUploadPDF, rbtnUploadHTML;
         #endregion
         #endregion
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using SwilControls;
+using BrironexControls;
 using System.IO;
 using System.Drawing.Printing;
 using C1.Win.C1FlexGrid;
@@ -24,7 +24,7 @@ namespace Trekker07
         /// Exports the active grid, pivot view, raw-data grid or report preview to an .xlsx
         /// workbook. It then either opens the file locally or, when IsFromUpload is set, uploads it
         /// and deletes the local copy. Dispatch is by the exact runtime type of ActiveControl, so a
-        /// subclass of SwilFlexGrid or of the preview control falls through to the "SelectGrid"
+        /// subclass of BrironexFlexGrid or of the preview control falls through to the "SelectGrid"
         /// message.
         /// </summary>
         public void ExportUpLoadExcelxData()
@@ -35,10 +35,10 @@ namespace Trekker07
             // without asking the user.
             GetFileNameToExport(DefaultExtension);
 
-            if (this.ActiveControl.GetType() == typeof(SwilFlexGrid) )
+            if (this.ActiveControl.GetType() == typeof(BrironexFlexGrid) )
             {
-                SwilFlexGrid tempgrid;
-                tempgrid = (SwilFlexGrid)this.ActiveControl;
+                BrironexFlexGrid tempgrid;
+                tempgrid = (BrironexFlexGrid)this.ActiveControl;
                 if (tempgrid.DataSource != null)
                 {
                     // Exports only when the bound source holds at least one row. A DataSet, or a
@@ -166,22 +166,22 @@ namespace Trekker07
                     }
                 }
             }
-            else if (this.ActiveControl.GetType() == typeof(SwilOLAPPage))
+            else if (this.ActiveControl.GetType() == typeof(BrironexOLAPPage))
             {
                 // A pivot page holds two grids. Only the one that currently has focus is exported,
                 // and only if it is bound. If neither grid is focused, the no-data message is
                 // shown.
-                if (((SwilOLAPPage)this.ActiveControl).OlapGrid.Focused && ((SwilOLAPPage)this.ActiveControl).OlapGrid.DataSource != null)
+                if (((BrironexOLAPPage)this.ActiveControl).OlapGrid.Focused && ((BrironexOLAPPage)this.ActiveControl).OlapGrid.DataSource != null)
                 {
                     // The pivot grid's preparation returns the cell ranges it changed. That
                     // collection must be passed back to DesetGrid so the same ranges are restored.
-                    CellRangeCollection cellrangecollection = SetGridForExportToExcel(((SwilOLAPPage)this.ActiveControl).OlapGrid);
+                    CellRangeCollection cellrangecollection = SetGridForExportToExcel(((BrironexOLAPPage)this.ActiveControl).OlapGrid);
 
                     if (!IsFromUpload)
                     {
                         try
                         {
-                            ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
                             System.Diagnostics.Process.Start(Path);
                         }
                         catch (IOException excIO)
@@ -192,7 +192,7 @@ namespace Trekker07
                                 {
                                     Path = Path + DefaultExtension;
 
-                                    ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
                                     System.Diagnostics.Process.Start(Path);
                                 }
                             }
@@ -213,7 +213,7 @@ namespace Trekker07
 
                         try
                         {
-                            ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
 
                         }
                         catch (IOException excIO)
@@ -224,7 +224,7 @@ namespace Trekker07
                                 {
                                     UploadPath = Path;
 
-                                    ((SwilOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
                                 }
                             }
                             catch (Exception Exc)
@@ -243,16 +243,16 @@ namespace Trekker07
                     }
                     // Restores the OLAP grid using the ranges captured before saving, in both open
                     // and upload modes.
-                    DesetGrid(((SwilOLAPPage)this.ActiveControl).OlapGrid, cellrangecollection);
+                    DesetGrid(((BrironexOLAPPage)this.ActiveControl).OlapGrid, cellrangecollection);
                 }
-                else if (((SwilOLAPPage)this.ActiveControl).RawDataGrid.Focused && ((SwilOLAPPage)this.ActiveControl).RawDataGrid.DataSource != null)
+                else if (((BrironexOLAPPage)this.ActiveControl).RawDataGrid.Focused && ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource != null)
                 {
-                    SetGridForExportToExcel(((SwilOLAPPage)this.ActiveControl).RawDataGrid);
+                    SetGridForExportToExcel(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
                     if (!IsFromUpload)
                     {
                         try
                         {
-                            ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                             System.Diagnostics.Process.Start(Path);
                         }
                         catch (IOException excIO)
@@ -263,7 +263,7 @@ namespace Trekker07
                                 {
                                     Path = Path + DefaultExtension;
 
-                                    ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
                                 }
                             }
@@ -285,7 +285,7 @@ namespace Trekker07
 
                         try
                         {
-                            ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
 
                         }
                         catch (IOException excIO)
@@ -295,7 +295,7 @@ namespace Trekker07
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
                                     UploadPath = Path;
-                                    ((SwilOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                 }
                             }
                             catch (Exception Exc)
@@ -312,7 +312,7 @@ namespace Trekker07
                         File.Delete(UploadPath);
                         SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
                     }
-                    DesetGrid(((SwilOLAPPage)this.ActiveControl).RawDataGrid);
+                    DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
                 }
                 else
                 {

@@ -9,7 +9,7 @@ using C1.Win.C1FlexGrid.Util;
 using C1.Win.C1FlexGrid.Util.BaseControls;
 using C1.Win.C1Ribbon;
 using C1.Win.Olap;
-using SwilControls;
+using BrironexControls;
 using GeneralClass;
 using ErrorClass;
 using BaseForms;
@@ -104,7 +104,7 @@ namespace Trekker07
             // ParameterName is hidden so the list shows only the layout names.
             this.cboOpen.Splits[0].DisplayColumns["ParameterName"].Visible = false;
             this.cboOpen.ExtendRightColumn = true;
-            ((SwilControls.ComboBoxRibbon)cboOpen.Control).ComboBox.FilterOnKeyPress = false;
+            ((BrironexControls.ComboBoxRibbon)cboOpen.Control).ComboBox.FilterOnKeyPress = false;
         }
 
         /// <summary>
@@ -186,13 +186,13 @@ namespace Trekker07
                 if(dsImport!=null && dsImport.Tables.Count>0 && dsImport.Tables[0].Rows.Count>0)
                 {
                     string [] strParam = { "ReportDef" };
-                    string[] strValue = { SwilConvert.ToString(dsImport.Tables[0].Rows[0]["ReportDef"]) };
+                    string[] strValue = { BrironexConvert.ToString(dsImport.Tables[0].Rows[0]["ReportDef"]) };
                     string strRptCombo = "";
                     // An empty save box means the layout keeps the name stored in the file's
                     // FileName column; typed text overrides it.
                     if (this.txtSave.TextBox.Text.Length == 0)
                     {
-                        strRptCombo = SwilConvert.ToString(dsImport.Tables[0].Rows[0]["FileName"]);
+                        strRptCombo = BrironexConvert.ToString(dsImport.Tables[0].Rows[0]["FileName"]);
                     }else
                     {
                         strRptCombo = this.txtSave.TextBox.Text;
@@ -260,11 +260,11 @@ namespace Trekker07
                 if (drSE.Length > 0)
                 {
                     // An empty stored value is skipped, so the current view stays as it is.
-                    if (SwilConvert.ToString(drSE[0]["ParameterValue"]) != string.Empty)
+                    if (BrironexConvert.ToString(drSE[0]["ParameterValue"]) != string.Empty)
                     {
                         try
                         {
-                            this.olapRpt.ViewDefinition = SwilConvert.ToString(drSE[0]["ParameterValue"]);
+                            this.olapRpt.ViewDefinition = BrironexConvert.ToString(drSE[0]["ParameterValue"]);
                         }
                         catch (Exception ex)
                         {
@@ -307,12 +307,12 @@ namespace Trekker07
                             // column 0 in field order.
                             if (e.Col == this.olapRpt.OlapEngine.RowFields.IndexOf("ImageID"))
                             {
-                                if (GeneralClass.SwilConvert.ToString(this.olapRpt.OlapGrid[e.Row, e.Col]).Trim() != "")
+                                if (GeneralClass.BrironexConvert.ToString(this.olapRpt.OlapGrid[e.Row, e.Col]).Trim() != "")
                                 {
                                     // The text is cleared so the numeric ImageID is not drawn over
                                     // the picture.
                                     e.Text = "";
-                                    e.Image = BaseForms.UIGeneral.LoadImage(GeneralClass.SwilConvert.ToInt64(this.olapRpt.OlapGrid[e.Row, e.Col]), true);
+                                    e.Image = BaseForms.UIGeneral.LoadImage(GeneralClass.BrironexConvert.ToInt64(this.olapRpt.OlapGrid[e.Row, e.Col]), true);
                                     if (e.Image != null)
                                     {
                                         // The row is only resized when an image actually loaded,
@@ -333,7 +333,7 @@ namespace Trekker07
         /// <param name="dt">DataTable</param>
         /// <param name="DataMember">Data Memeber</param>
         /// <param name="fdgGrid">Grid </param>
-        public void DrawGridLines(DataTable dt, string DataMember, SwilFlexGrid fdgGrid)
+        public void DrawGridLines(DataTable dt, string DataMember, BrironexFlexGrid fdgGrid)
         {
             // BeginUpdate and EndUpdate bracket the loop so the grid repaints once instead of
             // after each column change.

@@ -3,7 +3,7 @@ using C1.Win.C1FlexGrid;
 using System.Data;
 using System.Windows.Forms;
 using System.IO;
-using SwilControls;
+using BrironexControls;
 using GeneralClass;
 using Trekker07.Custom_Controls;
 
@@ -130,7 +130,7 @@ namespace Trekker07
         /// Only String, Int32, Int64 and Decimal columns get header alignment; other types keep
         /// their defaults.
         /// </summary>
-        public void SetColumnsAlignment(SwilFlexGrid fdgReport)
+        public void SetColumnsAlignment(BrironexFlexGrid fdgReport)
         {
             foreach (Column c in fdgReport.Cols)
             {
@@ -182,7 +182,7 @@ namespace Trekker07
         /// <summary>
         ///     Report Base Set Columns
         /// </summary>
-        public virtual void ReportbaseSetColumn(SwilFlexGrid dgPOPrint)
+        public virtual void ReportbaseSetColumn(BrironexFlexGrid dgPOPrint)
         {
             if (this.dtColList != null)
             {
@@ -213,13 +213,13 @@ namespace Trekker07
                             // Visible columns are listed as shown and focusable; ID columns other
                             // than ShelfID and FKLotID, names containing "PREV", and names parsing
                             // as a positive number are left out.
-                            if ((c.Visible) && !(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && SwilConvert.ToInt16(c.Name) <= 0)
+                            if ((c.Visible) && !(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && BrironexConvert.ToInt16(c.Name) <= 0)
                             {
                                 object[][] InPut = new object[1][];
                                 InPut[0] = new object[] { c.Name, c.Caption == "" ? c.Name : c.Caption, c.Width.ToString(), "", true, true, c.Selected, c.SafeIndex.ToString(), c.AllowEditing.ToString() };
                                 this.dtColList.Rows.Add(InPut[0]);
                             }
-                            else if (!(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "UNIQUEID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && SwilConvert.ToInt16(c.Name) <= 0)
+                            else if (!(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "UNIQUEID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && BrironexConvert.ToInt16(c.Name) <= 0)
                             {
                                 object[][] InPut = new object[1][];
                                 InPut[0] = new object[] { c.Name, c.Caption == "" ? c.Name : c.Caption, c.Width.ToString(), "", false, false, c.Selected, c.SafeIndex.ToString(), c.AllowEditing.ToString() };
@@ -259,7 +259,7 @@ namespace Trekker07
                     if (dr.Length > 0)
                     {
                         cboFormat.SetDropDown();
-                        cboFormat.SelectedValue = SwilConvert.ToString(dr[0]["ParameterValue"]);
+                        cboFormat.SelectedValue = BrironexConvert.ToString(dr[0]["ParameterValue"]);
                     }
                 }
             }
@@ -270,7 +270,7 @@ namespace Trekker07
         /// </summary>
         /// <param name="dtColList"></param>
         /// <param name="dg"></param>
-        public void SetColumn(DataTable dtColList, SwilFlexGrid dg)
+        public void SetColumn(DataTable dtColList, BrironexFlexGrid dg)
         {
             objwsGeneral = new wsTrekkerWinServices.wsGeneralService();
             this.dsRptDefParameter = new DataSet();
@@ -303,7 +303,7 @@ namespace Trekker07
             {
                 for (int i = 0; i < dtColList.Rows.Count; i++)
                 {
-                    if (SwilConvert.ToBoolean(dtColList.Rows[i]["Visible"]) == true)
+                    if (BrironexConvert.ToBoolean(dtColList.Rows[i]["Visible"]) == true)
                     {
                         dtColList.Rows[i]["Print"] = true;
                     }
@@ -319,7 +319,7 @@ namespace Trekker07
                 {
                     if (dg.Cols.Contains(dr["FieldName"].ToString()))
                     {
-                        if (SwilConvert.ToBoolean((dr["Visible"])))
+                        if (BrironexConvert.ToBoolean((dr["Visible"])))
                         {
                             dg.Cols[dr["FieldName"].ToString()].Visible = true;
                         }
@@ -368,7 +368,7 @@ namespace Trekker07
         /// </summary>
         /// <param name="dtColList"></param>
         /// <param name="dg"></param>
-        public void SetColumnPrint(DataTable dtColList, SwilFlexGrid dg)
+        public void SetColumnPrint(DataTable dtColList, BrironexFlexGrid dg)
         {
             // Unlike SetColumn, this reuses the existing service object, so SetColumn or another
             // setup must have created it first.
@@ -392,17 +392,17 @@ namespace Trekker07
             {
                 foreach (DataRow dr in dtColList.Rows)
                 {
-                    if (dg.Cols.Contains(SwilConvert.ToString(dr["FieldName"])))
+                    if (dg.Cols.Contains(BrironexConvert.ToString(dr["FieldName"])))
                     {
                         // A column is shown for printing only if it is both visible and marked to
                         // print.
-                        if ((SwilConvert.ToBoolean((dr["Print"])) && SwilConvert.ToBoolean(dr["Visible"])))
+                        if ((BrironexConvert.ToBoolean((dr["Print"])) && BrironexConvert.ToBoolean(dr["Visible"])))
                         {
-                            dg.Cols[SwilConvert.ToString(dr["FieldName"])].Visible = true;
+                            dg.Cols[BrironexConvert.ToString(dr["FieldName"])].Visible = true;
                         }
                         else 
                         {
-                            dg.Cols[SwilConvert.ToString(dr["FieldName"])].Visible = false;
+                            dg.Cols[BrironexConvert.ToString(dr["FieldName"])].Visible = false;
                         }
                     }
                 }
@@ -413,7 +413,7 @@ namespace Trekker07
         /// </summary>
         /// <param name="dgDtl"></param>
         /// <param name="Rptname"></param>
-        public void setGridColProperties(SwilFlexGrid dgDtl, string Rptname)
+        public void setGridColProperties(BrironexFlexGrid dgDtl, string Rptname)
         {
             try
             {
@@ -445,7 +445,7 @@ namespace Trekker07
                             // the last entry would carry it into its width.
                             if (strHide.Contains("~"))
                             {
-                                int GridRowHeight = SwilConvert.ToInt32(strHide.Substring(strHide.IndexOf("~") + 1));
+                                int GridRowHeight = BrironexConvert.ToInt32(strHide.Substring(strHide.IndexOf("~") + 1));
                                 strHide = strHide.Substring(0, strHide.IndexOf("~"));
                             }
 
@@ -493,7 +493,7 @@ namespace Trekker07
                                         SetColonPosition(ref colonpos, strTemp, ref flag);
                                         if (colonpos > 0 || colonpos == 0)
                                         {
-                                            pos = SwilConvert.ToInt16(strTemp.Substring(0, colonpos));
+                                            pos = BrironexConvert.ToInt16(strTemp.Substring(0, colonpos));
                                             strTemp = strTemp.Remove(0, colonpos + 1);
                                         }
                                         // Width is read only for three-field entries; a zero width
@@ -503,7 +503,7 @@ namespace Trekker07
                                             SetColonPosition(ref colonpos, strTemp, ref flag);
                                             if (colonpos > 0)
                                             {
-                                                wid = SwilConvert.ToInt32(strTemp.Substring(0, colonpos));
+                                                wid = BrironexConvert.ToInt32(strTemp.Substring(0, colonpos));
                                                 strTemp = strTemp.Remove(0, colonpos + 1);
                                             }
                                         }
@@ -565,7 +565,7 @@ namespace Trekker07
             SaveGridColProperties(this.Controls);
 
             base.SetFormPosition();
-            BaseForms.SwilMessageBox objMessage = new BaseForms.SwilMessageBox();
+            BaseForms.BrironexMessageBox objMessage = new BaseForms.BrironexMessageBox();
             objMessage.Show(SystemClass.GlobalError.GetMessage("LaySave"), "Save Layout",true);
         }
 
@@ -574,7 +574,7 @@ namespace Trekker07
         /// </summary>
         /// <param name="dgDtl"></param>
         /// <param name="path"></param>
-        public void SetGridCol(SwilFlexGrid dgDtl, string path)
+        public void SetGridCol(BrironexFlexGrid dgDtl, string path)
         {
             try
             {
@@ -606,7 +606,7 @@ namespace Trekker07
                                 // without removing text, so the loop relies on well-formed stored
                                 // text to end.
                                 string colname = strHide.Substring(0, strHide.IndexOf(":"));
-                                int pos = SwilConvert.ToInt16(strHide.Substring(strHide.IndexOf(":") + 1, strHide.IndexOf(",") - (strHide.IndexOf(":") + 1)));
+                                int pos = BrironexConvert.ToInt16(strHide.Substring(strHide.IndexOf(":") + 1, strHide.IndexOf(",") - (strHide.IndexOf(":") + 1)));
                                 strHide = strHide.Remove(0, strHide.IndexOf(",") + 1);
                                 if (dgDtl.Cols[colname].SafeIndex != pos)
                                 {
@@ -636,17 +636,17 @@ namespace Trekker07
         {
             foreach (Control con in conCollection)
             {
-                if (con is SwilFlexGrid)
+                if (con is BrironexFlexGrid)
                 {
-                    SwilFlexGrid ReportGrid;
-                    ReportGrid = (SwilFlexGrid)con;
+                    BrironexFlexGrid ReportGrid;
+                    ReportGrid = (BrironexFlexGrid)con;
                     SaveGridColProperties(ReportGrid);
                 }
                 else if (con is TabPage)
                 {
                     SaveGridColProperties(con.Controls);
                 }
-                else if (con is SwilTabControl)
+                else if (con is BrironexTabControl)
                 {
                     SaveGridColProperties(con.Controls);
                 }
@@ -654,9 +654,9 @@ namespace Trekker07
                 {
                     SaveGridColProperties(con.Controls);
                 }
-                else if (con is SwilRibbon)
+                else if (con is BrironexRibbon)
                 {
-                    SaveGridLayout((SwilRibbon)con);
+                    SaveGridLayout((BrironexRibbon)con);
                 }
             }
         }
@@ -665,7 +665,7 @@ namespace Trekker07
         /// The hosted combo box is taken as the second child control of the ribbon host, so that
         /// child order must hold.
         /// </summary>
-        public void SaveGridLayout(SwilRibbon objRbn)
+        public void SaveGridLayout(BrironexRibbon objRbn)
         {
             foreach (C1.Win.C1Ribbon.RibbonTab rt in objRbn.Tabs)
             {
@@ -673,16 +673,16 @@ namespace Trekker07
                 {
                     foreach (C1.Win.C1Ribbon.RibbonItem rip in rg.Items)
                     {
-                        if (rip is SwilComboBoxHost)
+                        if (rip is BrironexComboBoxHost)
                         {
                             System.IO.MemoryStream gridlayout = new System.IO.MemoryStream();
-                            ((SwilComboBox)((SwilComboBoxHost)rip).Control.Controls[1]).SaveLayout(gridlayout);
+                            ((BrironexComboBox)((BrironexComboBoxHost)rip).Control.Controls[1]).SaveLayout(gridlayout);
                             // The stream must be rewound before reading, otherwise the read starts
                             // at the end and returns nothing.
                             gridlayout.Position = 0;
                             System.IO.StreamReader stream = new System.IO.StreamReader(gridlayout);
                             string strLayout = stream.ReadToEnd();
-                            objwsGeneral.wsSaveGridLayouts(strLayout, "RibbonHost", ((SwilComboBox)((SwilComboBoxHost)rip).Control.Controls[1]).Name, false, "");
+                            objwsGeneral.wsSaveGridLayouts(strLayout, "RibbonHost", ((BrironexComboBox)((BrironexComboBoxHost)rip).Control.Controls[1]).Name, false, "");
                         }
                     }
                 }
@@ -694,7 +694,7 @@ namespace Trekker07
         /// height, keyed by parent name, grid name and report name; setGridColProperties reads this
         /// same format.
         /// </summary>
-        public void SaveGridColProperties(SwilFlexGrid dgDtl)
+        public void SaveGridColProperties(BrironexFlexGrid dgDtl)
         {
             try
             {
@@ -721,18 +721,18 @@ namespace Trekker07
             }
 
         }
-        private void SetGridRowsHeight(SwilFlexGrid fdgRpt)
+        private void SetGridRowsHeight(BrironexFlexGrid fdgRpt)
         {
             for (int i = 1; i < fdgRpt.Rows.Count; i++)
             {
-                string strStr = SwilConvert.ToString(fdgRpt.GetData(i, "VoucherNarration"));
+                string strStr = BrironexConvert.ToString(fdgRpt.GetData(i, "VoucherNarration"));
                 // About 6 pixels per character in a 150-wide column gives 25 characters per line;
                 // a 100-character narration gives (100 - 25) * 6 / 150 = 3, plus 2, so 5 lines of
                 // 17 pixels = 85.
-                if (strStr.Length > SwilConvert.ToInt16(Math.Floor(SwilConvert.ToDecimal(150) / 6)))
+                if (strStr.Length > BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(150) / 6)))
                 {
-                    Int64 Var = strStr.Length - (SwilConvert.ToInt16(Math.Ceiling(SwilConvert.ToDecimal(150) / 6)));
-                    int len = (SwilConvert.ToInt16(Math.Floor(SwilConvert.ToDecimal(Var * 6) / 150))) + 2;
+                    Int64 Var = strStr.Length - (BrironexConvert.ToInt16(Math.Ceiling(BrironexConvert.ToDecimal(150) / 6)));
+                    int len = (BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(Var * 6) / 150))) + 2;
                     fdgRpt.Rows[i].Height = 17 * len;
                 }
                 else

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 using BaseForms;
 using SystemClass;
 using ErrorClass;
-using SwilControls;
+using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.Olap;
 using C1.Win.C1FlexGrid;
@@ -25,7 +25,7 @@ namespace Trekker07
         /// when PrintHeader is off; otherwise it starts with a tab and carries the company header,
         /// the report title and the centred HeaderText.
         /// </summary>
-        public string SetRptHeaderToPrint(SwilFlexGrid dg)
+        public string SetRptHeaderToPrint(BrironexFlexGrid dg)
         {
             System.Drawing.Printing.PrintDocument pd = dg.PrintParameters.PrintDocument;
 
@@ -164,9 +164,9 @@ namespace Trekker07
         {
             foreach (Control con in conCollection)
             {
-                if (con is SwilFlexGrid)
+                if (con is BrironexFlexGrid)
                 {
-                    SwilFlexGrid flxGrid = (SwilFlexGrid)con;
+                    BrironexFlexGrid flxGrid = (BrironexFlexGrid)con;
 
                     if (con.Focused && flxGrid.DataSource != null)
                     {
@@ -179,7 +179,7 @@ namespace Trekker07
                     ReportbaseSetColumn(con.Controls);
                 }
 
-                else if (con is SwilTabControl)
+                else if (con is BrironexTabControl)
                 {
                     ReportbaseSetColumn(con.Controls);
                 }
@@ -410,7 +410,7 @@ namespace Trekker07
 
             if (!SystemClass.General.gblboolIsAdmin)
             {
-                if (SwilConvert.ToString(SystemClass.General.gblstrUserLocationID) != "")
+                if (BrironexConvert.ToString(SystemClass.General.gblstrUserLocationID) != "")
                 {
                     // Turns the stored id list into quoted SQL values, so "1,2" becomes "'1','2'".
                     string strLocFilter = "'" + SystemClass.General.gblstrUserLocationID.Replace(",", "','") + "'";
@@ -639,7 +639,7 @@ namespace Trekker07
             // Otherwise the previous list, with its ticks, is shown again.
             if (FirstTimeBatchFill || dsBatch.Tables.Count == 0 || dsBatch.Tables[0].Rows.Count == 0)
             {
-                dsBatch = objWsProduct.wsProdBatchNo(SwilConvert.ToInt64(strFilterProduct));
+                dsBatch = objWsProduct.wsProdBatchNo(BrironexConvert.ToInt64(strFilterProduct));
             }
 
             if (dsBatch.Tables.Count > 0)

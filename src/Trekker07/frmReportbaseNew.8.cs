@@ -95,7 +95,7 @@ namespace Trekker07
             return strReturn;
         }
 
-        private void Pd_DosPrinter(SwilControls.SwilFlexGrid dg, bool IsPreview)
+        private void Pd_DosPrinter(BrironexControls.BrironexFlexGrid dg, bool IsPreview)
         {
             #region Varialble
 
@@ -148,7 +148,7 @@ namespace Trekker07
             RowsCount = NoOfLineInHeader;
             if (!IsPreview && SystemClass.General.gblboolUseZeroTearFacility)
             {
-                int i = SwilConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
+                int i = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 int m;
                 // Advance = 36*i mod 216, so it stays below the 216 step sent just before it.
                 // Example: i = 8 gives 288 mod 216 = 72. The quotient is discarded, so for six or
@@ -273,15 +273,15 @@ namespace Trekker07
                                     // stays the same. Levelcount is cleared right after, so only
                                     // the first left-aligned column pays it.
                                     ColWidth = ColWidth - Levelcount;
-                                    strLine = strLine + SwilConvert.ToString(dg.GetDataDisplay(R, c)).PadRight(ColWidth).Substring(0, ColWidth) + "".PadRight(Levelcount,' ') + FillSpace;
+                                    strLine = strLine + BrironexConvert.ToString(dg.GetDataDisplay(R, c)).PadRight(ColWidth).Substring(0, ColWidth) + "".PadRight(Levelcount,' ') + FillSpace;
                                     Levelcount = 0;
-                                    if (SwilConvert.ToString(dg.GetDataDisplay(R, c)).Length > ColWidth)
+                                    if (BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > ColWidth)
                                     {
                                         // WordWrapCount is shared by all header rows and never
                                         // reset. It only climbs, to at most 2, so later header
                                         // rows print as many extra wrap lines as the widest
                                         // earlier cell needed.
-                                        if (WordWrapCount == 1 && SwilConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2))
+                                        if (WordWrapCount == 1 && BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2))
                                         {
                                             WordWrapCount = 2;
                                         }
@@ -327,7 +327,7 @@ namespace Trekker07
                                             // startspace drops. When the gap between widths is
                                             // odd, the extra FillSpace is added in place of
                                             // re-inserting the '|' breaks.
-                                            decimal dc = (SwilConvert.ToDecimal((MargedStr.Length - FlatStr.Length)) / 2);
+                                            decimal dc = (BrironexConvert.ToDecimal((MargedStr.Length - FlatStr.Length)) / 2);
                                             int startspace = (MargedStr.Length - FlatStr.Length) / 2;
                                             if ((dc - startspace) > 0)
                                             {
@@ -366,9 +366,9 @@ namespace Trekker07
                                     else
                                     {
                                         strLine = strLine + dg.GetDataDisplay(R, c).ToString().PadLeft(ColWidth).Substring(0, ColWidth) + FillSpace;
-                                        if (SwilConvert.ToString(dg.GetDataDisplay(R, c)).Length > ColWidth)
+                                        if (BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > ColWidth)
                                         {
-                                            if (WordWrapCount == 1 && SwilConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2))
+                                            if (WordWrapCount == 1 && BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2))
                                             {
                                                 WordWrapCount = 2;
                                             }
@@ -439,7 +439,7 @@ namespace Trekker07
                                                 // ColWidth*(rc+1) of the cell. Example: ColWidth 10
                                                 // and rc 1 show characters 10 to 19. The padding
                                                 // makes Substring safe for short text.
-                                                strLine = strLine + SwilConvert.ToString(dg.GetDataDisplay(R, cr)).PadRight((ColWidth * (rc + 1)), ' ').Substring((ColWidth * rc), (ColWidth)) + "".PadRight(Levelcount,' ') + FillSpace;
+                                                strLine = strLine + BrironexConvert.ToString(dg.GetDataDisplay(R, cr)).PadRight((ColWidth * (rc + 1)), ' ').Substring((ColWidth * rc), (ColWidth)) + "".PadRight(Levelcount,' ') + FillSpace;
                                                 Levelcount = 0;
                                             }
                                             else
@@ -640,7 +640,7 @@ namespace Trekker07
 
             if (!IsPreview && SystemClass.General.gblboolUseZeroTearFacility)
             {
-                int i = SwilConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
+                int i = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 // This forward feed at the end uses the same count as the reverse feed sent before
                 // the header, so the paper leaves the cutter at the spot it started from.
                 for (int k = 0; k < i; k++)
@@ -664,12 +664,12 @@ namespace Trekker07
                     index=newstr.IndexOf("+");
                     if(index > 0)
                     {
-                        enullStr.Append(SwilConvert.ToString((char)SwilConvert.ToInt32(newstr.Substring(0, index))));    
+                        enullStr.Append(BrironexConvert.ToString((char)BrironexConvert.ToInt32(newstr.Substring(0, index))));    
                         newstr = newstr.Substring(index +1);
                     }
                     else
                     {
-                        enullStr.Append(SwilConvert.ToString(newstr));
+                        enullStr.Append(BrironexConvert.ToString(newstr));
                         newstr = "";
                     }
                 }
@@ -682,7 +682,7 @@ namespace Trekker07
             else
             {
                 BaseForms.Report frmNew = new BaseForms.Report();
-                frmNew.txtDosPreview.Text = SwilConvert.ToString(enullStr);
+                frmNew.txtDosPreview.Text = BrironexConvert.ToString(enullStr);
                 frmNew.c1PrintPreviewControl1.Visible = false;
                 frmNew.txtDosPreview.Visible = true;
                 frmNew.ShowDialog(this);

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using GeneralClass;
 using SystemClass;
 using wsTrekkerWinServices;
-using SwilControls;
+using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Preview;
@@ -21,7 +21,7 @@ namespace Trekker07
         /// </summary>
         private void CreateReportControls()
         {
-            this.fdgRpt = new SwilFlexGrid();
+            this.fdgRpt = new BrironexFlexGrid();
             this.fdgRpt.AllowEditing = false;
             // Merging by nodes and Tree.Column = 1 let group rows in the tree column merge across,
             // so grouped reports show one caption per group.
@@ -41,9 +41,9 @@ namespace Trekker07
             this.fdgRpt.TabIndex = 5;
             this.fdgRpt.Tree.Column = 1;
             this.fdgRpt.BeforeDoubleClick += new C1.Win.C1FlexGrid.BeforeMouseDownEventHandler(this.fdgRpt_BeforeDoubleClick);
-            // CallDoubleClick is the SwilFlexGrid's own event, wired alongside BeforeDoubleClick,
+            // CallDoubleClick is the BrironexFlexGrid's own event, wired alongside BeforeDoubleClick,
             // so both handlers take part in drill-down.
-            this.fdgRpt.CallDoubleClick += new SwilFlexGrid.MyEventHandlerOnDoubliCkick(this.fdgRpt_CallDoubleClick);
+            this.fdgRpt.CallDoubleClick += new BrironexFlexGrid.MyEventHandlerOnDoubliCkick(this.fdgRpt_CallDoubleClick);
             this.fdgRpt.OwnerDrawCell += new C1.Win.C1FlexGrid.OwnerDrawCellEventHandler(this.fdgRpt_OwnerDrawCell);
             this.fdgRpt.BeforeSort += new C1.Win.C1FlexGrid.SortColEventHandler(this.fdgRpt_BeforeSort);
             this.fdgRpt.MouseDown += new System.Windows.Forms.MouseEventHandler(this.fdgRpt_MouseDown);
@@ -60,7 +60,7 @@ namespace Trekker07
         /// </summary>
         private void CreateAnalysisControls()
         {
-            this.olapRpt = new SwilOLAPPage();
+            this.olapRpt = new BrironexOLAPPage();
             // MaxItems of -1 is passed to the OLAP engine in place of a positive cap on value
             // fields.
             this.olapRpt.OlapEngine.ValueFields.MaxItems = -1 ;
@@ -84,25 +84,25 @@ namespace Trekker07
             // None.
             tsbTotalRows = new RibbonSplitButton("Total Rows");
             tsbTotalCols = new RibbonSplitButton("Total Columns");
-            btnShowZeros = new SwilRibbonToggleButton();
+            btnShowZeros = new BrironexRibbonToggleButton();
             btnShowZeros.Text = "Show Zeros";
             btnShowZeros.Click += new System.EventHandler(this.btnShowZeros_Click);
-            btnRowGrandTotals = new SwilRibbonToggleButton();
+            btnRowGrandTotals = new BrironexRibbonToggleButton();
             btnRowGrandTotals.Text = "Grand Totals";
             btnRowGrandTotals.Click += new System.EventHandler(this.btnRowGrandTotals_Click);
-            btnRowSubtotals = new SwilRibbonToggleButton();
+            btnRowSubtotals = new BrironexRibbonToggleButton();
             btnRowSubtotals.Text = "Subtotals";
             btnRowSubtotals.Click += new System.EventHandler(this.btnRowSubtotals_Click);
-            btnRowNoTotals = new SwilRibbonToggleButton();
+            btnRowNoTotals = new BrironexRibbonToggleButton();
             btnRowNoTotals.Text = "None";
             btnRowNoTotals.Click += new System.EventHandler(this.btnRowNoTotals_Click);
-            btnColGrandTotals = new SwilRibbonToggleButton();
+            btnColGrandTotals = new BrironexRibbonToggleButton();
             btnColGrandTotals.Text = "Grand Totals";
             btnColGrandTotals.Click += new System.EventHandler(this.btnColGrandTotals_Click);
-            btnColSubtotals = new SwilRibbonToggleButton();
+            btnColSubtotals = new BrironexRibbonToggleButton();
             btnColSubtotals.Text = "Subtotals";
             btnColSubtotals.Click += new System.EventHandler(this.btnColSubtotals_Click);
-            btnColNoTotals = new SwilRibbonToggleButton();
+            btnColNoTotals = new BrironexRibbonToggleButton();
             btnColNoTotals.Text = "None";
             btnColNoTotals.Click += new System.EventHandler(this.btnColNoTotals_Click);
             //
@@ -123,29 +123,29 @@ namespace Trekker07
             //
             lblBlank1 = new RibbonLabel();
             lblBlank2 = new RibbonLabel();
-            btnOpen = new SwilButtonHost();
+            btnOpen = new BrironexButtonHost();
             btnOpen.Width = 60;
             btnOpen.Text = "Open";
             btnOpen.Click += new System.EventHandler(btnOpen_Click);
-            btnRemove = new SwilButtonHost();
+            btnRemove = new BrironexButtonHost();
             btnRemove.Width = 60;
             btnRemove.Text = "Remove";
             btnRemove.Click += new System.EventHandler(btnRemove_Click);
             // This combo lists saved layouts. Its BeforeDropDown handler runs each time it opens,
             // so it can refill the list first.
-            cboOpen = new SwilComboBoxHost("cboOpen", "", 0, 165,true );
-            cboOpen.Control.ComboBox.BeforeDropDown += new SwilComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
+            cboOpen = new BrironexComboBoxHost("cboOpen", "", 0, 165,true );
+            cboOpen.Control.ComboBox.BeforeDropDown += new BrironexComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
             txtSave = new RibbonTextBox();
             txtSave.TextAreaWidth = 160;
-            btnSave = new SwilButtonHost();
+            btnSave = new BrironexButtonHost();
             btnSave.Width = 60;
             btnSave.Text = "Save";
             btnSave.Click += new System.EventHandler(btnSave_Click);
-            btnExport = new SwilButtonHost();
+            btnExport = new BrironexButtonHost();
             btnExport.Width = 60;
             btnExport.Text = "Export";
             btnExport.Click += new System.EventHandler(btnExport_Click);
-            btnImport = new SwilButtonHost();
+            btnImport = new BrironexButtonHost();
             btnImport.Width = 60;
             btnImport.Text = "Import";
             btnImport.Click += new System.EventHandler(btnImport_Click);
@@ -207,10 +207,10 @@ namespace Trekker07
             if (!olapRpt.OlapGrid.Selection.IsSingleCell)
             {
                 _Count = olapRpt.OlapGrid.Aggregate(AggregateEnum.Count, olapRpt.OlapGrid.Selection);
-                // The average is rounded by SwilConvert.Round before display, while the count is
+                // The average is rounded by BrironexConvert.Round before display, while the count is
                 // shown unrounded.
-                _Avg = SwilConvert.Round(olapRpt.OlapGrid.Aggregate(AggregateEnum.Average, olapRpt.OlapGrid.Selection));
-                olapRpt.LabelSelection.Text = olapRpt.LabelSelection.Text + ", Count = " + SwilConvert.ToString(_Count)+  ", Avgerage = " + SwilConvert.ToString(_Avg);
+                _Avg = BrironexConvert.Round(olapRpt.OlapGrid.Aggregate(AggregateEnum.Average, olapRpt.OlapGrid.Selection));
+                olapRpt.LabelSelection.Text = olapRpt.LabelSelection.Text + ", Count = " + BrironexConvert.ToString(_Count)+  ", Avgerage = " + BrironexConvert.ToString(_Avg);
             }
         }
     }

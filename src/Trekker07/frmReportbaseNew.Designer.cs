@@ -1,6 +1,6 @@
 namespace Trekker07
 {
-    using SwilControls;
+    using BrironexControls;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -22,83 +22,83 @@ namespace Trekker07
 
             this.dlgSave = new System.Windows.Forms.SaveFileDialog();
 
-            this.CTMSRptBase = new SwilControls.SwilContextMenuStrip(
+            this.CTMSRptBase = new BrironexControls.BrironexContextMenuStrip(
                  this.components,
                 "CTMSRptBase", 151, 158);
 
-            this.CTMSItemPreview = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemPreview = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemPreview",
                 "Preview", 155, 22);
 
-            this.CTMSItemPrint = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemPrint = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemPrint",
                 "Print", 155, 22);
 
-            this.CTMSItemPrintTemplate = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemPrintTemplate = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemPrintTemplate",
                 "PrintTemplate", 155, 22);
 
-            this.CTMSItemSetColumn = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemSetColumn = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemSetColumn",
                 "Set Grid layout", 155, 22);
 
-            this.CTMSItemEmail = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemEmail = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemEmail",
                 "Email", 155, 22);
 
-            this.CTMSItemExport = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemExport = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemExport",
                 "Export", 155, 22);
 
-            this.CTMSItemExcel = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemExcel = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemExcel",
                 "Excel(.xls)", 160, 22);
 
-            this.CTMSItemExcelx = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemExcelx = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemExcelx",
                 "Excel(.xlsx)", 160, 22);
 
-            this.CTMSItemText = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemText = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemText",
                 "Text", 160, 22);
 
-            this.CTMSItemPdf = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemPdf = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemPdf",
                 "PDF", 160, 22);
 
-            this.CTMSItemHTML = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemHTML = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemHTML",
                 "HTML", 160, 22);
 
-            this.CTMSItemXML = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemXML = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemXML",
                 "XML", 160, 22);
 
-            this.CTMSItemRTF = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemRTF = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemRTF",
                 "RTF", 160, 22);
 
-            this.CTMSItemAdvanceOption = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemAdvanceOption = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemAdvanceOption",
                 "Advance Option", 160, 22);
 
-            this.CTMSItemGraph = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemGraph = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemGraph",
                 "Graph", 155, 22);
 
-            this.CTMSItemLayout = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemLayout = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemLayout",
                 "Save Layout", 155, 22);
 
-            this.CTMSItemExit = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemExit = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemExit",
                 "Exit", 155, 22);
 
-            this.CTMSItemFind = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemFind = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemFind",
                 "Find", 155, 22);
 
-            this.CTMSItemRemove = new SwilControls.SwilToolStripMenuItem(
+            this.CTMSItemRemove = new BrironexControls.BrironexToolStripMenuItem(
                 "CTMSItemRemove",
                 "Remove Row", 155, 22);
 
@@ -106,111 +106,111 @@ namespace Trekker07
 
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
 
-            this.lblFooter = new SwilControls.SwilLabel(components, 221, 400, 56, 13, "swilLabel1", "lblFooter");
+            this.lblFooter = new BrironexControls.BrironexLabel(components, 221, 400, 56, 13, "swilLabel1", "lblFooter");
 
-            this.sbRptBase = new SwilControls.SwilStatusBar("sbRptBase");
+            this.sbRptBase = new BrironexControls.BrironexStatusBar("sbRptBase");
             
             this.rbnpbRptBase = new C1.Win.C1Ribbon.RibbonProgressBar();
 
-            this.rgbDateRange = new SwilControls.SwilRibbonGroup("rgbDateRange", "Date Range", false);
+            this.rgbDateRange = new BrironexControls.BrironexRibbonGroup("rgbDateRange", "Date Range", false);
 
             this.dtpFromDate = new C1.Win.C1Ribbon.RibbonDatePicker();
        
             this.dtpToDate = new C1.Win.C1Ribbon.RibbonDatePicker();
 
-            this.rgb5 = new SwilControls.SwilRibbonGroup("rgb5", "", false);
+            this.rgb5 = new BrironexControls.BrironexRibbonGroup("rgb5", "", false);
 
-            this.rgb6 = new SwilControls.SwilRibbonGroup("rgb6", "", false);
+            this.rgb6 = new BrironexControls.BrironexRibbonGroup("rgb6", "", false);
 
-            this.rgbQuery = new SwilControls.SwilRibbonGroup("rgbQuery", "", false);
-            this.ribbonLabel1 = new SwilControls.SwilRibbonLabel("ribbonLabel4", "");
-            this.chkShowVirtual = new SwilControls.SwilCheckBoxHost("chkShowVirtual", "Virtual Product", false);
-            this.ribbonLabel2 = new SwilControls.SwilRibbonLabel("ribbonLabel2", "");
+            this.rgbQuery = new BrironexControls.BrironexRibbonGroup("rgbQuery", "", false);
+            this.ribbonLabel1 = new BrironexControls.BrironexRibbonLabel("ribbonLabel4", "");
+            this.chkShowVirtual = new BrironexControls.BrironexCheckBoxHost("chkShowVirtual", "Virtual Product", false);
+            this.ribbonLabel2 = new BrironexControls.BrironexRibbonLabel("ribbonLabel2", "");
             this.cboLocation = new Trekker07.Custom_Controls.cboLocationHost("cboLocation", "Location", 70, 150, false, false);
-            this.cboReportType = new SwilControls.SwilComboBoxHost("cboReportType", "Report Type", 71, 150, false);
+            this.cboReportType = new BrironexControls.BrironexComboBoxHost("cboReportType", "Report Type", 71, 150, false);
 
-            this.rgb1 = new SwilControls.SwilRibbonGroup("rgb1", "", false);
+            this.rgb1 = new BrironexControls.BrironexRibbonGroup("rgb1", "", false);
 
-            this.rgb2 = new SwilControls.SwilRibbonGroup("rgb2", "", false);
+            this.rgb2 = new BrironexControls.BrironexRibbonGroup("rgb2", "", false);
 
-            this.rgb3 = new SwilControls.SwilRibbonGroup("rgb3", "", false);
+            this.rgb3 = new BrironexControls.BrironexRibbonGroup("rgb3", "", false);
 
-            this.rgb4 = new SwilControls.SwilRibbonGroup("rgb4", "", false);
+            this.rgb4 = new BrironexControls.BrironexRibbonGroup("rgb4", "", false);
 
-            this.rgbButtons = new SwilControls.SwilRibbonGroup("rgbButtons", "", false);
-            this.btnProduct = new SwilControls.SwilButtonHost("btnProduct", "Product", false) { Width = 70 };
-            this.btnCustomer = new SwilControls.SwilButtonHost("btnCustomer", "Customer", false) { Width = 70 };
-            this.btnManufacturer = new SwilControls.SwilButtonHost("btnManufacturer", "Manufacturer", false) { Width = 90 };
-            this.btnAccounts = new SwilControls.SwilButtonHost("btnAccounts", "Accounts", false) { Width = 70 };
-            this.btnReferBy = new SwilControls.SwilButtonHost("btnReferBy", "Refer By", false) { Width = 70 };
+            this.rgbButtons = new BrironexControls.BrironexRibbonGroup("rgbButtons", "", false);
+            this.btnProduct = new BrironexControls.BrironexButtonHost("btnProduct", "Product", false) { Width = 70 };
+            this.btnCustomer = new BrironexControls.BrironexButtonHost("btnCustomer", "Customer", false) { Width = 70 };
+            this.btnManufacturer = new BrironexControls.BrironexButtonHost("btnManufacturer", "Manufacturer", false) { Width = 90 };
+            this.btnAccounts = new BrironexControls.BrironexButtonHost("btnAccounts", "Accounts", false) { Width = 70 };
+            this.btnReferBy = new BrironexControls.BrironexButtonHost("btnReferBy", "Refer By", false) { Width = 70 };
             this.btnSeries = new Trekker07.Custom_Controls.btnSeriesFilterHost("btnSeries", "Series", false) { Width = 70 };
             this.btnSalesPerson = new Trekker07.Custom_Controls.btnSalesPersonFilterHost("btnSalesPerson", "Sales Person", false) { Width = 78 };
-            this.btnVendor = new SwilControls.SwilButtonHost("btnVendor", "Vendor", false) { Width = 70 };
+            this.btnVendor = new BrironexControls.BrironexButtonHost("btnVendor", "Vendor", false) { Width = 70 };
 
-            this.rgbView = new SwilControls.SwilRibbonGroup("rgbView", "", true);
+            this.rgbView = new BrironexControls.BrironexRibbonGroup("rgbView", "", true);
 
-            this.btnView = new SwilControls.SwilRibbonButton(
+            this.btnView = new BrironexControls.BrironexRibbonButton(
                 "btnView", "View",
                 "Alt+W", "View(<i><u>Alt+W</u></i>)",
                 C1.Win.C1Ribbon.TextImageRelation.TextBeneathImage,
                 ReportBase.Resources.FormView,
                 ReportBase.Resources.FormView);
 
-            this.btnFind = new SwilControls.SwilRibbonButton(
+            this.btnFind = new BrironexControls.BrironexRibbonButton(
                 "btnFind", "Find",
                 "Alt+F", "Find(<i><u>Alt+F</u></i>)",
                 ReportBase.Resources.Find,
                 ReportBase.Resources.Find);
 
-            this.btnInfo = new SwilControls.SwilRibbonButton(
+            this.btnInfo = new BrironexControls.BrironexRibbonButton(
                 "btnInfo", "",
                 "Alt+I", "Information(<i><u>Alt+I</u></i>))",
                 ((System.Drawing.Image)(resources.GetObject("btnInfo.SmallImage"))),
                 ((System.Drawing.Image)(resources.GetObject("btnInfo.SmallImage"))));
 
-            this.btnExit = new SwilControls.SwilRibbonButton(
+            this.btnExit = new BrironexControls.BrironexRibbonButton(
                 "btnExit", "",
                 "", "Exit",
                 ReportBase.Resources.Exit,
                 ReportBase.Resources.Exit);
 
-            this.tsbPrint = new SwilControls.SwilRibbonButton(
+            this.tsbPrint = new BrironexControls.BrironexRibbonButton(
                 "tsbPrint", "Print",
                 "Alt+P", "Print the Report(<i><u>Alt+P</u></i>)",
                 ReportBase.Resources.Print1,
                 ReportBase.Resources.Print1);
 
-            this.tsbPrintTemplate = new SwilControls.SwilRibbonButton(
+            this.tsbPrintTemplate = new BrironexControls.BrironexRibbonButton(
                 "tsbPrintTemplate", "Print Template",
                 "Alt+N", "Print Template(<i><u>Alt+N</u></i>)",
                 ReportBase.Resources.New21,
                 ReportBase.Resources.New21);
 
-            this.tsbPreview = new SwilControls.SwilRibbonButton(
+            this.tsbPreview = new BrironexControls.BrironexRibbonButton(
                 "tsbPreview", "Preview",
                 "Alt+V", "Preview The Report(<i><u>Alt+V</u></i>)",
                 ReportBase.Resources.Preview,
                 ReportBase.Resources.Preview);
 
-            this.tsbSaveColumn = new SwilControls.SwilRibbonButton(
+            this.tsbSaveColumn = new BrironexControls.BrironexRibbonButton(
                 "tsbSaveColumn", "Save Layout",
                 "Alt+L", "Save Layout(<i><u>Alt+L</u></i>)",
                 ReportBase.Resources.SaveLayout,
                 ReportBase.Resources.SaveLayout);
 
-            this.tsbSetGridLayout = new SwilControls.SwilRibbonButton(
+            this.tsbSetGridLayout = new BrironexControls.BrironexRibbonButton(
                 "tsbSetGridLayout", "Set Grid Layout",
                 "Alt+G", "Set Grid Layout(<i><u>Alt+G</u></i>)",
                 ReportBase.Resources.SetGridLayout,
                 ReportBase.Resources.SetGridLayout);
 
-            this.tsbPrintOption = new SwilControls.SwilRibbonButton(
+            this.tsbPrintOption = new BrironexControls.BrironexRibbonButton(
                 "tsbPrintOption", "Print Option",
                 "Alt+O", "Print Option(<i><u>Alt+O</u></i>)",
                 ReportBase.Resources.PrintOptions,
                 ReportBase.Resources.PrintOptions);
 
-            this.tsbEmail = new SwilControls.SwilRibbonButton(
+            this.tsbEmail = new BrironexControls.BrironexRibbonButton(
                     "tsbEmail", "Email",
                     "Alt+A", "Email(<i><u>Alt+A</u></i>)",
                     ReportBase.Resources.CancelChanges,
@@ -218,39 +218,39 @@ namespace Trekker07
 
             this.tsbExport = new C1.Win.C1Ribbon.RibbonSplitButton();
 
-            this.tsbExportExcel = new SwilControls.SwilRibbonButton("tsbExportExcel", "Excel(.xls)", "", "");
+            this.tsbExportExcel = new BrironexControls.BrironexRibbonButton("tsbExportExcel", "Excel(.xls)", "", "");
 
-            this.tsbExportExcelx = new SwilControls.SwilRibbonButton("tsbExportExcelx", "Excel(.xlsx)", "", "");
+            this.tsbExportExcelx = new BrironexControls.BrironexRibbonButton("tsbExportExcelx", "Excel(.xlsx)", "", "");
 
-            this.tsbExportText = new SwilControls.SwilRibbonButton("tsbExportText", "Text", "", "");
+            this.tsbExportText = new BrironexControls.BrironexRibbonButton("tsbExportText", "Text", "", "");
 
-            this.tsbExportPDF = new SwilControls.SwilRibbonButton("tsbExportPDF", "PDF", "", "");
+            this.tsbExportPDF = new BrironexControls.BrironexRibbonButton("tsbExportPDF", "PDF", "", "");
 
-            this.tsbExportHTML = new SwilControls.SwilRibbonButton("tsbExportHTML", "HTML", "", "");
+            this.tsbExportHTML = new BrironexControls.BrironexRibbonButton("tsbExportHTML", "HTML", "", "");
 
-            this.tsbExportXML = new SwilControls.SwilRibbonButton("tsbExportXML", "XML", "", "");
+            this.tsbExportXML = new BrironexControls.BrironexRibbonButton("tsbExportXML", "XML", "", "");
 
-            this.tsbExportRTF = new SwilControls.SwilRibbonButton("tsbExportRTF", "RTF", "", "");
+            this.tsbExportRTF = new BrironexControls.BrironexRibbonButton("tsbExportRTF", "RTF", "", "");
 
-            this.tsbExportAdvanceOptions = new SwilControls.SwilRibbonButton("tsbExportAdvanceOptions", "Advance Options", "", "");
+            this.tsbExportAdvanceOptions = new BrironexControls.BrironexRibbonButton("tsbExportAdvanceOptions", "Advance Options", "", "");
 
-            this.rtabView = new SwilControls.SwilRibbonTab("rtabView", "&2.View");
+            this.rtabView = new BrironexControls.BrironexRibbonTab("rtabView", "&2.View");
 
-            this.tsRptBase = new SwilControls.SwilRibbonGroup("tsRptBase", "", true);
+            this.tsRptBase = new BrironexControls.BrironexRibbonGroup("tsRptBase", "", true);
 
-            this.rbtnFind = new SwilControls.SwilRibbonButton(
+            this.rbtnFind = new BrironexControls.BrironexRibbonButton(
                 "rbtnFind", "Find",
                 "Alt+F", "Find (<i><u>Alt+F</u></i>)",
                 ReportBase.Resources.Find,
                 ReportBase.Resources.Find);
 
-            this.pbRpt = new SwilControls.SwilProgressBar(this.components);
+            this.pbRpt = new BrironexControls.BrironexProgressBar(this.components);
 
             this.dtpDateModified1 = new C1.Win.C1Ribbon.RibbonDatePicker();
 
-            this.txtSeries2 = new SwilControls.SwilRibbonTextBox("txtSeries2", "", -1, 80, false);
+            this.txtSeries2 = new BrironexControls.BrironexRibbonTextBox("txtSeries2", "", -1, 80, false);
 
-            this.txtEntry2 = new SwilControls.SwilRibbonTextBox("txtEntry2", "", -1, 80, false);
+            this.txtEntry2 = new BrironexControls.BrironexRibbonTextBox("txtEntry2", "", -1, 80, false);
 
             this.btnProduct.ToolTip = "Product Filter";
             this.btnCustomer.ToolTip = "Customer Filter";
@@ -264,23 +264,23 @@ namespace Trekker07
             this.rsbUpload.LargeImage = ReportBase.Resources.OpenVoucher;
             this.rsbUpload.SmallImage = ReportBase.Resources.OpenVoucher;
 
-            this.rbtnUploadExcel = new SwilControls.SwilRibbonButton("rbtnUploadExcel", "Excel(.xls)", "", "");
+            this.rbtnUploadExcel = new BrironexControls.BrironexRibbonButton("rbtnUploadExcel", "Excel(.xls)", "", "");
 
-            this.rbtnUploadExcelx = new SwilControls.SwilRibbonButton("rbtnUploadExcelx", "Excel(.xlsx)", "", "");
+            this.rbtnUploadExcelx = new BrironexControls.BrironexRibbonButton("rbtnUploadExcelx", "Excel(.xlsx)", "", "");
 
-            this.rbtnUploadXML = new SwilControls.SwilRibbonButton("rbtnUploadXML", "XML", "", "");
+            this.rbtnUploadXML = new BrironexControls.BrironexRibbonButton("rbtnUploadXML", "XML", "", "");
 
-            this.rbtnUploadRTF = new SwilControls.SwilRibbonButton("rbtnUploadRTF", "RTF", "", "");
+            this.rbtnUploadRTF = new BrironexControls.BrironexRibbonButton("rbtnUploadRTF", "RTF", "", "");
 
-            this.rbtnUploadPDF = new SwilControls.SwilRibbonButton("rbtnUploadPDF", "PDF", "", "");
+            this.rbtnUploadPDF = new BrironexControls.BrironexRibbonButton("rbtnUploadPDF", "PDF", "", "");
 
-            this.rbtnUploadHTML = new SwilControls.SwilRibbonButton("rbtnUploadHTML", "HTML", "", "");
+            this.rbtnUploadHTML = new BrironexControls.BrironexRibbonButton("rbtnUploadHTML", "HTML", "", "");
 
-            this.rgbFormat = new SwilControls.SwilRibbonGroup("rgbFormat", "Print/Preview Report in Format");
+            this.rgbFormat = new BrironexControls.BrironexRibbonGroup("rgbFormat", "Print/Preview Report in Format");
 
             this.cboFormat = new Trekker07.Custom_Controls.cboPrintFormatHost("cboFormat", "Format File", 60, 150, true);
 
-            this.rbtnPrintFormat = new SwilControls.SwilRibbonButton(
+            this.rbtnPrintFormat = new BrironexControls.BrironexRibbonButton(
                 "rbtnPrintFormat", "Print ",
                 "Ctrl+F", "Print Format(<i><u>Ctrl+F</u></i>)",
                 C1.Win.C1Ribbon.TextImageRelation.TextBeneathImage,
@@ -288,7 +288,7 @@ namespace Trekker07
                 ReportBase.Resources.ChangeTaxType);
             this.rbtnPrintFormat.Click += new System.EventHandler(this.rbtnPrintFormat_Click);
 
-            this.rbtnPreviewFormat = new SwilControls.SwilRibbonButton(
+            this.rbtnPreviewFormat = new BrironexControls.BrironexRibbonButton(
                 "rbtnPreviewFormat", "Preview ",
                 "Ctrl+E", "Preview Format(<i><u>Ctrl+E</u></i>)",
                 C1.Win.C1Ribbon.TextImageRelation.TextBeneathImage,
@@ -296,7 +296,7 @@ namespace Trekker07
                 ReportBase.Resources.Ctrl_I);
             this.rbtnPreviewFormat.Click += new System.EventHandler(this.rbtnPreviewFormat_Click);
 
-            this.rbtnSetFormat = new SwilControls.SwilRibbonButton(
+            this.rbtnSetFormat = new BrironexControls.BrironexRibbonButton(
                 "rbtnSetFormat", "Set Format",
                 "Ctrl+G", "Set Format(<i><u>Ctrl+G</u></i>)",
                  C1.Win.C1Ribbon.TextImageRelation.TextBeneathImage,
@@ -304,7 +304,7 @@ namespace Trekker07
                 ReportBase.Resources.Ctrl_S);
             this.rbtnSetFormat.Click += new System.EventHandler(this.rbtnSetFormat_Click);
 
-            this.rbtnPrintChart = new SwilControls.SwilRibbonButton(
+            this.rbtnPrintChart = new BrironexControls.BrironexRibbonButton(
                 "rbtnPrintChart", "Print Chart",
                 "Alt+C", "Print Chart(<i><u>Alt+C</u></i>)",
                 ReportBase.Resources.CancelEntry,
@@ -331,193 +331,193 @@ namespace Trekker07
 
             this.tsbPalette = new C1.Win.C1Ribbon.RibbonSplitButton("Palette");
 
-            this.btnShowTitle = new SwilControls.SwilRibbonToggleButton();
+            this.btnShowTitle = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnShowTitle.Text = "Show Title";
 
             this.btnShowTitle.Click += new EventHandler(this.btnShowTitle_Click);
 
-            this.btnShowGridLines = new SwilControls.SwilRibbonToggleButton();
+            this.btnShowGridLines = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnShowGridLines.Text = "Show Gridlines";
 
             this.btnShowGridLines.Click += new EventHandler(this.btnShowGridLines_Click);
 
-            this.btnStacked = new SwilControls.SwilRibbonToggleButton();
+            this.btnStacked = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnStacked.Text = "Stacked";
 
             this.btnStacked.Click += new EventHandler(this.btnStacked_Click);
 
-            this.btnTotalOnly = new SwilControls.SwilRibbonToggleButton();
+            this.btnTotalOnly = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnTotalOnly.Text = "Totals Only";
 
             this.btnTotalOnly.Click += new EventHandler(this.btnTotalOnly_Click);
 
-            this.btnChartBar = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartBar = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartBar.Text = "Bar";
 
             this.btnChartBar.Click += new EventHandler(this.btnChartBar_Click);
 
-            this.btnChartColumn = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartColumn = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartColumn.Text = "Column";
 
             this.btnChartColumn.Click += new EventHandler(this.btnChartColumn_Click);
 
-            this.btnChartArea = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartArea = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartArea.Text = "Area";
 
             this.btnChartArea.Click += new EventHandler(this.btnChartArea_Click);
 
-            this.btnChartLine = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartLine = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartLine.Text = "Line";
 
             this.btnChartLine.Click += new EventHandler(this.btnChartLine_Click);
 
-            this.btnChartScatter = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartScatter = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartScatter.Text = "Scatter";
 
             this.btnChartScatter.Click += new EventHandler(this.btnChartScatter_Click);
 
-            this.btnChartPie = new SwilControls.SwilRibbonToggleButton();
+            this.btnChartPie = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnChartPie.Text = "Pie";
 
             this.btnChartPie.Click += new EventHandler(this.btnChartPie_Click);
 
-            this.btnStanderd = new SwilControls.SwilRibbonToggleButton();
+            this.btnStanderd = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnStanderd.Text = "Standard";
 
             this.btnStanderd.Click += new EventHandler(this.btnStanderd_Click);
 
-            this.btnOffice = new SwilControls.SwilRibbonToggleButton();
+            this.btnOffice = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnOffice.Text = "Office";
 
             this.btnOffice.Click += new EventHandler(this.btnOffice_Click);
 
-            this.btnGrayScale = new SwilControls.SwilRibbonToggleButton();
+            this.btnGrayScale = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnGrayScale.Text = "GrayScale";
 
             this.btnGrayScale.Click += new EventHandler(this.btnGrayScale_Click);
 
-            this.btnApex = new SwilControls.SwilRibbonToggleButton();
+            this.btnApex = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnApex.Text = "Apex";
 
             this.btnApex.Click += new EventHandler(this.btnApex_Click);
 
-            this.btnAspect = new SwilControls.SwilRibbonToggleButton();
+            this.btnAspect = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnAspect.Text = "Aspect";
 
             this.btnAspect.Click += new EventHandler(this.btnAspect_Click);
 
-            this.btnCivic = new SwilControls.SwilRibbonToggleButton();
+            this.btnCivic = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnCivic.Text = "Civic";
 
             this.btnCivic.Click += new EventHandler(this.btnCivic_Click);
 
-            this.btnConcourse = new SwilControls.SwilRibbonToggleButton();
+            this.btnConcourse = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnConcourse.Text = "Concourse";
 
             this.btnConcourse.Click += new EventHandler(this.btnConcourse_Click);
 
-            this.btnEquity = new SwilControls.SwilRibbonToggleButton();
+            this.btnEquity = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnEquity.Text = "Equity";
 
             this.btnEquity.Click += new EventHandler(this.btnEquity_Click);
 
-            this.btnFlow = new SwilControls.SwilRibbonToggleButton();
+            this.btnFlow = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnFlow.Text = "Flow";
 
             this.btnFlow.Click += new EventHandler(this.btnFlow_Click);
 
-            this.btnFoundry = new SwilControls.SwilRibbonToggleButton();
+            this.btnFoundry = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnFoundry.Text = "Foundry";
 
             this.btnFoundry.Click += new EventHandler(this.btnFoundry_Click);
 
-            this.btnMedian = new SwilControls.SwilRibbonToggleButton();
+            this.btnMedian = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnMedian.Text = "Median";
 
             this.btnMedian.Click += new EventHandler(this.btnMedian_Click);
 
-            this.btnMetro = new SwilControls.SwilRibbonToggleButton();
+            this.btnMetro = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnMetro.Text = "Metro";
 
             this.btnMetro.Click += new EventHandler(this.btnMetro_Click);
 
-            this.btnModule = new SwilControls.SwilRibbonToggleButton();
+            this.btnModule = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnModule.Text = "Module";
 
             this.btnModule.Click += new EventHandler(this.btnModule_Click);
 
-            this.btnOpulent = new SwilControls.SwilRibbonToggleButton();
+            this.btnOpulent = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnOpulent.Text = "Opulent";
 
             this.btnOpulent.Click += new EventHandler(this.btnOpulent_Click);
 
-            this.btnOriel = new SwilControls.SwilRibbonToggleButton();
+            this.btnOriel = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnOriel.Text = "Oriel";
 
             this.btnOriel.Click += new EventHandler(this.btnOriel_Click);
 
-            this.btnOrigin = new SwilControls.SwilRibbonToggleButton();
+            this.btnOrigin = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnOrigin.Text = "Origin";
 
             this.btnOrigin.Click += new EventHandler(this.btnOrigin_Click);
 
-            this.btnPaper = new SwilControls.SwilRibbonToggleButton();
+            this.btnPaper = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnPaper.Text = "Paper";
 
             this.btnPaper.Click += new EventHandler(this.btnPaper_Click);
 
-            this.btnSolstice = new SwilControls.SwilRibbonToggleButton();
+            this.btnSolstice = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnSolstice.Text = "Solstice";
 
             this.btnSolstice.Click += new EventHandler(this.btnSolstice_Click);
 
-            this.btnTechnic = new SwilControls.SwilRibbonToggleButton();
+            this.btnTechnic = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnTechnic.Text = "Technic";
 
             this.btnTechnic.Click += new EventHandler(this.btnTechnic_Click);
 
-            this.btnTrek = new SwilControls.SwilRibbonToggleButton();
+            this.btnTrek = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnTrek.Text = "Trek";
 
             this.btnTrek.Click += new EventHandler(this.btnTrek_Click);
 
-            this.btnUrban = new SwilControls.SwilRibbonToggleButton();
+            this.btnUrban = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnUrban.Text = "Urban";
 
             this.btnUrban.Click += new EventHandler(this.btnUrban_Click);
 
-            this.btnVerve = new SwilControls.SwilRibbonToggleButton();
+            this.btnVerve = new BrironexControls.BrironexRibbonToggleButton();
 
             this.btnVerve.Text = "Verve";
 

@@ -11,7 +11,7 @@ using C1.Win.C1Report;
 using GeneralClass;
 using SystemClass;
 using wsTrekkerWinServices;
-using SwilControls;
+using BrironexControls;
 using BaseForms;
 
 namespace Trekker07
@@ -52,7 +52,7 @@ namespace Trekker07
             //  
             //  Combobox And Controls event handlers
             //
-            cboReportType.Control.ComboBox.SelectionChangeCommit += new SwilComboBox.MyEventHandlerSelectedValueChanged(cboReportType_SelectionChangeCommitted);
+            cboReportType.Control.ComboBox.SelectionChangeCommit += new BrironexComboBox.MyEventHandlerSelectedValueChanged(cboReportType_SelectionChangeCommitted);
             cboReportType.Control.ComboBox.DropDownStyle = ComboStyleEnum.DropdownList;
             
             dtGraph = new DataTable();
@@ -99,8 +99,8 @@ namespace Trekker07
             DataRow drColumnRights = General.gbldsRights.Tables[0].Rows.Find(1);
             if (drColumnRights != null)
             {
-                tsbSetGridLayout.Enabled = !SwilConvert.ToBoolean(drColumnRights["RightNoAccess"]);
-                CTMSItemSetColumn.Enabled = !SwilConvert.ToBoolean(drColumnRights["RightNoAccess"]);
+                tsbSetGridLayout.Enabled = !BrironexConvert.ToBoolean(drColumnRights["RightNoAccess"]);
+                CTMSItemSetColumn.Enabled = !BrironexConvert.ToBoolean(drColumnRights["RightNoAccess"]);
             }
             //
             //  Date Validation and controls Visibility
@@ -117,13 +117,13 @@ namespace Trekker07
             SetFormLoad();
             // The form's Tag is used as its menu ID to look up the user's rights. The Tag must
             // convert to a number.
-            drUserRights = (DataRow)General.gbldsRights.Tables[0].Rows.Find(SwilConvert.ToInt64(this.Tag));
+            drUserRights = (DataRow)General.gbldsRights.Tables[0].Rows.Find(BrironexConvert.ToInt64(this.Tag));
             if (drUserRights != null)
             {
                 // One right, RightLockPrint, controls e-mail, export and upload together.
-                tsbEmail.Enabled = CTMSItemEmail.Enabled = SwilConvert.ToBoolean(drUserRights["RightLockPrint"]);
-                tsbExport.Enabled = CTMSItemExport.Enabled = SwilConvert.ToBoolean(drUserRights["RightLockPrint"]);
-                rsbUpload.Enabled = SwilConvert.ToBoolean(drUserRights["RightLockPrint"]);
+                tsbEmail.Enabled = CTMSItemEmail.Enabled = BrironexConvert.ToBoolean(drUserRights["RightLockPrint"]);
+                tsbExport.Enabled = CTMSItemExport.Enabled = BrironexConvert.ToBoolean(drUserRights["RightLockPrint"]);
+                rsbUpload.Enabled = BrironexConvert.ToBoolean(drUserRights["RightLockPrint"]);
             }
 
             //

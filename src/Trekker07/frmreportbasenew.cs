@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using BaseForms;
-using SwilControls;
+using BrironexControls;
 using System.Resources;
 using C1.Win.C1Report;
 using C1.Win.C1FlexGrid;
@@ -266,12 +266,12 @@ namespace Trekker07
         /// bytes to a printer that reads escape sequences. They should not end up in exported,
         /// e-mailed or displayed text, where they would show as stray characters.
         /// </summary>
-        private string COMP = SwilConvert.ToString('\u001B') + SwilConvert.ToString('\u000F');
+        private string COMP = BrironexConvert.ToString('\u001B') + BrironexConvert.ToString('\u000F');
         /// <summary>
         /// This one ends with a NUL character. Some string and file handling treats NUL as a
         /// terminator, so it must be written as raw bytes rather than through such code.
         /// </summary>
-        private string COMP_OFF = SwilConvert.ToString('\u001B') + "!" + SwilConvert.ToString('\0');
+        private string COMP_OFF = BrironexConvert.ToString('\u001B') + "!" + BrironexConvert.ToString('\0');
 
         #region "Context Menu"
 
@@ -280,26 +280,26 @@ namespace Trekker07
         //Component Name    :   CTMSRptBase
         //Type              :   ContextMenuStrip
         //
-        public SwilControls.SwilContextMenuStrip CTMSRptBase;            //      ContextMenu Strip on FlexGrid
-        private SwilControls.SwilToolStripMenuItem CTMSItemPreview;   //          Preview BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemPrint;     //          Print BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemPrintTemplate; //        PrintTempate BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemEmail;     //        Email BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemExport;    //        Export BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemExcel;     //          Excel BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemExcelx;     //          Excel BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemText;      //          Text BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemPdf;       //          PDF BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemHTML; //         HTML BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemAdvanceOption; //Advanced Options BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemGraph;              //     Graph BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemLayout; //        Layout BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemExit;      //      Exit BtnControl in ContextMenu
-        private SwilControls.SwilToolStripMenuItem CTMSItemFind;      //      Find BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemSetColumn;  //      Set Column BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemXML;        //      XML BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemRTF;      //      RTF BtnControl in ContextMenu
-        public SwilControls.SwilToolStripMenuItem CTMSItemRemove; //   Hide column
+        public BrironexControls.BrironexContextMenuStrip CTMSRptBase;            //      ContextMenu Strip on FlexGrid
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemPreview;   //          Preview BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemPrint;     //          Print BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemPrintTemplate; //        PrintTempate BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemEmail;     //        Email BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemExport;    //        Export BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemExcel;     //          Excel BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemExcelx;     //          Excel BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemText;      //          Text BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemPdf;       //          PDF BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemHTML; //         HTML BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemAdvanceOption; //Advanced Options BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemGraph;              //     Graph BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemLayout; //        Layout BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemExit;      //      Exit BtnControl in ContextMenu
+        private BrironexControls.BrironexToolStripMenuItem CTMSItemFind;      //      Find BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemSetColumn;  //      Set Column BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemXML;        //      XML BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemRTF;      //      RTF BtnControl in ContextMenu
+        public BrironexControls.BrironexToolStripMenuItem CTMSItemRemove; //   Hide column
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
 
@@ -309,121 +309,121 @@ namespace Trekker07
 
         #region "Form Controls"
 
-        public SwilControls.SwilLabel lblFooter;
+        public BrironexControls.BrironexLabel lblFooter;
         private System.Windows.Forms.PrintDialog dlgPrint;
         private C1.Win.C1Ribbon.RibbonProgressBar rbnpbRptBase;
-        public SwilControls.SwilRibbonGroup rgbDateRange;
+        public BrironexControls.BrironexRibbonGroup rgbDateRange;
         public C1.Win.C1Ribbon.RibbonDatePicker dtpFromDate;
         public C1.Win.C1Ribbon.RibbonDatePicker dtpToDate;
-        public SwilControls.SwilStatusBar sbRptBase;
-        public SwilControls.SwilRibbonButton tsbPreview;
-        public SwilControls.SwilRibbonButton tsbPrint;
-        public SwilControls.SwilRibbonButton tsbPrintTemplate;
-        public SwilControls.SwilRibbonButton tsbEmail;
+        public BrironexControls.BrironexStatusBar sbRptBase;
+        public BrironexControls.BrironexRibbonButton tsbPreview;
+        public BrironexControls.BrironexRibbonButton tsbPrint;
+        public BrironexControls.BrironexRibbonButton tsbPrintTemplate;
+        public BrironexControls.BrironexRibbonButton tsbEmail;
         public C1.Win.C1Ribbon.RibbonSplitButton tsbExport;
-        public SwilControls.SwilRibbonButton tsbExportExcel;
-        public SwilControls.SwilRibbonButton tsbExportExcelx;
-        public SwilControls.SwilRibbonButton tsbExportText;
-        public SwilControls.SwilRibbonButton tsbExportPDF;
-        public SwilControls.SwilRibbonButton tsbExportHTML;
-        public SwilControls.SwilRibbonButton tsbExportXML;
-        public SwilControls.SwilRibbonButton tsbExportRTF;
-        public SwilControls.SwilRibbonButton tsbExportAdvanceOptions;
-        public SwilControls.SwilRibbonGroup tsRptBase;
-        public SwilControls.SwilRibbonButton tsbPrintOption;
-        public SwilControls.SwilRibbonButton tsbSetGridLayout;
-        public SwilControls.SwilRibbonButton tsbSaveColumn;
-        public SwilControls.SwilRibbonButton btnFind;
-        public SwilControls.SwilRibbonButton btnExit;
-        public SwilControls.SwilRibbonButton btnInfo;
-        public SwilControls.SwilRibbonGroup rgbButtons;
-        public SwilControls.SwilRibbonGroup rgb5;
-        public SwilControls.SwilRibbonGroup rgb6;
-        public SwilControls.SwilCheckBoxHost chkIncludeReturn;
-        public SwilControls.SwilCheckBoxHost chkIncludeChallan;
-        public SwilControls.SwilCheckBoxHost chkShowNillQty;
-        private SwilControls.SwilProgressBar pbRpt;
-        public SwilControls.SwilRibbonGroup rgb1;
-        public SwilControls.SwilRibbonGroup rgb2;
+        public BrironexControls.BrironexRibbonButton tsbExportExcel;
+        public BrironexControls.BrironexRibbonButton tsbExportExcelx;
+        public BrironexControls.BrironexRibbonButton tsbExportText;
+        public BrironexControls.BrironexRibbonButton tsbExportPDF;
+        public BrironexControls.BrironexRibbonButton tsbExportHTML;
+        public BrironexControls.BrironexRibbonButton tsbExportXML;
+        public BrironexControls.BrironexRibbonButton tsbExportRTF;
+        public BrironexControls.BrironexRibbonButton tsbExportAdvanceOptions;
+        public BrironexControls.BrironexRibbonGroup tsRptBase;
+        public BrironexControls.BrironexRibbonButton tsbPrintOption;
+        public BrironexControls.BrironexRibbonButton tsbSetGridLayout;
+        public BrironexControls.BrironexRibbonButton tsbSaveColumn;
+        public BrironexControls.BrironexRibbonButton btnFind;
+        public BrironexControls.BrironexRibbonButton btnExit;
+        public BrironexControls.BrironexRibbonButton btnInfo;
+        public BrironexControls.BrironexRibbonGroup rgbButtons;
+        public BrironexControls.BrironexRibbonGroup rgb5;
+        public BrironexControls.BrironexRibbonGroup rgb6;
+        public BrironexControls.BrironexCheckBoxHost chkIncludeReturn;
+        public BrironexControls.BrironexCheckBoxHost chkIncludeChallan;
+        public BrironexControls.BrironexCheckBoxHost chkShowNillQty;
+        private BrironexControls.BrironexProgressBar pbRpt;
+        public BrironexControls.BrironexRibbonGroup rgb1;
+        public BrironexControls.BrironexRibbonGroup rgb2;
         public C1.Win.C1Ribbon.RibbonDatePicker dtpDateModified1;
-        public SwilControls.SwilRibbonTextBox txtSeries2;
-        public SwilControls.SwilRibbonTextBox txtEntry2;
-        public SwilControls.SwilRibbonGroup rgbView;
-        public SwilControls.SwilRibbonButton btnView;
-        public SwilControls.SwilButtonHost btnProduct;
-        public SwilControls.SwilButtonHost btnCustomer;
-        public SwilControls.SwilButtonHost btnManufacturer;
-        public SwilControls.SwilButtonHost btnAccounts;
-        public SwilControls.SwilButtonHost btnReferBy;
-        public SwilControls.SwilButtonHost btnBatch;
+        public BrironexControls.BrironexRibbonTextBox txtSeries2;
+        public BrironexControls.BrironexRibbonTextBox txtEntry2;
+        public BrironexControls.BrironexRibbonGroup rgbView;
+        public BrironexControls.BrironexRibbonButton btnView;
+        public BrironexControls.BrironexButtonHost btnProduct;
+        public BrironexControls.BrironexButtonHost btnCustomer;
+        public BrironexControls.BrironexButtonHost btnManufacturer;
+        public BrironexControls.BrironexButtonHost btnAccounts;
+        public BrironexControls.BrironexButtonHost btnReferBy;
+        public BrironexControls.BrironexButtonHost btnBatch;
         public Trekker07.Custom_Controls.btnSeriesFilterHost btnSeries;
         public Trekker07.Custom_Controls.btnSalesPersonFilterHost btnSalesPerson;
-        public SwilControls.SwilButtonHost btnVendor;
-        public SwilControls.SwilRibbonGroup rgbQuery;
-        public SwilControls.SwilRibbonLabel ribbonLabel1;
-        public SwilControls.SwilRibbonLabel ribbonLabel2;
-        public SwilControls.SwilCheckBoxHost chkShowVirtual;
-        public SwilControls.SwilCheckBoxHost chkShowNil;
+        public BrironexControls.BrironexButtonHost btnVendor;
+        public BrironexControls.BrironexRibbonGroup rgbQuery;
+        public BrironexControls.BrironexRibbonLabel ribbonLabel1;
+        public BrironexControls.BrironexRibbonLabel ribbonLabel2;
+        public BrironexControls.BrironexCheckBoxHost chkShowVirtual;
+        public BrironexControls.BrironexCheckBoxHost chkShowNil;
         public Trekker07.Custom_Controls.cboLocationHost cboLocation;
-        public SwilControls.SwilCheckBoxHost chkDeductReturn;
-        public SwilControls.SwilCheckBoxHost chkIncludePending;
-        public SwilControls.SwilComboBoxHost cboReportType;
-        public SwilControls.SwilRibbonGroup rgb3;
-        public SwilControls.SwilRibbonGroup rgb4;
-        public SwilControls.SwilFlexGrid fdgRpt;
-        public SwilControls.SwilRibbonButton rbtnFind;
+        public BrironexControls.BrironexCheckBoxHost chkDeductReturn;
+        public BrironexControls.BrironexCheckBoxHost chkIncludePending;
+        public BrironexControls.BrironexComboBoxHost cboReportType;
+        public BrironexControls.BrironexRibbonGroup rgb3;
+        public BrironexControls.BrironexRibbonGroup rgb4;
+        public BrironexControls.BrironexFlexGrid fdgRpt;
+        public BrironexControls.BrironexRibbonButton rbtnFind;
         public C1.Win.C1Ribbon.RibbonSplitButton rsbUpload;
-        public SwilControls.SwilRibbonButton rbtnUploadExcel;
-        public SwilControls.SwilRibbonButton rbtnUploadExcelx;
-        public SwilControls.SwilRibbonButton rbtnUploadXML;
-        public SwilControls.SwilRibbonButton rbtnUploadRTF;
-        public SwilControls.SwilRibbonButton rbtnUploadPDF;
-        public SwilControls.SwilRibbonButton rbtnUploadHTML;
+        public BrironexControls.BrironexRibbonButton rbtnUploadExcel;
+        public BrironexControls.BrironexRibbonButton rbtnUploadExcelx;
+        public BrironexControls.BrironexRibbonButton rbtnUploadXML;
+        public BrironexControls.BrironexRibbonButton rbtnUploadRTF;
+        public BrironexControls.BrironexRibbonButton rbtnUploadPDF;
+        public BrironexControls.BrironexRibbonButton rbtnUploadHTML;
         public Trekker07.Custom_Controls.cboPrintFormatHost cboFormat;
-        public SwilControls.SwilRibbonButton rbtnPrintFormat;
-        public SwilControls.SwilRibbonButton rbtnPreviewFormat;
-        public SwilControls.SwilRibbonButton rbtnSetFormat;
-        public SwilControls.SwilRibbonGroup rgbFormat;
-        public SwilControls.SwilRibbonButton rbtnPrintChart;
+        public BrironexControls.BrironexRibbonButton rbtnPrintFormat;
+        public BrironexControls.BrironexRibbonButton rbtnPreviewFormat;
+        public BrironexControls.BrironexRibbonButton rbtnSetFormat;
+        public BrironexControls.BrironexRibbonGroup rgbFormat;
+        public BrironexControls.BrironexRibbonButton rbtnPrintChart;
         public System.Windows.Forms.ContextMenuStrip cmsChart;
         public System.Windows.Forms.ToolStripMenuItem tsmNormal;
         protected C1.Win.C1Ribbon.RibbonSplitButton tsbChart;
         protected C1.Win.C1Ribbon.RibbonSplitButton tsbChartType;
         protected C1.Win.C1Ribbon.RibbonSplitButton tsbPalette;
-        protected SwilControls.SwilRibbonToggleButton btnShowTitle;
-        protected SwilControls.SwilRibbonToggleButton btnShowGridLines;
-        protected SwilControls.SwilRibbonToggleButton btnStacked;
-        protected SwilControls.SwilRibbonToggleButton btnTotalOnly;
-        protected SwilControls.SwilRibbonToggleButton btnChartBar;
-        protected SwilControls.SwilRibbonToggleButton btnChartColumn;
-        protected SwilControls.SwilRibbonToggleButton btnChartArea;
-        protected SwilControls.SwilRibbonToggleButton btnChartLine;
-        protected SwilControls.SwilRibbonToggleButton btnChartScatter;
-        protected SwilControls.SwilRibbonToggleButton btnChartPie;
-        protected SwilControls.SwilRibbonToggleButton btnStanderd;
-        protected SwilControls.SwilRibbonToggleButton btnOffice;
-        protected SwilControls.SwilRibbonToggleButton btnGrayScale;
-        protected SwilControls.SwilRibbonToggleButton btnApex;
-        protected SwilControls.SwilRibbonToggleButton btnAspect;
-        protected SwilControls.SwilRibbonToggleButton btnCivic;
-        protected SwilControls.SwilRibbonToggleButton btnConcourse;
-        protected SwilControls.SwilRibbonToggleButton btnEquity;
-        protected SwilControls.SwilRibbonToggleButton btnFlow;
-        protected SwilControls.SwilRibbonToggleButton btnFoundry;
-        protected SwilControls.SwilRibbonToggleButton btnMedian;
-        protected SwilControls.SwilRibbonToggleButton btnMetro;
-        protected SwilControls.SwilRibbonToggleButton btnModule;
-        protected SwilControls.SwilRibbonToggleButton btnOpulent;
-        protected SwilControls.SwilRibbonToggleButton btnOriel;
-        protected SwilControls.SwilRibbonToggleButton btnOrigin;
-        protected SwilControls.SwilRibbonToggleButton btnPaper;
-        protected SwilControls.SwilRibbonToggleButton btnSolstice;
-        protected SwilControls.SwilRibbonToggleButton btnTechnic;
-        protected SwilControls.SwilRibbonToggleButton btnTrek;
-        protected SwilControls.SwilRibbonToggleButton btnUrban;
-        protected SwilControls.SwilRibbonToggleButton btnVerve;
+        protected BrironexControls.BrironexRibbonToggleButton btnShowTitle;
+        protected BrironexControls.BrironexRibbonToggleButton btnShowGridLines;
+        protected BrironexControls.BrironexRibbonToggleButton btnStacked;
+        protected BrironexControls.BrironexRibbonToggleButton btnTotalOnly;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartBar;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartColumn;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartArea;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartLine;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartScatter;
+        protected BrironexControls.BrironexRibbonToggleButton btnChartPie;
+        protected BrironexControls.BrironexRibbonToggleButton btnStanderd;
+        protected BrironexControls.BrironexRibbonToggleButton btnOffice;
+        protected BrironexControls.BrironexRibbonToggleButton btnGrayScale;
+        protected BrironexControls.BrironexRibbonToggleButton btnApex;
+        protected BrironexControls.BrironexRibbonToggleButton btnAspect;
+        protected BrironexControls.BrironexRibbonToggleButton btnCivic;
+        protected BrironexControls.BrironexRibbonToggleButton btnConcourse;
+        protected BrironexControls.BrironexRibbonToggleButton btnEquity;
+        protected BrironexControls.BrironexRibbonToggleButton btnFlow;
+        protected BrironexControls.BrironexRibbonToggleButton btnFoundry;
+        protected BrironexControls.BrironexRibbonToggleButton btnMedian;
+        protected BrironexControls.BrironexRibbonToggleButton btnMetro;
+        protected BrironexControls.BrironexRibbonToggleButton btnModule;
+        protected BrironexControls.BrironexRibbonToggleButton btnOpulent;
+        protected BrironexControls.BrironexRibbonToggleButton btnOriel;
+        protected BrironexControls.BrironexRibbonToggleButton btnOrigin;
+        protected BrironexControls.BrironexRibbonToggleButton btnPaper;
+        protected BrironexControls.BrironexRibbonToggleButton btnSolstice;
+        protected BrironexControls.BrironexRibbonToggleButton btnTechnic;
+        protected BrironexControls.BrironexRibbonToggleButton btnTrek;
+        protected BrironexControls.BrironexRibbonToggleButton btnUrban;
+        protected BrironexControls.BrironexRibbonToggleButton btnVerve;
         protected C1.Win.C1Chart.ChartDataSeries seriesForBar;
-        protected SwilControls.SwilOLAPPage olapRpt;
+        protected BrironexControls.BrironexOLAPPage olapRpt;
 
         #endregion
 
@@ -441,23 +441,23 @@ namespace Trekker07
 
         private C1.Win.C1Ribbon.RibbonTextBox txtSave;
 
-        private SwilControls.SwilComboBoxHost cboOpen;
-        private SwilControls.SwilButtonHost btnOpen;
-        private SwilControls.SwilButtonHost btnSave;
-        private SwilControls.SwilButtonHost btnRemove;
-        private SwilControls.SwilButtonHost btnExport;
-        private SwilControls.SwilButtonHost btnImport;
+        private BrironexControls.BrironexComboBoxHost cboOpen;
+        private BrironexControls.BrironexButtonHost btnOpen;
+        private BrironexControls.BrironexButtonHost btnSave;
+        private BrironexControls.BrironexButtonHost btnRemove;
+        private BrironexControls.BrironexButtonHost btnExport;
+        private BrironexControls.BrironexButtonHost btnImport;
 
         private C1.Win.C1Ribbon.RibbonSplitButton tsbTotalRows;
         private C1.Win.C1Ribbon.RibbonSplitButton tsbTotalCols;
 
-        private SwilControls.SwilRibbonToggleButton btnShowZeros;
-        private SwilControls.SwilRibbonToggleButton btnRowGrandTotals;
-        private SwilControls.SwilRibbonToggleButton btnRowSubtotals;
-        private SwilControls.SwilRibbonToggleButton btnRowNoTotals;
-        private SwilControls.SwilRibbonToggleButton btnColGrandTotals;
-        private SwilControls.SwilRibbonToggleButton btnColSubtotals;
-        private SwilControls.SwilRibbonToggleButton btnColNoTotals;
+        private BrironexControls.BrironexRibbonToggleButton btnShowZeros;
+        private BrironexControls.BrironexRibbonToggleButton btnRowGrandTotals;
+        private BrironexControls.BrironexRibbonToggleButton btnRowSubtotals;
+        private BrironexControls.BrironexRibbonToggleButton btnRowNoTotals;
+        private BrironexControls.BrironexRibbonToggleButton btnColGrandTotals;
+        private BrironexControls.BrironexRibbonToggleButton btnColSubtotals;
+        private BrironexControls.BrironexRibbonToggleButton btnColNoTotals;
 
         #endregion
 
@@ -466,7 +466,7 @@ namespace Trekker07
         protected BaseForms.Report objReport;
         protected C1.Win.C1Preview.C1PrintPreviewControl rptControl;
         private wsTrekkerWinServices.wsMailService objSendMail;
-        private SwilControls.SwilBackGroundWorker bgWorker;
+        private BrironexControls.BrironexBackGroundWorker bgWorker;
 
         private wsTrekkerWinServices.wsTextEditor objWsTextEditor;
         private Trekker07.TextEditor.frmTextEditor objText;
@@ -484,7 +484,7 @@ namespace Trekker07
             // The worker is created after InitializeComponent, so none of the designer code can
             // reach it before this line. It is also not part of the components container, so it is
             // not disposed with the other designer-managed components.
-            bgWorker = new SwilControls.SwilBackGroundWorker();
+            bgWorker = new BrironexControls.BrironexBackGroundWorker();
             // Handlers are attached exactly once, here. If a derived form attaches them again,
             // each event fires its handler twice. That would mean two report generations or two
             // completion updates.
