@@ -77,7 +77,7 @@ namespace SystemClass
             public int ColumnSeq;
             public bool ShowTotal;
             public bool ShowGrandTotal;
-            public string AxisForGraph = "";
+            public object AxisForGraph;
             public bool IsMandatory;
         }
     }

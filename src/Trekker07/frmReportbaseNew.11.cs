@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 
-using ErrorClass;
 using BaseForms;
 using BrironexControls;
 using System.Diagnostics;
@@ -351,7 +350,7 @@ namespace Trekker07
                         File.Delete(UploadPath);
                         SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
                     }
-                    DesetGrid((C1FlexGrid)((BrironexOLAPPage)this.ActiveControl).OlapGrid, col);
+                    DesetGrid(((BrironexOLAPPage)this.ActiveControl).OlapGrid, col);
                     return;
                 }
                 else if (((BrironexOLAPPage)this.ActiveControl).RawDataGrid.Focused
@@ -432,7 +431,7 @@ namespace Trekker07
                 C1PrintPreviewControl preview = (C1PrintPreviewControl)this.ActiveControl;
                 if (!IsFromUpload)
                 {
-                    ((C1Report)preview.Document).RenderToFile(Path, FileFormatEnum.Excel);
+                    ((C1Report)preview.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
                     Process.Start(Path);
                 }
                 else
@@ -441,7 +440,7 @@ namespace Trekker07
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {
-                        ((C1Report)preview.Document).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                        ((C1Report)preview.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                     }
                     catch (IOException IoEx)
                     {
@@ -450,7 +449,7 @@ namespace Trekker07
                             if (DialogResult.OK == dlgSave.ShowDialog(this))
                             {
                                 UploadPath = Path;
-                                ((C1Report)preview.Document).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                                ((C1Report)preview.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                             }
                         }
                         catch (Exception Ex)

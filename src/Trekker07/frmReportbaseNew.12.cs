@@ -339,7 +339,7 @@ namespace Trekker07
                     C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
                     // In the open path, the report render has no IOException retry, unlike the
                     // grid branches. Any exception leaves this method.
-                    objReport.RenderToFile(Path, FileFormatEnum.Excelx);
+                    objReport.RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
                     System.Diagnostics.Process.Start(Path);
                 }
                 else
@@ -351,7 +351,7 @@ namespace Trekker07
                     {
                         // The report is rendered straight to Excelx. No grid preparation or
                         // restore is needed for the report branch.
-                        objReport.RenderToFile(UploadPath, FileFormatEnum.Excelx);
+                        objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
 
                     }
                     catch (IOException excIO)
@@ -361,7 +361,7 @@ namespace Trekker07
                             if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                             {
                                 UploadPath = Path;
-                                objReport.RenderToFile(UploadPath, FileFormatEnum.Excelx);
+                                objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                             }
                         }
                         catch (Exception Exc)

@@ -50,7 +50,7 @@ namespace Trekker07
                         {
                             try
                             {
-                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                 // Process.Start opens the saved file with the application
                                 // associated with its extension.
                                 Process.Start(Path);
@@ -66,7 +66,7 @@ namespace Trekker07
                                         // retried. Cancelling the dialog skips the retry and
                                         // nothing is opened.
                                         Path = Path + File_Extension;
-                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                         Process.Start(Path);
                                     }
                                 }
@@ -89,7 +89,7 @@ namespace Trekker07
 
                             try
                             {
-                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                             }
                             catch (IOException exIO)
                             {
@@ -101,7 +101,7 @@ namespace Trekker07
                                         // follows it. The upload and delete below then act on that
                                         // same file.
                                         UploadPath = Path;
-                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                     }
                                 }
                                 catch (Exception ex)
@@ -159,7 +159,7 @@ namespace Trekker07
                     {
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                             Process.Start(Path);
                         }
                         catch (IOException exIO)
@@ -169,7 +169,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     Path = Path + File_Extension;
-                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                     Process.Start(Path);
                                 }
                             }
@@ -191,7 +191,7 @@ namespace Trekker07
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                         }
                         catch (IOException exIO)
                         {
@@ -200,7 +200,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     UploadPath = Path;
-                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                 }
                             }
                             catch (Exception ex)
@@ -233,7 +233,7 @@ namespace Trekker07
                     {
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                             Process.Start(Path);
                         }
                         catch (IOException exIO)
@@ -243,7 +243,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     Path = Path + File_Extension;
-                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                     Process.Start(Path);
                                 }
                             }
@@ -263,7 +263,7 @@ namespace Trekker07
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                         }
                         catch (IOException exIO)
                         {
@@ -272,7 +272,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     UploadPath = Path;
-                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Text, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.Formatted | C1.Win.C1FlexGrid.FileFlags.ColumnHeaders))));
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                 }
                             }
                             catch (Exception ex)

@@ -11,7 +11,6 @@ using C1.Win.C1Ribbon;
 using C1.Win.Olap;
 using BrironexControls;
 using GeneralClass;
-using ErrorClass;
 using BaseForms;
 using wsTrekkerWinServices;
 namespace Trekker07

@@ -514,7 +514,7 @@ namespace Trekker07
                     DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
                 }
                 catch { }
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportExcelData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportExcelData");
 
             }
         }
@@ -557,7 +557,7 @@ namespace Trekker07
             }
             catch (Exception ex)
             {
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportPdfData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportPdfData");
             }
 
         }
@@ -607,7 +607,7 @@ namespace Trekker07
             }
             catch (Exception ex)
             {
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportXmlData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportXmlData");
             }
 
 
@@ -652,7 +652,7 @@ namespace Trekker07
             }
             catch (Exception ex)
             {
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportXmlData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportXmlData");
             }
 
 
@@ -702,7 +702,7 @@ namespace Trekker07
             }
             catch (Exception ex)
             {
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportRtfData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportRtfData");
             }
         }
 
@@ -736,7 +736,7 @@ namespace Trekker07
             catch (Exception ex)
             {
 
-                Trekker07.SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_AdvancedOptionData");
+                SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_AdvancedOptionData");
             }
 
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using BaseForms;
 using SystemClass;
-using ErrorClass;
 using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.Olap;

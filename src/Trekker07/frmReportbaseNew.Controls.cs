@@ -109,15 +109,15 @@ namespace Trekker07
             //  Add Relevent Buttons for particular Control
             //
             rgbView.Items.Add(this.tsbGrid);
-            this.tsbGrid.DropDownItems.Add(this.tsbTotalRows);
-            this.tsbGrid.DropDownItems.Add(this.tsbTotalCols);
-            this.tsbGrid.DropDownItems.Add(this.btnShowZeros);
-            this.tsbTotalRows.DropDownItems.Add(this.btnRowGrandTotals);
-            this.tsbTotalRows.DropDownItems.Add(this.btnRowSubtotals);
-            this.tsbTotalRows.DropDownItems.Add(this.btnRowNoTotals);
-            this.tsbTotalCols.DropDownItems.Add(this.btnColGrandTotals);
-            this.tsbTotalCols.DropDownItems.Add(this.btnColSubtotals);
-            this.tsbTotalCols.DropDownItems.Add(this.btnColNoTotals);
+            this.tsbGrid.Items.Add(this.tsbTotalRows);
+            this.tsbGrid.Items.Add(this.tsbTotalCols);
+            this.tsbGrid.Items.Add(this.btnShowZeros);
+            this.tsbTotalRows.Items.Add(this.btnRowGrandTotals);
+            this.tsbTotalRows.Items.Add(this.btnRowSubtotals);
+            this.tsbTotalRows.Items.Add(this.btnRowNoTotals);
+            this.tsbTotalCols.Items.Add(this.btnColGrandTotals);
+            this.tsbTotalCols.Items.Add(this.btnColSubtotals);
+            this.tsbTotalCols.Items.Add(this.btnColNoTotals);
             //
             //   Create Save Option
             //

@@ -840,12 +840,14 @@ namespace Trekker07
             this.dtpFromDate.Name = "dtpFromDate";
             this.dtpFromDate.SupportedGroupSizing = C1.Win.C1Ribbon.SupportedGroupSizing.None;
             this.dtpFromDate.TextAreaWidth = 75;
+            this.dtpFromDate.ValueChanged += new System.EventHandler(this.dtpFromDate_ValueChanged);
 
             this.dtpToDate.Label = "<=";
             this.dtpToDate.LabelWidth = 20;
             this.dtpToDate.Name = "dtpToDate";
             this.dtpToDate.SupportedGroupSizing = C1.Win.C1Ribbon.SupportedGroupSizing.None;
             this.dtpToDate.TextAreaWidth = 75;
+            this.dtpToDate.ValueChanged += new System.EventHandler(this.dtpToDate_ValueChanged);
            
             this.btnView.SupportedGroupSizing = C1.Win.C1Ribbon.SupportedGroupSizing.None;
             

@@ -12,7 +12,6 @@ using System.IO;
 using System.Data.OleDb;
 using GeneralClass;
 using System.ComponentModel;
-using ErrorClass;
 using Trekker07.TextEditor;
 using SystemClass;
 using Trekker07.Custom_Controls;
@@ -313,6 +312,7 @@ namespace Trekker07
         private System.Windows.Forms.PrintDialog dlgPrint;
         private C1.Win.C1Ribbon.RibbonProgressBar rbnpbRptBase;
         public BrironexControls.BrironexRibbonGroup rgbDateRange;
+        public BrironexControls.BrironexRibbonTab rtabView;
         public C1.Win.C1Ribbon.RibbonDatePicker dtpFromDate;
         public C1.Win.C1Ribbon.RibbonDatePicker dtpToDate;
         public BrironexControls.BrironexStatusBar sbRptBase;
