@@ -13,7 +13,6 @@ using C1.Win.C1Report;
 using SystemClass;
 using BrironexControls;
 using GeneralClass;
-using ErrorClass;
 using System.Management;
 
 #endregion

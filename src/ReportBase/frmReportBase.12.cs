@@ -8,7 +8,6 @@ using System.Diagnostics;
 using SystemClass;
 using BrironexControls;
 using GeneralClass;
-using ErrorClass;
 
 namespace ReportBase
 {

@@ -408,7 +408,7 @@ namespace ReportBase
                                 // document is treated as a C1PrintDocument.
                                 if (c1pre.Document.GetType() == typeof(C1Report))
                                 {
-                                    ((C1Report)(c1pre.Document)).RenderToFile(Path, FileFormatEnum.Excel);
+                                    ((C1Report)(c1pre.Document)).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
                                 }
                                 else
                                 {
@@ -424,7 +424,7 @@ namespace ReportBase
                                 {
                                     if (c1pre.Document.GetType() == typeof(C1Report))
                                     {
-                                        ((C1Report)(c1pre.Document)).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                                        ((C1Report)(c1pre.Document)).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                                     }
                                     else
                                     {
@@ -444,7 +444,7 @@ namespace ReportBase
 
                                             if (c1pre.Document.GetType() == typeof(C1Report))
                                             {
-                                                ((C1Report)(c1pre.Document)).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                                                ((C1Report)(c1pre.Document)).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                                             }
                                             else
                                             {

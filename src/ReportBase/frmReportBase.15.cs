@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using SystemClass = GeneralClass.GeneralClass;
 using UIGeneral = BaseForms.UIGeneral;
 using System.Diagnostics;
 using C1.C1Preview;

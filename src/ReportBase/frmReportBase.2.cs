@@ -2,10 +2,7 @@ using System.Windows.Forms;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Ribbon;
-using FileSearch;
-using ManageControl;
 using SystemClass;
-using WsTrekkerWinServices;
 using BrironexControls;
 namespace ReportBase
 {

@@ -5,11 +5,9 @@ using System.Windows.Forms;
 
 using BaseForms;
 using C1.Win.C1Chart;
-using C1.Win.C1FlexGridPrintable;
 using C1.Win.C1List;
 using C1.Win.C1Ribbon;
 using C1.Win.C1Sizer;
-using ErrorClass;
 using GeneralClass;
 using BrironexControls;
 

@@ -11,11 +11,10 @@ using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGridPrintable;
 
 namespace ReportBase
 {
-    public class frmReportBase : frmBaseC1Form
+    public partial class frmReportBase : frmBaseC1Form
     {
         #region Base Information
 
@@ -169,10 +168,10 @@ namespace ReportBase
                     if (ptab.Groups.Contains(rgbDateRange) == true)
                     {
                         RibbonItemCollection items = rgbDateRange.Items;
-                        for (int j = 0; j < items.Count; j++)
+                        for (int j = items.Count - 1; j >= 0; j--)
                         {
-                            // When the date group moves, only the from and to pickers are meant to
-                            // stay in it.
+                            // When the date group moves, only the from and to pickers stay in it
+                            // (walked backwards, so removing an item skips none).
                             if (items[j].Name != dtpFromDate.Name && items[j].Name != dtpToDate.Name)
                                 rgbDateRange.Items.Remove(items[j]);
                         }
@@ -934,11 +933,11 @@ namespace ReportBase
                 #endregion PostPreViewData
 
                 // A negative ColumnStrPos means the query has no column-list slot. The order-by
-                // slot is filled only when grouping is present.
+                // slot is filled only when grouping is present and the query has that slot.
                 if (ColumnStrPos >= 0)
                     ValueArray[ColumnStrPos] = SetColumnString();
 
-                if (GroupList != null && GroupList.Count > 0 && ValueArray.Length > 0 )
+                if (GroupList != null && GroupList.Count > 0 && OrderByStrPos >= 0 && OrderByStrPos < ValueArray.Length)
                     ValueArray[OrderByStrPos] = SetOrderByString();
             }
         }

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
 using C1.Win.C1Preview;
 using C1.Win.C1Chart;
 using C1.Win.C1Report;
@@ -31,6 +30,7 @@ namespace ReportBase
                 {
                     gbGenerate.Visible = false;
                     gbGenerate.SendToBack();
+                    EnableControls(true);
                     SystemClass.GlobalError.Show(e.Error.Message, "");
                 }
                 else if (e.Cancelled == true)
@@ -216,7 +216,7 @@ namespace ReportBase
                 else if (ViewType == 'P' && dsReport != null && dsReport.Tables.Count > 0)
                 {
                     objReport.c1Report1.DataSource.Recordset = dsReport.Tables[0];
-                    PrintData.ProvidStrConnToExtraFields(objReport);
+                    BaseForms.PrintData.ProvidStrConnToExtraFields(objReport);
                     rptControl.Document = objReport.c1Report1;
                     rptControl.Focus();
                 }
@@ -328,6 +328,7 @@ namespace ReportBase
             if (dsReport != null && dsReport.Tables.Count > TableNo)
             {
                 ColumnStr x;
+                ColumnList = ColumnList ?? new System.Collections.Generic.List<ColumnStr>();
                 foreach (DataColumn dc in dsReport.Tables[TableNo].Columns)
                 {
                     x = new ColumnStr();

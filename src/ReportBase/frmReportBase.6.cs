@@ -9,7 +9,7 @@ using C1.Win.C1Ribbon;
 using GeneralClass;
 using BrironexControls;
 using Trekker07.Custom_Controls;
-using SystemClass.General;
+using static SystemClass.General;
 using wsTrekkerWinServices;
 namespace ReportBase
 {

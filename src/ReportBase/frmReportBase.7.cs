@@ -1,5 +1,4 @@
 using BaseForms;
-using ErrorClass;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1List;
@@ -14,7 +13,6 @@ using C1.C1Preview;
 using BrironexControls;
 using System.IO;
 using System.Collections;
-using BrironexControls.SystemClass;
 using wsTrekkerWinServices;
 using win = C1.C1Preview;
 using C1.Win.C1Sizer;

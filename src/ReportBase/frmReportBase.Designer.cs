@@ -4,7 +4,6 @@ using C1.Win.C1Ribbon;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using SystemClass;
-using ManageServer;
 using System.Windows.Forms;
 
 using BrironexControls;
@@ -612,28 +611,13 @@ namespace ReportBase
 
         #region Variable Declaration
         #region Context Menu
-        protected BrironexRibbonSplitButton tsbExport;
-        public  BrironexRibbonButton tsbExportExcel, tsbExportExcelx, tsbExportText, tsbExportPDF, tsbExportHTML, tsbExportXML, tsbExportRTF,tsbExportAdvanceOptions;
-        protected BrironexRibbonButton tsbPrint, tsbPrintTemplate, tsbPreview, rbtnPrintChart,tsbSaveGridLayout,tsbEmail,tsbSetGridLayout,tsbPrintOption;
-        protected internal BrironexContextMenuStrip CTMSRptBase;
         protected internal BrironexContextMenuStrip CTMSRptSearch;
-        internal BrironexToolStripMenuItem  CTMSItemPrint, CTMSItemPrintTemplate, CTMSItemPreview, CTMSItemExport, CTMSItemEmail, CTMSItemGraph,CTMSItemExit,CTMSItemSetColumn,CTMSItemLayout,CTMSItemRemove,CTMSItemExcel, CTMSItemExcelx, CTMSItemText, CTMSItemPdf, CTMSItemHTML, CTMSItemXML, CTMSItemRTF,CTMSItemAdvanceOption, CTMSItemFind;
-        internal System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
-        internal System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
-        
-        protected internal SaveFileDialog dlgSave;
-        protected  internal FileSearch.ucrFileSearch ucrFSearch;
         #endregion
 
         #region Toolbar
-        protected internal BrironexRibbonGroup tsRptBase;
-        protected internal BrironexRibbonButton rbtnFind;
         #endregion
 
         #region ChartPanel
-        protected internal BrironexRibbonGroup rgbDateRange, rgbView;
-        protected internal BrironexRibbonButton btnView;
-        protected internal BrironexRibbonDatePicker dtpFromDate, dtpToDate;
         #endregion
 
         #region ReportPanel
@@ -642,22 +626,16 @@ namespace ReportBase
         #endregion
 
         #region Panels
-        public BrironexRibbonGroup rgbFormat,rgbAnalysis;
         #endregion
 
         #region Controls
-        public Trekker07.Custom_Controls.cboPrintFormatHost cboFormat;
-        public BrironexButtonHost btnImport, btnExport, btnRemove;
         #endregion
 
         #region Format
-        protected BrironexRibbonButton rbtnPrintFormat, rbtnPreviewFormat;
         #endregion
         #endregion
 
         #region Upload Excel,PDF, HTML, RTF.
-        protected BrironexRibbonSplitButton rsbUpload;
-        protected BrironexRibbonButton rbtnUploadExcel, rbtnUploadExcelx, rbtnUploadXML, rbtnUploadRTF, rbtnUploadPDF, rbtnUploadHTML;
         #endregion
         #endregion
     }

@@ -8,7 +8,6 @@ using System.IO.Compression;
 using C1.C1Preview;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
 using C1.Win.C1Preview;
 using C1.Win.C1Report;
 using C1.Win.C1Ribbon;
@@ -132,7 +131,6 @@ namespace ReportBase
         /// on an instance leaves CutCommand as it was.
         /// </summary>
         public string CutCommand = SystemClass.General.gblboolThermalPrinter ? SystemClass.General.gblstrCutCommand : "";
-        public bool PrintCompress;
         /// <summary>
         /// Built from character codes because these control characters cannot be written as plain
         /// literals. Keep both strings exactly as built, since the printer receives them as raw
@@ -140,11 +138,9 @@ namespace ReportBase
         /// </summary>
         private string COMP = Convert.ToString((char) 27) + Convert.ToString((char) 15);
         private string COMP_OFF = Convert.ToString((char) 27) + "!" + Convert.ToString((char) 0);
-        public bool PrintTime;
         public bool IsGrouped;
         public bool IsSave;
         public bool IsRestore;
-        public bool IsFromPrint=false;
         #region Print Settings
 
         public int NoOfCols = SystemClass.General.gblintNoofColumns;
@@ -175,13 +171,10 @@ namespace ReportBase
         /// </summary>
         public string strFilterLocation = SystemClass.General.gblboolIsAdmin ? null : SystemClass.General.gblstrUserLocationID;
 
-        public int NoOfLineInHeader;
 
         public int VisibleColumnIndex;
 
-        public bool IsPrintGroupWsReq;
 
-        public bool IsPrintGroupWs;
         #endregion
         #region Data
 

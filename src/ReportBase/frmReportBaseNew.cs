@@ -9,7 +9,6 @@ using SystemClass;
 
 
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGridPrintable;
 using C1.Win.Olap;
 using C1.Win.C1Report;
 using C1.C1Report;
@@ -355,7 +354,7 @@ namespace ReportBase
                     // This branch writes the file but does not open it.
                     if (cc.Document.GetType() == typeof(C1Report))
                     {
-                        ((C1Report)cc.Document).RenderToFile(Path, FileFormatEnum.Excel);
+                        ((C1Report)cc.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
                     }
                     else
                     {
@@ -370,7 +369,7 @@ namespace ReportBase
                     {
                         if (cc.Document.GetType() == typeof(C1Report))
                         {
-                            ((C1Report)cc.Document).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                            ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                         }
                         else
                         {
@@ -386,7 +385,7 @@ namespace ReportBase
                                 UploadPath = Path;
                                 if (cc.Document.GetType() == typeof(C1Report))
                                 {
-                                    ((C1Report)cc.Document).RenderToFile(UploadPath, FileFormatEnum.Excel);
+                                    ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
                                 }
                                 else
                                 {

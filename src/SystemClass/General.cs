@@ -17,10 +17,11 @@ namespace SystemClass
         public static string gblstrCompanyName = "";
         public static string gblstrBranchName = "";
         public static string gblstrBranchAdd = "";
-        public static string gblstrBranchContact = "";
+        public static string gblstrBranchContact1 = "";
+        public static string gblstrBranchContact2 = "";
         public static string gblstrBranchType = "";
         public static string gblstrBranchPincode = "";
-        public static string gblstrBranchLIC = "";
+        public static string gblstrBranchLIC1 = "";
         public static string gblstrBranchStation = "";
         public static string gblstrDotMatrixPort = "";
         public static string gblstrNoOfLinesToMoveForward = "0";
@@ -43,6 +44,12 @@ namespace SystemClass
         public static DateTime gbldtRptLockDate = DateTime.MinValue;
         /// <summary>The user's rights: Tables[0] keyed by form id (Rows.Find(id)).</summary>
         public static DataSet gbldsRights;
+
+        /// <summary>A caption in the user's language; captions are kept in one language here, so it is the caption.</summary>
+        public static string GetLangCaptions(string caption) => caption;
+
+        /// <summary>A date as the session's date format shows it.</summary>
+        public static string SetDate(DateTime date) => date.ToString(gblstrDateFormat);
 
         /// <summary>One parameter of a report definition: where its control sits on the ribbon and which
         /// slot of the value array it fills.</summary>

@@ -5,7 +5,6 @@ using BrironexControls;
 using System.IO;
 using System.Drawing.Printing;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGridPrintable;
 using C1.Win.Olap;
 using C1.Win.C1Preview;
 using BaseForms;

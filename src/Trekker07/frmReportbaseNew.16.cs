@@ -5,8 +5,6 @@ using System.IO;
 using System.ComponentModel;
 using System.Drawing;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
-using C1.Win.C1FlexGrid.Util.BaseControls;
 using C1.Win.C1Ribbon;
 using C1.Win.Olap;
 using BrironexControls;

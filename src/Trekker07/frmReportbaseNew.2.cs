@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Ribbon;
-using C1.Win.C1FlexGrid.Util;
 using SystemClass;
 using GeneralClass;
 using BrironexControls;
@@ -197,7 +196,7 @@ namespace Trekker07
                         {
                             dsM.Tables.Add(dt.Copy());
                         }
-                        Report objReport = new Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
+                        BaseForms.Report objReport = new BaseForms.Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
                         BaseForms.PrintData.Print(objReport, IsPrintPreview, "REPT", 1, 0, false, null, "", dsM, null);
                     }
                     else

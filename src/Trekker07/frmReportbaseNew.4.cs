@@ -7,8 +7,6 @@ using System.Management;
 using System.Windows.Forms;
 using BrironexControls;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGridPrintable;
-using C1.Win.C1FlexGrid.Preview;
 using C1.Win.C1Preview;
 using BaseForms;
 using SystemClass;
@@ -537,7 +535,7 @@ namespace Trekker07
 
                 else if (ViewType == 'P')
                 {
-                    objReport = new Report("REPT", this.RptName, false, IsDotMatrix, 0, this.IsThermal);
+                    objReport = new BaseForms.Report("REPT", this.RptName, false, IsDotMatrix, 0, this.IsThermal);
                     // The report reads rows from the in-memory table instead of its own
                     // connection.
                     this.objReport.c1Report1.DataSource.ConnectionString = null;

@@ -9,7 +9,6 @@ using BrironexControls;
 using C1.Win.C1Ribbon;
 using C1.Win.Olap;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
 using C1.Win.C1Chart;
 using Microsoft.Win32;
 using GeneralClass;

@@ -4,8 +4,6 @@ using GeneralClass;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGrid.Util;
-using C1.Win.C1FlexGrid.Extended;
 using BaseForms;
 
 namespace Trekker07

@@ -10,7 +10,6 @@ using BrironexControls;
 using GeneralClass;
 using C1.C1Report;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1FlexGridPrintable;
 using C1.Win.Olap;
 namespace Trekker07
 {
