@@ -30,11 +30,10 @@ namespace Trekker07
                 if (e.Error != null)
                 {
                     GlobalError.Show(e.Error.Message, "");
-                    return;
                 }
-                // A cancelled run only restores the controls and hides the progress panel. No data
-                // is bound and nothing is sent.
-                if (e.Cancelled)
+                // A failed or cancelled run only restores the controls and hides the progress
+                // panel. No data is bound and nothing is sent.
+                if (e.Error != null || e.Cancelled)
                 {
                     this.EnableControls(true);
                     this.gbGenerate.Visible = false;
@@ -106,6 +105,7 @@ namespace Trekker07
             catch (Exception ex)
             {
                 GlobalError.Show(ex.Message, this.ReportName);
+                EnableControls(true);
             }
 
             // The progress panel is hidden whether or not the steps above threw.

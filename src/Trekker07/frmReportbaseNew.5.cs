@@ -213,13 +213,13 @@ namespace Trekker07
                             // Visible columns are listed as shown and focusable; ID columns other
                             // than ShelfID and FKLotID, names containing "PREV", and names parsing
                             // as a positive number are left out.
-                            if ((c.Visible) && !(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && BrironexConvert.ToInt16(c.Name) <= 0)
+                            if ((c.Visible) && !(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && !(int.TryParse(c.Name, out int lvNumber) && lvNumber > 0))
                             {
                                 object[][] InPut = new object[1][];
                                 InPut[0] = new object[] { c.Name, c.Caption == "" ? c.Name : c.Caption, c.Width.ToString(), "", true, true, c.Selected, c.SafeIndex.ToString(), c.AllowEditing.ToString() };
                                 this.dtColList.Rows.Add(InPut[0]);
                             }
-                            else if (!(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "UNIQUEID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && BrironexConvert.ToInt16(c.Name) <= 0)
+                            else if (!(c.Name.ToUpper().EndsWith("ID") && c.Name.ToUpper() != "SHELFID" && c.Name.ToUpper() != "UNIQUEID" && c.Name.ToUpper() != "FKLOTID") && !c.Name.ToString().ToUpper().Contains("PREV") && !(int.TryParse(c.Name, out int lvNumber2) && lvNumber2 > 0))
                             {
                                 object[][] InPut = new object[1][];
                                 InPut[0] = new object[] { c.Name, c.Caption == "" ? c.Name : c.Caption, c.Width.ToString(), "", false, false, c.Selected, c.SafeIndex.ToString(), c.AllowEditing.ToString() };

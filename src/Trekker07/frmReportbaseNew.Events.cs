@@ -96,7 +96,7 @@ namespace Trekker07
                 dtColList.Columns.Add("Locked");
             }
             //  Rights for Setting Buttons 
-            DataRow drColumnRights = General.gbldsRights.Tables[0].Rows.Find(1);
+            DataRow drColumnRights = General.gbldsRights?.Tables[0].Rows.Find(1);
             if (drColumnRights != null)
             {
                 tsbSetGridLayout.Enabled = !BrironexConvert.ToBoolean(drColumnRights["RightNoAccess"]);
@@ -117,7 +117,7 @@ namespace Trekker07
             SetFormLoad();
             // The form's Tag is used as its menu ID to look up the user's rights. The Tag must
             // convert to a number.
-            drUserRights = (DataRow)General.gbldsRights.Tables[0].Rows.Find(BrironexConvert.ToInt64(this.Tag));
+            drUserRights = (DataRow)General.gbldsRights?.Tables[0].Rows.Find(BrironexConvert.ToInt64(this.Tag));
             if (drUserRights != null)
             {
                 // One right, RightLockPrint, controls e-mail, export and upload together.

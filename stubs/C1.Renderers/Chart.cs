@@ -244,15 +244,13 @@ namespace C1.Win.C1Chart
 
     public partial class ShowTooltipEventArgs : EventArgs
     {
-        public ShowTooltipEventArgs(int groupIndex, int seriesIndex, int pointIndex, string tooltipText)
+        public ShowTooltipEventArgs(int seriesIndex, int pointIndex, string tooltipText)
         {
-            GroupIndex = groupIndex;
             SeriesIndex = seriesIndex;
             PointIndex = pointIndex;
             TooltipText = tooltipText;
         }
 
-        public int GroupIndex { get; }
         public int SeriesIndex { get; }
         public int PointIndex { get; }
         public string TooltipText { get; set; }
@@ -387,7 +385,7 @@ namespace C1.Win.C1Chart
                 _tip.Hide(this);
                 return;
             }
-            ShowTooltipEventArgs args = new ShowTooltipEventArgs(0, hit.Item2, hit.Item3, ExpandTooltip(hit.Item2, hit.Item3));
+            ShowTooltipEventArgs args = new ShowTooltipEventArgs(hit.Item2, hit.Item3, ExpandTooltip(hit.Item2, hit.Item3));
             ShowTooltip?.Invoke(this, args);
             if (!string.IsNullOrEmpty(args.TooltipText))
             {
@@ -656,7 +654,8 @@ namespace C1.Win.C1Chart
             {
                 return;
             }
-            int step = Math.Max(1, (int)Math.Ceiling(points * 14 / Math.Max(1, across)));
+            float room = inverted || ChartArea.AxisX.AnnoVerticalText ? 14 : all[0].X.Take(200).Select(x => g.MeasureString(x, font).Width + 6).DefaultIfEmpty(14).Max();
+            int step = Math.Max(1, (int)Math.Ceiling(points * room / Math.Max(1, across)));
             for (int p = 0; p < all[0].X.Count; p += step)
             {
                 PointF at = At(slot * (p + 0.5f), 0);

@@ -30,6 +30,10 @@ namespace C1.C1Preview
 
         internal static string Text(object value)
         {
+            if (value is DateTime && ((DateTime)value).TimeOfDay == TimeSpan.Zero)
+            {
+                return ((DateTime)value).ToString("d", CultureInfo.CurrentCulture);
+            }
             return value == null || value == DBNull.Value ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 

@@ -144,6 +144,11 @@ namespace C1.Win.Olap
         private bool _chartTotals;
         private C1OlapEngine _engine;
 
+        public C1OlapChart()
+        {
+            ChartType = ChartType.Column;
+        }
+
         public bool ShowTitle
         {
             get { return Header.Visible; }
@@ -207,10 +212,13 @@ namespace C1.Win.Olap
             DataTable table = engine.Table;
             if (table != null)
             {
+                // Without field lists: the text column with the fewest repeated values by the last numeric column.
                 DataColumn[] columns = table.Columns.Cast<DataColumn>().ToArray();
                 Func<DataColumn, bool> numeric = c => c.DataType.IsPrimitive || c.DataType == typeof(decimal);
-                string category = engine.RowFields.Count > 0 ? engine.RowFields[0].Name : columns.Where(c => !numeric(c)).Select(c => c.ColumnName).FirstOrDefault();
-                string[] values = (engine.ValueFields.Count > 0 ? engine.ValueFields.Select(f => f.Name) : columns.Where(numeric).Take(1).Select(c => c.ColumnName))
+                Func<DataColumn, int> distinct = c => table.Rows.Cast<DataRow>().Select(r => r[c]).Distinct().Count();
+                string category = engine.RowFields.Count > 0 ? engine.RowFields[0].Name
+                    : columns.Where(c => c.DataType == typeof(string)).OrderBy(c => distinct(c) < 2 ? int.MaxValue : distinct(c)).Select(c => c.ColumnName).FirstOrDefault();
+                string[] values = (engine.ValueFields.Count > 0 ? engine.ValueFields.Select(f => f.Name) : columns.Where(numeric).Reverse().Take(1).Select(c => c.ColumnName))
                     .Where(table.Columns.Contains).ToArray();
                 var groups = table.Rows.Cast<DataRow>().GroupBy(r => category != null && table.Columns.Contains(category) ? Convert.ToString(r[category]) : "").ToArray();
                 foreach (string[] names in values.Length == 0 ? new string[0][] : _chartTotals ? new[] { values } : values.Select(v => new[] { v }))
@@ -255,6 +263,9 @@ namespace C1.Win.Olap
             Controls.Add(ToolStrip);
             Controls.Add(LabelSelection);
             OlapEngine.Updated += (s, e) => Refill();
+            // Subscribed before any caller's handler, so callers add to a fresh selection text.
+            OlapGrid.SelChange += (s, e) => LabelSelection.Text = OlapGrid.Selection.IsSingleCell ? ""
+                : "Sum = " + OlapGrid.Aggregate(C1.Win.C1FlexGrid.AggregateEnum.Sum, OlapGrid.Selection).ToString("#,##0.##", System.Globalization.CultureInfo.CurrentCulture);
         }
 
         /// <summary>Raised after the source or the view changes.</summary>

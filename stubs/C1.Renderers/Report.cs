@@ -42,8 +42,6 @@ namespace C1.C1Report
 
         public C1.Win.C1Report.DataSource DataSource { get; } = new C1.Win.C1Report.DataSource();
         public string ReportName { get; set; } = "";
-        /// <summary>The XML of the loaded report definition.</summary>
-        public string ReportDefinition { get; set; } = "";
 
         /// <summary>A printable document of the report's pages.</summary>
         public PrintDocument Document
@@ -63,7 +61,6 @@ namespace C1.C1Report
                 throw new ArgumentException("The definition holds no report.", nameof(fileName));
             }
             ReportName = (string)report.Element("Name") ?? reportName ?? "";
-            ReportDefinition = report.ToString();
             _title = (string)report.Element("Title");
             _cache = null;
             _fields = report.Descendants("Field")

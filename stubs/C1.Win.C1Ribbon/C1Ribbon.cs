@@ -180,8 +180,8 @@ namespace C1.Win.C1Ribbon
     }
 
     /// <summary>
-    /// The ribbon: docked at the top, a row with the QAT, the tab headers and the configuration
-    /// toolbar, and below it the visible groups of the selected tab with their visible items.
+    /// The ribbon: docked at the top, a row with the QAT and the configuration toolbar, a row of
+    /// tab headers, and below them the visible groups of the selected tab with their visible items.
     /// </summary>
     public partial class C1Ribbon : RibbonHostControl
     {
@@ -196,7 +196,7 @@ namespace C1.Win.C1Ribbon
             ConfigToolBar = new RibbonConfigToolBar(this);
             ToolTipSettings = new ToolTipSettings(ToolTip);
             Dock = DockStyle.Top;
-            Height = StripHeight + ContentHeight + 22;
+            Height = 2 * StripHeight + ContentHeight + 22;
         }
 
         public event EventHandler SelectedTabChanged;
@@ -263,7 +263,11 @@ namespace C1.Win.C1Ribbon
 
         internal override void Rebuild()
         {
-            int x = PlaceRow(Qat.ItemLinks, 2, false) + 10;
+            PlaceRow(Qat.ItemLinks, 2, false);
+            List<RibbonItem> tools = new List<RibbonItem>(ConfigToolBar.Items);
+            tools.Reverse();
+            PlaceRow(tools, Width - 2, true);
+            int x = 2;
             RibbonTab current = SelectedTab;
             foreach (RibbonTab tab in Tabs)
             {
@@ -279,15 +283,12 @@ namespace C1.Win.C1Ribbon
                 header.BackColor = tab == current ? SystemColors.Window : SystemColors.Control;
                 header.Size = new Size(RibbonItem.MeasureWidth(tab.Text, header.Font) + 20, StripHeight - 4);
                 header.Click += delegate { SelectedTab = t; };
-                header.Location = new Point(x, 2);
+                header.Location = new Point(x, StripHeight + 2);
                 Controls.Add(header);
                 x += header.Width + 2;
             }
-            List<RibbonItem> tools = new List<RibbonItem>(ConfigToolBar.Items);
-            tools.Reverse();
-            PlaceRow(tools, Width - 2, true);
             Panel area = new Panel();
-            area.SetBounds(0, StripHeight, Width, Height - StripHeight);
+            area.SetBounds(0, 2 * StripHeight, Width, Height - 2 * StripHeight);
             area.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
             area.AutoScroll = true;
             Controls.Add(area);

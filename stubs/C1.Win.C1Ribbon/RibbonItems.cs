@@ -115,6 +115,10 @@ namespace C1.Win.C1Ribbon
         {
             bool large = IsLarge(small);
             Image img = large ? (largeImage ?? smallImage) : (smallImage ?? largeImage);
+            if (small && Text.Length > 0)
+            {
+                img = null; // toolbars show the text only
+            }
             int side = large ? 32 : 16;
             if (img != null && (img.Width > side || img.Height > side))
             {

@@ -137,7 +137,7 @@ namespace wsTrekkerWinServices
                     lvSort += (lvSort == "" ? "" : ",") + "[" + lvField.Trim() + "]";
                 }
             }
-            if (lvData.Columns.Contains("EntryDate"))
+            if (lvData.Columns.Contains("EntryDate") && !lvSort.Contains("[EntryDate]"))
             {
                 lvSort += (lvSort == "" ? "" : ",") + "EntryDate";
             }
