@@ -286,7 +286,7 @@ namespace ReportBase
                     else
                     {
                         #region If being Uploaded
-                        UploadFormat = "Excel";
+                        UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         try
                         {
@@ -487,7 +487,7 @@ namespace ReportBase
                 else
                 {
                     #region Being Uploaded
-                    UploadFormat = "Excel";
+                    UploadFormat = "XML";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {

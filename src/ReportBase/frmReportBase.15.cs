@@ -323,7 +323,7 @@ namespace ReportBase
                 else
                 {
 
-                    UploadFormat = "Excel";                    
+                    UploadFormat = "RTF";                    
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {

@@ -540,6 +540,7 @@ namespace ReportBase
                                 {
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK) //if file in use, save as
                                     {
+                                    Path += ".htm";
                                     ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                                      (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                                     //open saved document
@@ -729,6 +730,8 @@ namespace ReportBase
                 FileName += ".pdf";
             else if (Format == "HTML")
                 FileName += ".htm";
+            else if (Format == "Text")
+                FileName += ".csv";
 
             // Two exports of the same screen and format share this path.
             FullPath = SystemClass.General.gblstrExecutableDir  + "\\BRIRONEXTemp\\" + FileName;

@@ -480,9 +480,9 @@ namespace ReportBase
 
         void SetDataToChart()
         {
-            // A non-empty ArrayList in fdgRpt.Tag selects the grouped chart data path. A null or
-            // empty Tag selects the ungrouped path.
-            if (fdgRpt.Tag != null && ((ArrayList)fdgRpt.Tag).Count > 0)
+            // A non-empty list of grouped columns in fdgRpt.Tag selects the grouped chart data path.
+            // A null or empty Tag selects the ungrouped path.
+            if (fdgRpt.Tag != null && ((IList)fdgRpt.Tag).Count > 0)
             {
                 GroupGridChartData(fdgRpt);
             }
@@ -593,9 +593,9 @@ namespace ReportBase
                 }
             }
 
-            // If no column is marked, the current XAxisColumn is listed with its grid caption so
-            // the list is never empty. That column must exist in fdgRpt.
-            if (cboXAxis.ListCount == 0)
+            // The current XAxisColumn, when it is not among the marked columns, is listed with its
+            // grid caption so the combo can show it. That column must exist in fdgRpt.
+            if (!ColumnList.Exists(c => c.FieldName == XAxisColumn && c.Visible && GeneralClass.BrironexConvert.ToChar(c.AxisForGraph) == 'x'))
             {
                 cboXAxis.AddItem(GeneralClass.BrironexConvert.ToString(XAxisColumn) + ";" + GeneralClass.BrironexConvert.ToString(fdgRpt.Cols[XAxisColumn].Caption));
             }
@@ -607,7 +607,7 @@ namespace ReportBase
             cboXAxis.DisplayMember = cboXAxis.Splits[0].DisplayColumns[1].Name;
 
             // Same fallback for the Y axis, using YAxisColumn.
-            if (cboYAxis.ListCount == 0)
+            if (!ColumnList.Exists(c => c.FieldName == YAxisColumn && c.Visible && GeneralClass.BrironexConvert.ToChar(c.AxisForGraph) == 'y'))
             {
                 cboYAxis.AddItem(GeneralClass.BrironexConvert.ToString(YAxisColumn) + ";" + GeneralClass.BrironexConvert.ToString(fdgRpt.Cols[YAxisColumn].Caption));
             }

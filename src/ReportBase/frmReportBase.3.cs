@@ -120,7 +120,7 @@ namespace ReportBase
         {
             // The report-action shortcuts form one else-if chain, so a key press runs at most one
             // action. Each action also needs its button visible and enabled, except Alt+T, Alt+X,
-            // Alt+W and Alt+U, which always run.
+            // Alt+H, Alt+W and Alt+U, which always run.
             if (!tsRptBase.Visible) { return; }
 
             #region RptBase
@@ -185,6 +185,10 @@ namespace ReportBase
             else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.X)
             {
                 ExitData(sender, e);
+            }
+            else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.H)
+            {
+                new frmHelp().Show();
             }
             else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.W) //View Data
             {

@@ -867,10 +867,11 @@ namespace ReportBase
             {
                 foreach (General.ParamStr pstr in ParamList)
                 {
-                    // Only parameters flagged Enabled are toggled. The tab, group and control
-                    // names must all exist on the ribbon, or the indexer lookup fails.
+                    // Only parameters flagged Enabled are toggled. Their groups are looked up on the
+                    // tab that holds the date range group (groups move with the selected tab), and
+                    // the group and control names must exist there, or the indexer lookup fails.
                     if (pstr.Enabled == true)
-                        rbnBase.Tabs[pstr.RibbonTab].Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = false;
+                        rgbDateRange.Tab.Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = false;
                 }
             }
             else
@@ -878,7 +879,7 @@ namespace ReportBase
                 foreach (General.ParamStr pstr in ParamList)
                 {
                     if (pstr.Enabled == true)
-                        rbnBase.Tabs[pstr.RibbonTab].Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = true;
+                        rgbDateRange.Tab.Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = true;
                 }
             }
         }

@@ -553,7 +553,7 @@ namespace ReportBase
             }
             fdg.Cols[ShowGroupColumnAt].Visible = (ShowGroupColumnAt == "" ? false : true);
 
-            fdgRpt.Visible = true;
+            fdg.Visible = true;
         }
         #endregion
         public virtual void PostGroupData(C1.Win.C1FlexGrid.C1FlexGrid fdg)

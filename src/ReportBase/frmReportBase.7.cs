@@ -268,7 +268,7 @@ namespace ReportBase
                 }
                 // Word wrap plus AutoSizeRows let narrowed text columns grow taller instead of
                 // being clipped.
-                fdgRpt.Styles.Normal.WordWrap = true;
+                dg.Styles.Normal.WordWrap = true;
                 dg.AutoSizeRows();
             }
             return strCaption;
@@ -334,7 +334,7 @@ namespace ReportBase
             {
                 try
                 {
-                    ((C1PrintDocument)rptControl.Document).Print(new PrinterSettings());
+                    ((C1.C1Report.C1Report)rptControl.Document).Document.Print();
                 }
                 catch
                 {
@@ -414,11 +414,11 @@ namespace ReportBase
             // An X or Y value stored in the report's graph parameters overrides any choice taken
             // from the grid. Schedule reports read their own parameter set.
             DataSet objDS = objwsGeneral.GetRptParameter("RptGraph" + RptName + (ToScheduleReport ? "Schedule" : ""));
-            if (fdgRpt.Tag != null && ((ArrayList)fdgRpt.Tag).Count > 0)
+            if (fdgRpt.Tag != null && ((IList)fdgRpt.Tag).Count > 0)
             {
                 if (fdgRpt.Rows[fdgRpt.Row].Node != null)
                 {
-                    ArrayList arlList = ((ArrayList)fdgRpt.Tag);
+                    IList arlList = ((IList)fdgRpt.Tag);
                     DataRow[] drArr = (DataRow[])objDS.Tables[0].Select("ParameterName='XAxis'");
                     if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
                     {
@@ -509,6 +509,7 @@ namespace ReportBase
                 dtGraph = new DataTable();
                 dtGraph.Columns.Add(XAxisColumn);
                 dtGraph.Columns.Add(YAxisColumn, typeof(decimal));
+                dtGraph.Columns.Add("XSortKey", fdgRpt.Cols[XAxisColumn].DataType ?? typeof(string));
                 for (int i = fdgRpt.Rows.Fixed; i < fdgRpt.Rows.Count; i++)
                 {
                     // Group node rows are skipped so subtotals are not plotted next to detail
@@ -520,6 +521,7 @@ namespace ReportBase
                         // is converted back to decimal from that text.
                         dr[XAxisColumn] = fdgRpt.GetDataDisplay(i, XAxisColumn);
                         dr[YAxisColumn] = M.ToDecimal(fdgRpt.GetDataDisplay(i, YAxisColumn));
+                        dr["XSortKey"] = fdgRpt[i, XAxisColumn] ?? DBNull.Value;
                         dtGraph.Rows.Add(dr);
                     }
                 }
@@ -635,10 +637,10 @@ namespace ReportBase
         private void SetChartAllData()
         {
             DataTable dt = new DataTable();
-            // The X column was added without a type, so its values are text and sort as text.
-            // RowIndex then numbers rows 0..n-1 in that sorted order, which is what the paging
-            // filter relies on.
-            dtGraph.DefaultView.Sort = XAxisColumn;
+            // The X column holds display text; an ungrouped grid's rows sort by the grid's typed
+            // value (XSortKey), so dates sort as dates. RowIndex then numbers rows 0..n-1 in that
+            // sorted order, which is what the paging filter relies on.
+            dtGraph.DefaultView.Sort = dtGraph.Columns.Contains("XSortKey") ? "XSortKey" : XAxisColumn;
             dt = dtGraph.DefaultView.ToTable();
             DataColumn dcNew = new DataColumn();
             dcNew.ColumnName = "RowIndex";

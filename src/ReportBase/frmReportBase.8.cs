@@ -332,7 +332,7 @@ namespace ReportBase
             }
             if (IsMultiGridPage)
             {
-                ColumnList = objRpt.GetColumnList(ReportFlag, GridName);
+                ColumnList = objRpt.GetColumnList(ReportFlag, TabName);
                 ReportbaseSetColumn(GridName);
             }
 
@@ -358,7 +358,7 @@ namespace ReportBase
                     DataRow[] dr;
 
                     // The dialog edits theDataSet.Tables[0] in place; the save branch below reads
-                    // the edited flags back from that same table by FieldName.
+                    // the edited flags, order and widths back from that same table by FieldName.
                     frmPrintOptionWindow objPrint = new frmPrintOptionWindow(theDataSet.Tables[0], udfColumnList, true);
                     objPrint.ShowDialog(this);
                     if (objPrint.IsSave)
@@ -380,6 +380,8 @@ namespace ReportBase
                                 Column.ShowTotal = BrironexConvert.ToBoolean(dr[0]["ShowTotal"]);
                                 Column.ShowGrandTotal = BrironexConvert.ToBoolean(dr[0]["ShowGrandTotal"]);
                                 Column.AxisForGraph = dr[0]["AxisForGraph"];
+                                Column.ColumnSeq = BrironexConvert.ToInt32(dr[0]["ColumnSeq"]);
+                                Column.ColumnWidth = BrironexConvert.ToInt32(dr[0]["ColumnWidth"]);
                             }
                             GetColumnXML(strOutput, Column);
                         }
@@ -760,7 +762,7 @@ namespace ReportBase
                 // This name has no ReportName prefix, the document is always exported as HTML, and
                 // there is no printer check on this path.
                 string strPath = DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + (DateTime.Now.Hour).ToString() + (DateTime.Now.Minute).ToString() + (DateTime.Now.Second).ToString() + (DateTime.Now.Millisecond).ToString() + ".htm";
-                ((C1.C1Preview.C1PrintDocument)dg.Document).Export(General.gblstrExecutableDir + "\\BRIRONEXTemp\\" + strPath);
+                ((C1.C1Report.C1Report)dg.Document).RenderToFile(General.gblstrExecutableDir + "\\BRIRONEXTemp\\" + strPath, C1.C1Report.FileFormatEnum.HTML);
                 frmMail objMail = new frmMail(General.gblstrExecutableDir + "\\BRIRONEXTemp\\" + strPath);
                 if (objMail.PathExist)
                 {

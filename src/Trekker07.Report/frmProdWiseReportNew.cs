@@ -2,7 +2,7 @@ namespace Trekker07
 {
     /// <summary>
     /// The product-wise sale report on frmReportbaseNew: its name, the ribbon parts it uses, and its data from the
-    /// server for the form's dates and filters.
+    /// server for the form's dates and filters (in the analysis view, the columns chosen with Set Grid Layout).
     /// </summary>
     public class frmProdWiseReportNew : frmReportbaseNew
     {
@@ -22,7 +22,7 @@ namespace Trekker07
 
         public override void ViewData()
         {
-            dsReport = objRpt.wsViewDataFiltered(FromDate, ToDate, "", "EntryDate", strFilterProduct, btnSeries.strFilterSeries, strFilterLocation,
+            dsReport = objRpt.wsViewDataFiltered(FromDate, ToDate, ViewType == 'A' ? SetColumnString() : "", "EntryDate", strFilterProduct, btnSeries.strFilterSeries, strFilterLocation,
                 strFilterParty, strFilterReferBy, strFilterEmployee, btnSalesPerson.strFilterSalesPerson, strFilterManufacturer, strFilterAcc);
         }
     }

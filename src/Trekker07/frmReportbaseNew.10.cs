@@ -847,6 +847,8 @@ namespace Trekker07
             CTMSItemGraph.Checked = !CTMSItemGraph.Checked;
             if (CTMSItemGraph.Checked)
             {
+                // Cleared as ChartClick does, so that GraphData binds the series to the grid's columns.
+                GraphPressed = false;
                 GraphData();
             }
             else

@@ -126,8 +126,12 @@ namespace Trekker07
             {
                 FileName = FileName + ".htm";
             }
+            else if (Format == "Text")
+            {
+                FileName = FileName + ".csv";
+            }
 
-            // Upload files are written to the BRIRONEXTemp folder under the executable's
+            // Upload files are written to the SWILTemp folder under the executable's
             // directory; an unrecognised Format leaves the name without an extension.
             FullPath = SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + FileName;
         }

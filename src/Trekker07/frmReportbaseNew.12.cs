@@ -338,7 +338,7 @@ namespace Trekker07
                     C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
                     // In the open path, the report render has no IOException retry, unlike the
                     // grid branches. Any exception leaves this method.
-                    objReport.RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+                    objReport.RenderToFile(Path, C1.C1Report.FileFormatEnum.Excelx);
                     System.Diagnostics.Process.Start(Path);
                 }
                 else
@@ -350,7 +350,7 @@ namespace Trekker07
                     {
                         // The report is rendered straight to Excelx. No grid preparation or
                         // restore is needed for the report branch.
-                        objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                        objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excelx);
 
                     }
                     catch (IOException excIO)
@@ -360,7 +360,7 @@ namespace Trekker07
                             if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                             {
                                 UploadPath = Path;
-                                objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                                objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excelx);
                             }
                         }
                         catch (Exception Exc)

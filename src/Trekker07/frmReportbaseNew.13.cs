@@ -259,7 +259,7 @@ namespace Trekker07
                     }
                     else
                     {
-                        UploadFormat = "Excel";
+                        UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         try
                         {
@@ -474,7 +474,7 @@ namespace Trekker07
                 }
                 else
                 {
-                    UploadFormat = "Excel";
+                    UploadFormat = "XML";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {

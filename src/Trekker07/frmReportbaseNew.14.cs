@@ -162,7 +162,7 @@ namespace Trekker07
             }
             else
             {
-              UploadFormat = "Excel";
+              UploadFormat = "RTF";
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
               try
               {
@@ -222,7 +222,7 @@ namespace Trekker07
             }
             else
             {
-              UploadFormat = "Excel";
+              UploadFormat = "RTF";
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
               try
               {
@@ -263,16 +263,16 @@ namespace Trekker07
         // the file leaves this method.
         if (!IsFromUpload)
         {
-          ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+          ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
           System.Diagnostics.Process.Start(Path);
         }
         else
         {
-          UploadFormat = "Excel";
+          UploadFormat = "RTF";
           GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
           try
           {
-            ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+            ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.RTF);
           }
           catch (IOException iOExp)
           {
@@ -281,7 +281,7 @@ namespace Trekker07
               if (DialogResult.OK == dlgSave.ShowDialog(this))
               {
                 UploadPath = Path;
-                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.RTF);
               }
             }
             catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
@@ -403,7 +403,7 @@ namespace Trekker07
         }
         else
         {
-          UploadFormat = "Excel";
+          UploadFormat = "PDF";
           GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
           try
           {

@@ -69,6 +69,7 @@ namespace Trekker07
                                 {
                                     if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
+                                        Path = Path + ".htm";
                                         ((BrironexFlexGrid)this.ActiveControl).ExportToHtml(Path);
                                         Process.Start(Path);
                                     }
@@ -159,7 +160,7 @@ namespace Trekker07
                 }
                 else
                 {
-                    UploadFormat = "Excel";
+                    UploadFormat = "HTML";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {

@@ -322,7 +322,7 @@ namespace Trekker07
 
         /// <summary>
         /// This is the OLAP version of SendData. It always exports Excel, whatever AttachmentType
-        /// holds, and uses the party flag from PartyFlag rather than PartyFlagForMail.
+        /// holds.
         /// </summary>
         public void SendData(BrironexOLAPPage dg)
         {
@@ -355,7 +355,7 @@ namespace Trekker07
 
                     if (ScheduleReport)
                     {
-                        this.objSendMail.wsMailScheduleForRpt(SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + FileName.Replace("/", " ").Replace(":", " "), this.ScheduleID, this.ScheduleEMailID, this.ScheduleMessage, this.ScheduleStartDate, 'E', FKPartyID, BrironexConvert.ToChar(this.PartyFlag), Environment.MachineName);
+                        this.objSendMail.wsMailScheduleForRpt(SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + FileName.Replace("/", " ").Replace(":", " "), this.ScheduleID, this.ScheduleEMailID, this.ScheduleMessage, this.ScheduleStartDate, 'E', FKPartyID, PartyFlagForMail, Environment.MachineName);
                     }
                     else
                     {
@@ -396,7 +396,7 @@ namespace Trekker07
                 string strFileName;
                 strFileName = DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + ".htm";
 
-                ((C1.C1Preview.C1PrintDocument)dg.Document).Export(@".\SWILTemp\" + strFileName);
+                ((C1.C1Report.C1Report)dg.Document).RenderToFile(@".\SWILTemp\" + strFileName, C1.C1Report.FileFormatEnum.HTML);
 
                 BaseForms.frmMail objFrmMail = new BaseForms.frmMail(SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + strFileName);
                 if (objFrmMail.PathExist == true)

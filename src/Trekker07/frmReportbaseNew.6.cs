@@ -184,11 +184,9 @@ namespace Trekker07
                 }
             }
             VisibleColumnIndex = Temp;
-            // Both the ranges read here and the ones cleared on the next line come from the OLAP
-            // page that is the active control, not from dg. The ranges are cleared so they do not
-            // merge across the shifted header rows.
-            CellRangeCollection objMergedRanges  = ((C1FlexGrid)((C1OlapPage)((BrironexOLAPPage)this.ActiveControl)).OlapGrid).MergedRanges;
-            ((C1FlexGrid)((C1OlapPage)((BrironexOLAPPage)this.ActiveControl)).OlapGrid).MergedRanges.Clear();
+            // The ranges are cleared so they do not merge across the shifted header rows.
+            CellRangeCollection objMergedRanges  = ((C1FlexGrid)dg).MergedRanges;
+            ((C1FlexGrid)dg).MergedRanges.Clear();
             return objMergedRanges;
         }
         /// <summary>
@@ -217,7 +215,7 @@ namespace Trekker07
             }
             foreach (CellRange range in objMergedRanges)
             {
-                ((C1FlexGrid)((C1OlapPage)((BrironexOLAPPage)this.ActiveControl)).OlapGrid).MergedRanges.Add(range);
+                ((C1FlexGrid)dg).MergedRanges.Add(range);
             }
         }
         /// <summary>

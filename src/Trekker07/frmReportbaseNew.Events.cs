@@ -157,11 +157,11 @@ namespace Trekker07
             CTMSItemPreview.Visible = tsbPreview.Visible;
             CTMSItemPrint.Visible = tsbPrint.Visible;
             CTMSItemPrintTemplate.Visible = tsbPrintTemplate.Visible;
-            CTMSItemSetColumn.Visible = tsbSaveColumn.Visible;
+            CTMSItemSetColumn.Visible = tsbSetGridLayout.Visible;
             CTMSItemEmail.Visible = tsbEmail.Visible;
             CTMSItemExport.Visible = tsbExport.Visible;
             CTMSItemGraph.Visible = tsbChart.Visible;
-            CTMSItemLayout.Visible = tsbSetGridLayout.Visible;
+            CTMSItemLayout.Visible = tsbSaveColumn.Visible;
             //  
             //   Grphin Options
             //  

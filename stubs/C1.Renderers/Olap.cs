@@ -127,7 +127,7 @@ namespace C1.Win.Olap
 {
     public enum ChartType { Bar, Column, Area, Line, Scatter }
 
-    /// <summary>The pivot grid: a FlexGrid bound to the page's source rows.</summary>
+    /// <summary>The pivot grid: a FlexGrid showing the pivot of the page's source rows (Fill).</summary>
     public partial class C1OlapGrid : C1.Win.C1FlexGrid.C1FlexGrid
     {
         public new bool AllowSorting
@@ -332,6 +332,7 @@ namespace C1.Win.Olap
         private void Refill()
         {
             OlapChart.Fill(OlapEngine);
+            OlapGrid.Fill(OlapEngine, RawDataGrid.DataSource);
             LabelSelection.Text = OlapEngine.Table == null ? "" : OlapEngine.Table.Rows.Count + " records";
             Updated?.Invoke(this, EventArgs.Empty);
         }

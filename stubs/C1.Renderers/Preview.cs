@@ -311,7 +311,7 @@ namespace C1.Win.C1Preview
             set
             {
                 _document = value;
-                PreviewPane.Document = value as C1.C1Preview.C1PrintDocument;
+                PreviewPane.Document = value as C1.C1Preview.C1PrintDocument ?? (value as C1.C1Report.C1Report)?.Pages;
             }
         }
     }

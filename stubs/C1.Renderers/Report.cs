@@ -29,10 +29,11 @@ namespace C1.C1Report
     /// A report: a definition loaded from a report XML, whose records (DataSource.Recordset) are
     /// laid out as a titled table for preview, printing and the files RenderToFile writes.
     /// </summary>
-    public partial class C1Report : C1PrintDocument
+    public partial class C1Report
     {
         private const int TitleHeight = 28, LineHeight = 16;
         private PrintDocument _document;
+        private ReportPages _pages;
         private string _title;
         private object _cacheSource;
         private int _cacheCount;
@@ -46,7 +47,13 @@ namespace C1.C1Report
         /// <summary>A printable document of the report's pages.</summary>
         public PrintDocument Document
         {
-            get { return _document ?? (_document = CreatePrintDocument()); }
+            get { return _document ?? (_document = Pages.CreatePrintDocument()); }
+        }
+
+        /// <summary>The report's pages as a document, for the preview pane, the PDF writer and the HTML exporter.</summary>
+        internal C1PrintDocument Pages
+        {
+            get { return _pages ?? (_pages = new ReportPages(this)); }
         }
 
         /// <summary>Loads the named report from a report definition file, or from the definition XML itself.</summary>
@@ -94,10 +101,10 @@ namespace C1.C1Report
                     File.WriteAllText(path, Files.PlainText(table, Heading), Encoding.UTF8);
                     break;
                 case FileFormatEnum.HTML:
-                    new C1.C1Preview.Export.HtmlExporter { Document = this }.Export(path);
+                    new C1.C1Preview.Export.HtmlExporter { Document = Pages }.Export(path);
                     break;
                 case FileFormatEnum.PDF:
-                    Files.WritePdf(path, this);
+                    Files.WritePdf(path, Pages);
                     break;
                 case FileFormatEnum.RTF:
                     File.WriteAllText(path, Files.Rtf(table, Heading), Encoding.ASCII);
@@ -167,22 +174,7 @@ namespace C1.C1Report
             return System.Xml.XmlConvert.EncodeLocalName(name.Replace(' ', '_'));
         }
 
-        internal override void ExportFile(string path, string extension)
-        {
-            switch (extension)
-            {
-                case ".pdf": RenderToFile(path, FileFormatEnum.PDF); break;
-                case ".xls": RenderToFile(path, FileFormatEnum.Excel); break;
-                case ".xlsx": RenderToFile(path, FileFormatEnum.OpenXml); break;
-                case ".csv": RenderToFile(path, FileFormatEnum.CommaSeparated); break;
-                case ".txt": RenderToFile(path, FileFormatEnum.Text); break;
-                case ".rtf": RenderToFile(path, FileFormatEnum.RTF); break;
-                case ".xml": RenderToFile(path, FileFormatEnum.XML); break;
-                default: RenderToFile(path, FileFormatEnum.HTML); break;
-            }
-        }
-
-        internal override string HtmlBody(string imageDirectory, string imageFolder)
+        internal string HtmlBody(string imageDirectory, string imageFolder)
         {
             DataTable table = Records;
             StringBuilder html = new StringBuilder();
@@ -212,13 +204,13 @@ namespace C1.C1Report
             return Math.Max(1, (bounds.Height - TitleHeight - LineHeight) / LineHeight);
         }
 
-        internal override int PageCount(Rectangle bounds)
+        internal int PageCount(Rectangle bounds)
         {
             return Math.Max(1, (Records.Rows.Count + RowsPerPage(bounds) - 1) / RowsPerPage(bounds));
         }
 
         /// <summary>Draws the title, the column captions and this page's share of the rows.</summary>
-        internal override void DrawPage(Graphics g, Rectangle bounds, int page)
+        internal void DrawPage(Graphics g, Rectangle bounds, int page)
         {
             DataTable table = Records;
             using (Font font = new Font(FontFamily.GenericSansSerif, 8f))
@@ -264,6 +256,32 @@ namespace C1.C1Report
                     y += LineHeight;
                 }
             }
+        }
+    }
+
+    /// <summary>A report's pages seen as a document (a report is not a C1PrintDocument).</summary>
+    internal sealed class ReportPages : C1PrintDocument
+    {
+        private readonly C1Report _report;
+
+        internal ReportPages(C1Report report)
+        {
+            _report = report;
+        }
+
+        internal override string HtmlBody(string imageDirectory, string imageFolder)
+        {
+            return _report.HtmlBody(imageDirectory, imageFolder);
+        }
+
+        internal override int PageCount(Rectangle bounds)
+        {
+            return _report.PageCount(bounds);
+        }
+
+        internal override void DrawPage(Graphics g, Rectangle bounds, int page)
+        {
+            _report.DrawPage(g, bounds, page);
         }
     }
 }

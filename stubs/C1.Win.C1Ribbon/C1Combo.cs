@@ -344,12 +344,6 @@ namespace C1.Win.C1List
             }
         }
 
-        /// <summary>Displayed text of the selected row.</summary>
-        public string SelectedText
-        {
-            get { return SelectedIndex < 0 ? "" : RowText(SelectedIndex); }
-        }
-
         public override string Text
         {
             get { return combo.Text; }
@@ -391,28 +385,6 @@ namespace C1.Win.C1List
                 SyncColumns();
             }
             itemTable.Rows.Add(fields);
-        }
-
-        /// <summary>Names the AddItem columns (titles separated by ';').</summary>
-        public void AddItemTitles(string titles)
-        {
-            if (dataMode != DataModeEnum.AddItem)
-            {
-                DataMode = DataModeEnum.AddItem;
-            }
-            string[] names = (titles ?? "").Split(';');
-            for (int i = 0; i < names.Length; i++)
-            {
-                if (i < itemTable.Columns.Count)
-                {
-                    itemTable.Columns[i].ColumnName = names[i];
-                }
-                else
-                {
-                    itemTable.Columns.Add(names[i], typeof(string));
-                }
-            }
-            SyncColumns();
         }
 
         /// <summary>Removes the AddItem rows (the columns stay).</summary>

@@ -38,11 +38,6 @@ namespace C1.Win.C1Sizer
         {
         }
 
-        public bool GetAutoResize(Form form)
-        {
-            return form != null && forms.ContainsKey(form);
-        }
-
         /// <summary>Turns proportional resizing of the form's controls on or off.</summary>
         public void SetAutoResize(Form form, bool value)
         {

@@ -74,10 +74,7 @@ namespace C1.Win.C1Ribbon
     {
         public RibbonTextBox() : base(new System.Windows.Forms.TextBox())
         {
-            TextBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
         }
-
-        public event EventHandler TextChanged;
 
         public System.Windows.Forms.TextBox TextBox
         {
@@ -89,11 +86,6 @@ namespace C1.Win.C1Ribbon
             get { return TextBox.Text; }
             set { TextBox.Text = value ?? ""; }
         }
-
-        protected virtual void OnTextChanged(EventArgs e)
-        {
-            TextChanged?.Invoke(this, e);
-        }
     }
 
     /// <summary>A combo box whose list is its Items (each shown by its Text).</summary>
@@ -102,13 +94,7 @@ namespace C1.Win.C1Ribbon
         public RibbonComboBox() : base(new System.Windows.Forms.ComboBox())
         {
             Items = new RibbonItemCollection(this, null, false);
-            ComboBox.SelectedIndexChanged += delegate { OnSelectedIndexChanged(EventArgs.Empty); };
-            ComboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
         }
-
-        public event EventHandler SelectedIndexChanged;
-
-        public event EventHandler TextChanged;
 
         public RibbonItemCollection Items { get; private set; }
 
@@ -149,16 +135,6 @@ namespace C1.Win.C1Ribbon
                 ComboBox.Items.Add(item.Text);
             }
             Text = text;
-        }
-
-        protected virtual void OnSelectedIndexChanged(EventArgs e)
-        {
-            SelectedIndexChanged?.Invoke(this, e);
-        }
-
-        protected virtual void OnTextChanged(EventArgs e)
-        {
-            TextChanged?.Invoke(this, e);
         }
     }
 

@@ -273,6 +273,23 @@ namespace C1.Win.C1Ribbon
             {
                 return;
             }
+            if ((Control.ModifierKeys & Keys.Alt) != 0)
+            {
+                // Opened from an Alt shortcut: Mono fails on the Alt key-up while a drop-down has
+                // the focus, so open it once Alt is up.
+                Timer wait = new Timer();
+                wait.Interval = 50;
+                wait.Tick += delegate
+                {
+                    if ((Control.ModifierKeys & Keys.Alt) == 0)
+                    {
+                        wait.Dispose();
+                        ShowDropDown();
+                    }
+                };
+                wait.Start();
+                return;
+            }
             C1Ribbon ribbon = FindHost() as C1Ribbon;
             if (ribbon != null)
             {

@@ -18,7 +18,9 @@ namespace wsTrekkerWinServices
         public DataSet wsViewDataFiltered(object fromDate, object toDate, object columnStr, object orderByStr, object productFilter, object seriesFilter, object location,
             object partyFilter, object referByFilter, object employeeFilter, object salesPersonFilter, object manufacturerFilter, object accountFilter)
         {
-            DataSet lvData = wsViewData(fromDate, toDate, columnStr, orderByStr, productFilter, seriesFilter, location);
+            // A column list keeps the two columns that the filters below read.
+            string lvColumns = Convert.ToString(columnStr is DBNull ? "" : columnStr);
+            DataSet lvData = wsViewData(fromDate, toDate, lvColumns.Trim(',', ' ') == "" ? "" : lvColumns + ",FKPartyID,FKProdID", orderByStr, productFilter, seriesFilter, location);
             HashSet<string> lvParties = null;
             HashSet<string> lvProducts = null;
             Narrow(ref lvParties, partyFilter, x => x);

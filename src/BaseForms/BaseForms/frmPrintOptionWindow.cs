@@ -29,7 +29,7 @@ namespace BaseForms
         public bool IsSave;
         public bool IsRestore;
         public bool SetAsDefault;
-        /// <summary>Restore removes the user's own layout (true) rather than the role's default.</summary>
+        /// <summary>Restore removes the role's default layout (true) rather than the user's own (as the server reads it).</summary>
         public bool IsCustom;
         /// <summary>The role a default layout is saved for ("" = everyone).</summary>
         public string strFilterRole = "";
@@ -102,7 +102,7 @@ namespace BaseForms
             Button btnDown = CheckListGrid.NewButton("btnDown", "Down");
             btnDown.Click += (s, e) => MoveRow(1);
             chkSetAsDefault = new CheckBox { Name = "chkSetAsDefault", Text = "Set as default", AutoSize = true };
-            chkCustom = new CheckBox { Name = "chkCustom", Text = "My layout", AutoSize = true, Checked = true };
+            chkCustom = new CheckBox { Name = "chkCustom", Text = "Role default", AutoSize = true };
             Label lblRole = new Label { Text = "Role:", AutoSize = true, Padding = new Padding(0, 6, 0, 0) };
             txtRole = new TextBox { Name = "txtRole", Width = 80 };
             Button btnSave = CheckListGrid.NewButton("btnSave", "Save");
