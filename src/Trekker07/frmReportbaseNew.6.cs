@@ -81,9 +81,8 @@ namespace Trekker07
             else
             {
                 // In the export (non-print) path the header text goes into one visible cell per
-                // row, without merging. The loop runs over all fixed rows, so Headerstring must
-                // have an entry for each of them.
-                for (int i = 0; i < dg.Rows.Fixed; i++)
+                // header line, without merging; the column captions below them are kept.
+                for (int i = 0; i < NoOfLineInHeader; i++)
                 {
                     dg.SetData(i, Temp, Headerstring[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;
@@ -177,7 +176,7 @@ namespace Trekker07
             }
             else
             {
-                for (int i = 0; i < dg.Rows.Fixed; i++)
+                for (int i = 0; i < NoOfLineInHeader; i++)
                 {
                     dg.SetData(i, Temp, Headerstring[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;

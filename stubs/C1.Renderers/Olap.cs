@@ -306,8 +306,8 @@ namespace C1.Win.Olap
         }
 
         /// <summary>
-        /// The view as an XML string. What is set is read back unchanged; its field lists and
-        /// settings are applied when it is in the form this page writes.
+        /// The view as an XML string. A definition in the form this page writes is applied (field
+        /// lists and settings) and read back as the current view; any other is read back unchanged.
         /// </summary>
         public string ViewDefinition
         {
@@ -315,9 +315,9 @@ namespace C1.Win.Olap
             set
             {
                 _viewDefinition = value;
-                if (!string.IsNullOrEmpty(value))
+                if (!string.IsNullOrEmpty(value) && ReadView(value))
                 {
-                    ReadView(value);
+                    _viewDefinition = null;
                 }
             }
         }
@@ -351,7 +351,7 @@ namespace C1.Win.Olap
                 new XAttribute("ChartTotals", OlapChart.ChartTotals)).ToString();
         }
 
-        private void ReadView(string xml)
+        private bool ReadView(string xml)
         {
             XElement view;
             try
@@ -360,11 +360,11 @@ namespace C1.Win.Olap
             }
             catch (System.Xml.XmlException)
             {
-                return;
+                return false;
             }
             if (view.Name != "C1OlapPage")
             {
-                return;
+                return false;
             }
             Action<string, C1OlapFieldList> list = (name, fields) =>
             {
@@ -392,6 +392,7 @@ namespace C1.Win.Olap
             OlapChart.Stacked = (bool?)view.Attribute("Stacked") ?? OlapChart.Stacked;
             OlapChart.ChartTotals = (bool?)view.Attribute("ChartTotals") ?? OlapChart.ChartTotals;
             OlapEngine.ShowZeros = (bool?)view.Attribute("ShowZeros") ?? OlapEngine.ShowZeros;
+            return true;
         }
     }
 }

@@ -54,13 +54,13 @@ namespace C1.Win.C1FlexGrid
             }
             if (gcol == null) keys.Clear();
 
-            // Runs of data rows with equal keys.
+            // Runs of shown data rows with equal keys (hidden, e.g. filtered-out, rows are left out).
             List<List<Row>> groups = new List<List<Row>>();
             object[] last = null;
             for (int i = Rows.Fixed; i < Rows.Count; i++)
             {
                 Row r = Rows[i];
-                if (r.IsSubtotal) continue;
+                if (r.IsSubtotal || !r.Visible) continue;
                 object[] k = new object[keys.Count];
                 for (int j = 0; j < k.Length; j++) k[j] = GetValue(r, keys[j]);
                 if (last == null || !SameKey(last, k)) groups.Add(new List<Row>());

@@ -276,7 +276,7 @@ namespace C1.Win.C1Ribbon
                     continue;
                 }
                 RibbonTab t = tab;
-                Button header = new Button();
+                Button header = new RibbonViewButton();
                 header.FlatStyle = FlatStyle.Flat;
                 header.Text = tab.Text;
                 header.Font = new Font(Font, tab == current ? FontStyle.Bold : FontStyle.Regular);

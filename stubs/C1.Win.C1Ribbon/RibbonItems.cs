@@ -164,7 +164,7 @@ namespace C1.Win.C1Ribbon
 
         internal override Control CreateView(Font font, bool small)
         {
-            Button b = new Button();
+            Button b = new RibbonViewButton();
             SetupButton(b, font, small, "");
             b.Click += delegate { PerformClick(); };
             return b;
@@ -208,7 +208,7 @@ namespace C1.Win.C1Ribbon
 
         internal override Control CreateView(Font font, bool small)
         {
-            CheckBox b = new CheckBox();
+            CheckBox b = new RibbonViewCheckBox();
             b.Appearance = Appearance.Button;
             b.AutoCheck = false;
             b.Checked = pressed;
@@ -351,9 +351,9 @@ namespace C1.Win.C1Ribbon
         {
             bool large = IsLarge(small);
             Panel p = new Panel();
-            Button main = new Button();
+            Button main = new RibbonViewButton();
             SetupButton(main, font, small, "");
-            Button arrow = new Button();
+            Button arrow = new RibbonViewButton();
             arrow.Font = main.Font;
             arrow.Text = "\u25BE";
             arrow.Enabled = Enabled;

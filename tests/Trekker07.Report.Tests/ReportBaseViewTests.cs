@@ -146,6 +146,14 @@ namespace Trekker07.Report.Tests
             return string.Join("\n", layouts.Rows.Cast<DataRow>().Select(r => r["GridXMLFile"]));
         }
 
+        /// <summary>The drop-down of a ribbon combo (a parameter control made from the report definition).</summary>
+        private static C1.Win.C1List.C1DisplayColumn ComboColumn(frmReportBase form, string combo, string column)
+        {
+            BrironexComboBoxHost host = Get<C1Ribbon>(form, "rbnBase").Tabs.Cast<RibbonTab>().SelectMany(t => t.Groups.Cast<RibbonGroup>())
+                .SelectMany(g => g.Items.Cast<RibbonItem>()).OfType<BrironexComboBoxHost>().First(h => h.Name == combo);
+            return host.Splits[0].DisplayColumns[column];
+        }
+
         [Fact]
         public void SaveLayoutKeepsColumnOrderWidthsAndComboLayoutsForTheNextOpening()
         {
@@ -155,9 +163,9 @@ namespace Trekker07.Report.Tests
             {
                 form.fdgRpt.Cols["Amount"].Move(2);
                 form.fdgRpt.Cols["Party"].WidthDisplay = 130;
+                ComboColumn(form, "cboLocation", "StockLocation").Width = 150;
                 Press(form, Keys.Alt | Keys.L);
                 Assert.Contains("<FieldName>Amount</FieldName>", SavedLayout());
-                Assert.Contains("cboLocation", SavedLayout("RibbonHost", "cboLocation"));
                 Assert.Contains("LaySave", FormHarness.Messages);
             }
             finally
@@ -169,6 +177,8 @@ namespace Trekker07.Report.Tests
             {
                 Assert.Equal(2, form.fdgRpt.Cols["Amount"].Index);
                 Assert.Equal(130, form.fdgRpt.Cols["Party"].WidthDisplay);
+                Assert.Equal(150, ComboColumn(form, "cboLocation", "StockLocation").Width);
+                Assert.False(ComboColumn(form, "cboLocation", "PKLocationID").Visible);
             }
             finally
             {
@@ -323,8 +333,17 @@ namespace Trekker07.Report.Tests
                 Get<Button>(form, "btnSaveChartAxis").PerformClick();
                 DataTable saved = new wsTrekkerWinServices.wsGeneralService().GetRptParameter("RptGraphProduct Wise Sale").Tables[0];
                 Assert.Equal("Product", saved.Select("ParameterName = 'XAxis'")[0]["ParameterValue"]);
+                Func<string> reopenedX = () =>
+                {
+                    form.CloseGraph();
+                    SelectAmount(form, form.fdgRpt.Rows.Fixed);
+                    Get<RibbonSplitButton>(form, "tsbChart").PerformClick();
+                    return xAxis.SelectedValue as string;
+                };
+                Assert.Equal("Product", reopenedX());
                 Get<Button>(form, "btnRestoreAxis").PerformClick();
                 Assert.Equal(0, new wsTrekkerWinServices.wsGeneralService().GetRptParameter("RptGraphProduct Wise Sale").Tables[0].Rows.Count);
+                Assert.Equal("StockLocation", reopenedX());
             }
             finally
             {
@@ -385,12 +404,20 @@ namespace Trekker07.Report.Tests
         /// <summary>Answers the next file dialog (Mono's own form) with a path.</summary>
         private static void OnFileDialog(string path)
         {
-            FormHarness.OnDialog<Form>(d =>
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
             {
-                Control[] all = Descendants(d).ToArray();
-                all.OfType<ComboBox>().First().Text = path;
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms");
+                if (dialog == null) return;
+                timer.Dispose();
+                Control[] all = Descendants(dialog).ToArray();
+                foreach (ComboBox name in all.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList))
+                {
+                    name.Text = path;
+                }
                 all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
-            });
+            };
+            timer.Start();
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
@@ -432,7 +459,8 @@ namespace Trekker07.Report.Tests
                 Assert.Equal(C1.Win.Olap.ChartType.Area, olap.ChartType);
 
                 C1.Win.Olap.C1OlapGrid pivot = olap.OlapGrid;
-                for (int r = 0; r < pivot.Rows.Count; r++) Console.WriteLine(string.Join(" | ", Enumerable.Range(0, pivot.Cols.Count).Select(c => pivot.GetDataDisplay(r, c))));
+                DataTable data = Get<DataSet>(form, "dsReport").Tables[0];
+                Assert.Equal(data.Rows.Cast<DataRow>().Select(r => r["Category"]).Distinct().Count(), pivot.Rows.Count - pivot.Rows.Fixed);
                 pivot.Select(pivot.Rows.Fixed, pivot.Cols.Count - 1, pivot.Rows.Count - 1, pivot.Cols.Count - 1);
                 Assert.Contains("Count = " + (pivot.Rows.Count - pivot.Rows.Fixed), olap.LabelSelection.Text);
             }
@@ -493,30 +521,191 @@ namespace Trekker07.Report.Tests
         }
 
         [Fact]
-        public void Explore()
+        public void PViewShowsTheReportInThePreviewControl()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenAndView("P");
+            try
+            {
+                C1.Win.C1Preview.C1PrintPreviewControl preview = Get<C1.Win.C1Preview.C1PrintPreviewControl>(form, "rptControl");
+                C1.C1Report.C1Report report = Assert.IsType<C1.C1Report.C1Report>(preview.Document);
+                Assert.Same(Get<DataSet>(form, "dsReport").Tables[0], report.DataSource.Recordset);
+                Assert.True(preview.Visible);
+                Assert.Empty(FormHarness.Messages);
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        /// <summary>A report that reacts to a double-click, as derived reports do.</summary>
+        private class DrillDownReport : frmReportBase
+        {
+            public int DoubleClicks;
+
+            public override void OnDoubleClick()
+            {
+                DoubleClicks++;
+            }
+        }
+
+        [Fact]
+        public void GridDoubleClickOpensTheImageOrTheDrillDownAndRightClickTheMenu()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase plain = FormHarness.Open<frmReportBase>("ProdWiseSale", "R", "Product Wise Sale");
+            DrillDownReport form = new DrillDownReport { ReportFlag = plain.ReportFlag, ViewType = 'R', Text = plain.Text, Tag = plain.Tag };
+            FormHarness.Close(plain);
+            form.Show();
+            try
+            {
+                form.btnView.PerformClick();
+                BrironexFlexGrid grid = form.fdgRpt;
+                Assert.True(FormHarness.PumpUntil(() => form.btnView.Enabled && grid.Rows.Count > grid.Rows.Fixed));
+                grid.Row = grid.Rows.Fixed;
+                grid.Col = grid.Cols["Product"].Index;
+                Call(form, "fdgRpt_CallDoubleClick", grid, EventArgs.Empty);
+                Assert.Equal(1, form.DoubleClicks);
+
+                grid.Cols.Add(1);
+                grid.Cols[grid.Cols.Count - 1].Name = "ImageID";
+                grid[grid.Row, "ImageID"] = 7L;
+                grid.Col = grid.Cols["ImageID"].Index;
+                bool previewed = false;
+                FormHarness.OnDialog<frmImagePreview>(d => { previewed = true; d.Close(); });
+                Call(form, "fdgRpt_CallDoubleClick", grid, EventArgs.Empty);
+                Assert.True(previewed);
+                Assert.Equal(1, form.DoubleClicks);
+
+                Call(form, "fdgRpt_MouseUp", grid, new MouseEventArgs(MouseButtons.Right, 1, 50, 50, 0));
+                Assert.True(FormHarness.PumpUntil(() => form.CTMSRptBase.Visible));
+                Assert.True(Get<ToolStripItem>(form, "CTMSItemRemove").Visible);
+                form.CTMSRptBase.Close();
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
+        public void FilteringTheGridRegroupsIt()
         {
             if (!TestHost.RunsHere()) return;
             frmReportBase form = OpenAndView();
             try
             {
-                var g = form.fdgRpt;
-                Console.WriteLine("rows " + g.Rows.Count + " fixed " + g.Rows.Fixed + " cols " + string.Join(",", Enumerable.Range(0, g.Cols.Count).Select(i => g.Cols[i].Name + ":" + g.Cols[i].DataType?.Name + ":" + g.Cols[i].Visible)));
-                for (int r = 0; r < Math.Min(6, g.Rows.Count); r++)
-                    Console.WriteLine(string.Join(" | ", Enumerable.Range(0, g.Cols.Count).Select(c => g.GetDataDisplay(r, c))));
-                g.Row = g.Rows.Fixed; g.Col = g.Cols["Amount"].Index;
-                Call(form, "tsbChart_Click", form, EventArgs.Empty);
-                FormHarness.Pump(300);
-                var cht = Get<C1.Win.C1Chart.C1Chart>(form, "chtBase");
-                var cx = Get<BrironexComboBox>(form, "cboXAxis");
-                var cy = Get<BrironexComboBox>(form, "cboYAxis");
-                Console.WriteLine("chart visible " + cht.Visible + " grid " + g.Visible + " msgs " + string.Join(";", FormHarness.Messages));
-                Console.WriteLine("X " + cx.Text + "/" + cx.SelectedValue + "/" + cx.ListCount + " Y " + cy.Text + "/" + cy.SelectedValue + "/" + cy.ListCount + " inner " + cx.Controls[0].Text);
-                var dv = cht.DataSource as DataView;
-                Console.WriteLine("src " + dv?.Count + " " + string.Join(",", dv.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
-                for (int i = 0; i < Math.Min(5, dv.Count); i++) Console.WriteLine(string.Join(" | ", dv[i].Row.ItemArray));
-                Console.WriteLine("innerY " + cy.Controls[0].Text + " " + ((ComboBox)cy.Controls[0]).SelectedIndex + " bounds " + cy.Bounds + " vis " + cy.Visible + " gb " + Get<GroupBox>(form, "gbChartParameter").Bounds);
-                form.WindowState = FormWindowState.Maximized; form.Activate(); FormHarness.Pump(500);
-                System.Diagnostics.Process.Start("import", "-window root /tmp/shot.png").WaitForExit();
+                BrironexFlexGrid grid = form.fdgRpt;
+                int rows = grid.Rows.Count;
+                grid.Rows[grid.Rows.Fixed].Visible = false;
+                Call(form, "fdgRpt_AfterFilter", grid, EventArgs.Empty);
+                // The grand total is built again and counts only the rows still shown.
+                Assert.Equal(rows, grid.Rows.Count);
+                decimal shown = Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed - 1)
+                    .Where(r => grid.Rows[r].Visible).Sum(r => Convert.ToDecimal(grid[r, "Amount"]));
+                Assert.Equal(shown, Convert.ToDecimal(grid[grid.Rows.Count - 1, "Amount"]));
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
+        public void HelpExitAndEscInTheRibbon()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenAndView();
+            try
+            {
+                // (Xvfb has no window manager, so no window is active and the help names no report.)
+                Press(form, Keys.Alt | Keys.H);
+                Form help = Application.OpenForms.OfType<frmHelp>().Single();
+                Assert.True(help.Visible);
+                help.Close();
+
+                C1Ribbon ribbon = Get<C1Ribbon>(form, "rbnBase");
+                form.Activate();
+                ribbon.Focus();
+                FormHarness.Pump(100);
+                Assert.True(ribbon.ContainsFocus);
+                typeof(frmReportBase).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { new Message(), Keys.Escape });
+                FormHarness.Pump(100);
+                Assert.True(form.fdgRpt.ContainsFocus);
+
+                Press(form, Keys.Alt | Keys.X);
+                Assert.True(form.IsDisposed || !form.Visible);
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        // The rules the jobs rest on.
+
+        [Fact]
+        public void AnalysisDefinitionComesBackFromTheServerInANewWindow()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenAndView("A");
+            try
+            {
+                BrironexOLAPPage olap = Get<BrironexOLAPPage>(form, "olapRpt");
+                olap.OlapEngine.RowFields.Add("Brand");
+                olap.OlapEngine.ColumnFields.Add("Category");
+                olap.OlapEngine.ValueFields.Add("Qty");
+                Get<RibbonButton>(form, "btnShowZeros").PerformClick();
+                Get<RibbonButton>(form, "btnColNoTotals").PerformClick();
+                Get<RibbonTextBox>(form, "txtSave").Text = "BrandByCategory";
+                Get<BrironexButtonHost>(form, "btnSave").PerformClick();
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+            form = OpenAndView("A", sameStore: "yes");
+            try
+            {
+                BrironexOLAPPage olap = Get<BrironexOLAPPage>(form, "olapRpt");
+                Get<BrironexComboBoxHost>(form, "cboOpen").SelectedItem = "BrandByCategory";
+                Get<BrironexButtonHost>(form, "btnOpen").PerformClick();
+                Assert.Equal("Brand|Category|Qty", olap.OlapEngine.RowFields[0].Name + "|" + olap.OlapEngine.ColumnFields[0].Name + "|" + olap.OlapEngine.ValueFields[0].Name);
+                Assert.True(olap.OlapEngine.ShowZeros);
+                Assert.Equal(C1.Olap.ShowTotals.NoTotals, olap.OlapEngine.ShowTotalsColumns);
+                // The opened view is the current one: a change shows in what is saved next.
+                Get<RibbonButton>(form, "btnRowSubtotals").PerformClick();
+                Assert.Contains("ShowTotalsRows=\"Subtotals\"", olap.ViewDefinition);
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
+        public void GridLayoutStringIsReadBackAndRewrittenAsTheColumnList()
+        {
+            if (!TestHost.RunsHere()) return;
+            FormHarness.NewStore();
+            // An older layout: "Name:Seq:Width," entries, widths in pixels.
+            new wsTrekkerWinServices.wsGeneralService().wsSaveGridLayouts("Amount:1:650,Party:2,", "gbBasefdgRptProduct Wise SaleProdWiseSale", "fdgReport", false, "");
+            frmReportBase form = OpenAndView(sameStore: "yes");
+            try
+            {
+                BrironexFlexGrid grid = form.fdgRpt;
+                Assert.Equal(650, grid.Cols["Amount"].Width);
+                Assert.True(grid.Cols["Amount"].Index < grid.Cols["Party"].Index);
+                // Read back, it is saved again as the column list (widths in units of 6.5 pixels).
+                string saved = SavedLayout();
+                Assert.StartsWith("<NewDataSet>", saved);
+                DataSet layout = new DataSet();
+                layout.ReadXml(new System.IO.StringReader(saved));
+                DataRow amount = layout.Tables[0].Select("FieldName = 'Amount'")[0];
+                Assert.Equal("100", amount["ColumnWidth"]);
+                Assert.Equal("1", amount["ColumnSeq"]);
             }
             finally
             {

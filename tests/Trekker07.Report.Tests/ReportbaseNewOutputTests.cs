@@ -984,5 +984,30 @@ namespace Trekker07.Report.Tests
             }
             finally { FormHarness.Close(form); }
         }
+
+        [Fact]
+        public void AnExportKeepsEveryCaptionAndLeavesTheGridAsItWas()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportbaseNew form = OpenViewed();
+            try
+            {
+                C1FlexGrid grid = form.fdgRpt;
+                Func<string> screen = () => string.Join("|", Enumerable.Range(0, grid.Rows.Count).SelectMany(r => Enumerable.Range(0, grid.Cols.Count).Select(c => grid.GetDataDisplay(r, c))))
+                    + grid.Rows.Fixed + grid.Cols[0].Visible;
+                string before = screen();
+                string[] captions = Enumerable.Range(grid.Cols.Fixed, grid.Cols.Count - grid.Cols.Fixed).Where(c => grid.Cols[c].Visible)
+                    .Select(c => grid.GetDataDisplay(0, c)).Where(t => t != "").ToArray();
+                form.tsbExportExcel.PerformClick();
+                Assert.Equal(before, screen());
+                using (FileStream s = File.OpenRead(Written(".xls")))
+                {
+                    ISheet sheet = new HSSFWorkbook(s).GetSheetAt(0);
+                    IRow captionRow = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).First(r => r != null && r.Cells.Any(c => c.ToString() == captions.Last()));
+                    Assert.Equal(captions, captionRow.Cells.Select(c => c.ToString()).Where(t => t != "").ToArray());
+                }
+            }
+            finally { FormHarness.Close(form); }
+        }
     }
 }

@@ -11,8 +11,9 @@ namespace Trekker07.Custom_Controls
     internal static class ComboFill
     {
         /// <summary>
-        /// Binds the list and shows only the display column. The selection is kept when its value is
-        /// still listed, else the first row is selected (none when selectFirst is false).
+        /// Binds the list and shows only the display column, or the columns as the layout saved on the
+        /// server ("Save Layout") has them. The selection is kept when its value is still listed, else the
+        /// first row is selected (none when selectFirst is false).
         /// </summary>
         internal static void Bind(BrironexComboBoxHost host, DataTable list, string valueMember, string displayMember, bool selectFirst)
         {
@@ -24,6 +25,11 @@ namespace Trekker07.Custom_Controls
             foreach (C1DisplayColumn lvColumn in host.Splits[0].DisplayColumns)
             {
                 lvColumn.Visible = lvColumn.Name == displayMember;
+            }
+            DataTable lvLayout = new wsGeneralService().wsGetGridLayouts("RibbonHost", host.Control.ComboBox.Name).Tables[0];
+            if (lvLayout.Rows.Count > 0)
+            {
+                host.Control.ComboBox.LoadLayout(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Convert.ToString(lvLayout.Rows[0]["GridXMLFile"]))));
             }
             host.SelectedValue = lvOld;
             if (host.Control.ComboBox.SelectedIndex < 0 && selectFirst && list.Rows.Count > 0)
