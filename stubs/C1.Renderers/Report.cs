@@ -236,7 +236,6 @@ namespace C1.C1Report
                     widths[c] = width is int && (int)width > 0 ? (int)width : Math.Max(3, length) * 100;
                     total += widths[c];
                 }
-                StringFormat clip = new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter };
                 int y = bounds.Y + TitleHeight;
                 int first = page * RowsPerPage(bounds);
                 for (int r = first - 1; r < Math.Min(table.Rows.Count, first + RowsPerPage(bounds)); r++)
@@ -246,7 +245,13 @@ namespace C1.C1Report
                     {
                         float width = widths[c] / total * bounds.Width;
                         string text = r < first ? table.Columns[c].Caption : Files.Text(table.Rows[r][c]);
-                        g.DrawString(text, r < first ? bold : font, Brushes.Black, new RectangleF(x, y, width - 4, LineHeight), clip);
+                        // Cut to the column and drawn at a point: Mono's printer graphics drop text laid out in a rectangle.
+                        Font cell = r < first ? bold : font;
+                        while (text.Length > 1 && g.MeasureString(text, cell).Width > width - 4)
+                        {
+                            text = text.Substring(0, text.Length - 1);
+                        }
+                        g.DrawString(text, cell, Brushes.Black, x, y);
                         x += width;
                     }
                     if (r < first)

@@ -179,6 +179,7 @@ namespace C1.Win.C1FlexGrid
                 }
                 sb.Append("\r\n");
             }
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             File.WriteAllText(fileName, sb.ToString(), new UTF8Encoding(true));
         }
     }

@@ -16,7 +16,26 @@ namespace C1.Win.C1FlexGrid
     /// <summary>Print settings of a grid: the PrintDocument used by PrintGrid and the header/footer fonts.</summary>
     public partial class GridPrinter
     {
-        public PrintDocument PrintDocument { get; set; } = new PrintDocument();
+        private PrintDocument _printDocument = new PrintDocument();
+
+        /// <summary>
+        /// The document PrintGrid prints. Mono leaves PageSettings.PrintableArea empty; it is given the paper's size
+        /// here (Windows reports the paper less the printer's hard margins, which Mono takes as 0).
+        /// </summary>
+        public PrintDocument PrintDocument
+        {
+            get
+            {
+                PageSettings settings = _printDocument.DefaultPageSettings;
+                System.Reflection.FieldInfo area = typeof(PageSettings).GetField("printableArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                if (area != null && settings.PrintableArea.IsEmpty)
+                {
+                    area.SetValue(settings, new RectangleF(0, 0, settings.PaperSize.Width, settings.PaperSize.Height));
+                }
+                return _printDocument;
+            }
+            set { _printDocument = value; }
+        }
         public Font HeaderFont { get; set; }
         public Font FooterFont { get; set; }
     }
@@ -61,6 +80,7 @@ namespace C1.Win.C1FlexGrid
                 sb.Append("</tr>\r\n");
             }
             sb.Append("</table>\r\n</body></html>\r\n");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             File.WriteAllText(fileName, sb.ToString(), new UTF8Encoding(false));
         }
 
@@ -134,6 +154,7 @@ namespace C1.Win.C1FlexGrid
                 sb.Append("\\row\r\n");
             }
             sb.Append("\\pard\\par}\r\n");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             File.WriteAllText(fileName, sb.ToString(), Encoding.ASCII);
         }
 
@@ -170,6 +191,7 @@ namespace C1.Win.C1FlexGrid
                 }
             }
             while (next < body.Count);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             doc.Save(fileName);
         }
 

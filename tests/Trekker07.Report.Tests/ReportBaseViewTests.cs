@@ -478,6 +478,7 @@ namespace Trekker07.Report.Tests
             try
             {
                 BrironexOLAPPage olap = Get<BrironexOLAPPage>(form, "olapRpt");
+                Assert.Same(Get<DataSet>(form, "dsReport").Tables[0], olap.DataSource);
                 BrironexComboBoxHost cboOpen = Get<BrironexComboBoxHost>(form, "cboOpen");
                 RibbonTextBox txtSave = Get<RibbonTextBox>(form, "txtSave");
                 Action<string> click = name => Get<BrironexButtonHost>(form, name).PerformClick();

@@ -142,7 +142,6 @@ namespace BaseForms
                 using (Font lvFont = new Font(FontFamily.GenericSansSerif, 8f))
                 using (Font lvBold = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold))
                 using (Font lvTitle = new Font(FontFamily.GenericSansSerif, 11f, FontStyle.Bold))
-                using (StringFormat lvClip = new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
                 {
                     float lvY = lvBounds.Top;
                     foreach (string lvLine in (header ?? "").Replace("\r", "").Split('\n'))
@@ -172,7 +171,7 @@ namespace BaseForms
                     // The fixed rows head every page.
                     for (int r = 0; r < grid.Rows.Fixed; r++)
                     {
-                        DrawRow(e.Graphics, grid, r, lvBounds.Left, lvY, lvScale, lvLineHeight, lvBold, lvClip);
+                        DrawRow(e.Graphics, grid, r, lvBounds.Left, lvY, lvScale, lvLineHeight, lvBold);
                         lvY += lvLineHeight;
                     }
                     e.Graphics.DrawLine(Pens.Black, lvBounds.Left, lvY, lvBounds.Right, lvY);
@@ -180,7 +179,7 @@ namespace BaseForms
                     {
                         if (grid.Rows[lvRow].Visible)
                         {
-                            DrawRow(e.Graphics, grid, lvRow, lvBounds.Left, lvY, lvScale, lvLineHeight, lvFont, lvClip);
+                            DrawRow(e.Graphics, grid, lvRow, lvBounds.Left, lvY, lvScale, lvLineHeight, lvFont);
                             lvY += lvLineHeight;
                         }
                         lvRow++;
@@ -200,7 +199,7 @@ namespace BaseForms
             return lvWidth > 0 ? lvWidth : 80;
         }
 
-        private static void DrawRow(Graphics g, C1FlexGridBase grid, int row, float x, float y, float scale, float height, Font font, StringFormat format)
+        private static void DrawRow(Graphics g, C1FlexGridBase grid, int row, float x, float y, float scale, float height, Font font)
         {
             for (int c = 0; c < grid.Cols.Count; c++)
             {
@@ -209,7 +208,13 @@ namespace BaseForms
                     continue;
                 }
                 float lvWidth = ColumnWidth(grid, c) * scale;
-                g.DrawString(grid.GetDataDisplay(row, c), font, Brushes.Black, new RectangleF(x, y, lvWidth - 3, height), format);
+                // Cut to the column and drawn at a point: Mono's printer graphics drop text laid out in a rectangle.
+                string lvText = grid.GetDataDisplay(row, c);
+                while (lvText.Length > 1 && g.MeasureString(lvText, font).Width > lvWidth - 3)
+                {
+                    lvText = lvText.Substring(0, lvText.Length - 1);
+                }
+                g.DrawString(lvText, font, Brushes.Black, x, y);
                 x += lvWidth;
             }
         }

@@ -38,7 +38,6 @@ namespace BrironexControls
             public int[] Widths;
             public int TotalWidth;
             public Font Font;
-            public bool WordWrap;
             public readonly List<PrintRow> FixedRows = new List<PrintRow>();
             public readonly List<PrintRow> Rows = new List<PrintRow>();
         }
@@ -75,7 +74,6 @@ namespace BrironexControls
         {
             PrintGrid lvPrint = new PrintGrid();
             lvPrint.Font = (Font)grid.Font.Clone();
-            lvPrint.WordWrap = grid.Styles.Normal.WordWrap;
             List<int> lvColumns = new List<int>();
             for (int c = 0; c < grid.Cols.Count; c++)
             {
@@ -167,16 +165,14 @@ namespace BrironexControls
             float lvY = lvBounds.Top;
             using (Font lvSmall = new Font(FontFamily.GenericSansSerif, 8f))
             {
-                g.DrawString("Page " + pageNumber, lvSmall, Brushes.Black, new RectangleF(lvBounds.Left, lvBounds.Bottom + 4, lvBounds.Width, lvSmall.GetHeight(g) + 2),
-                    new StringFormat { Alignment = StringAlignment.Far });
+                DrawText(g, "Page " + pageNumber, lvSmall, new RectangleF(lvBounds.Left, lvBounds.Bottom + 4, lvBounds.Width, lvSmall.GetHeight(g) + 2), StringAlignment.Far);
             }
             if (pageNumber == 1 && title.Length > 0)
             {
                 using (Font lvTitle = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold))
                 {
                     SizeF lvSize = g.MeasureString(title, lvTitle, lvBounds.Width);
-                    g.DrawString(title, lvTitle, Brushes.Black, new RectangleF(lvBounds.Left, lvY, lvBounds.Width, lvSize.Height),
-                        new StringFormat { Alignment = StringAlignment.Center });
+                    DrawText(g, title, lvTitle, new RectangleF(lvBounds.Left, lvY, lvBounds.Width, lvSize.Height), StringAlignment.Center);
                     lvY += lvSize.Height + 6;
                 }
             }
@@ -235,14 +231,7 @@ namespace BrironexControls
             float lvHeight = row.Height * scale;
             float lvX = left;
             using (Font lvFont = new Font(grid.Font.FontFamily, grid.Font.SizeInPoints * scale, row.Bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point))
-            using (StringFormat lvFormat = new StringFormat())
             {
-                lvFormat.LineAlignment = StringAlignment.Center;
-                lvFormat.Trimming = StringTrimming.EllipsisCharacter;
-                if (!grid.WordWrap || isFixed)
-                {
-                    lvFormat.FormatFlags = StringFormatFlags.NoWrap;
-                }
                 for (int i = 0; i < row.Cells.Length; i++)
                 {
                     PrintCell lvCell = row.Cells[i];
@@ -264,13 +253,27 @@ namespace BrironexControls
                     {
                         g.DrawRectangle(Pens.Gray, lvRect.X, lvRect.Y, lvRect.Width, lvRect.Height);
                     }
-                    lvFormat.Alignment = lvCell.Alignment;
-                    RectangleF lvText = new RectangleF(lvRect.X + 2, lvRect.Y, Math.Max(lvRect.Width - 4, 1), lvRect.Height);
-                    g.DrawString(lvCell.Text ?? "", lvFont, Brushes.Black, lvText, lvFormat);
+                    DrawText(g, lvCell.Text ?? "", lvFont, new RectangleF(lvRect.X + 2, lvRect.Y, Math.Max(lvRect.Width - 4, 1), lvRect.Height), lvCell.Alignment);
                     lvX += lvWidth;
                 }
             }
             return y + lvHeight;
         }
-    }
+    
+        /// <summary>
+        /// One line of text cut to the width of <paramref name="area"/>, aligned in it and centred vertically. Drawn at a
+        /// point: Mono's printer graphics drop text laid out in a rectangle.
+        /// </summary>
+        private static void DrawText(Graphics g, string text, Font font, RectangleF area, StringAlignment alignment)
+        {
+            text = text.Replace("\r", "").Replace("\n", " ");
+            while (text.Length > 1 && g.MeasureString(text, font).Width > area.Width)
+            {
+                text = text.Substring(0, text.Length - 1);
+            }
+            SizeF lvSize = g.MeasureString(text, font);
+            float lvX = alignment == StringAlignment.Near ? area.Left : alignment == StringAlignment.Center ? area.Left + (area.Width - lvSize.Width) / 2 : area.Right - lvSize.Width;
+            g.DrawString(text, font, Brushes.Black, lvX, area.Top + (area.Height - lvSize.Height) / 2);
+        }
+}
 }
