@@ -53,7 +53,7 @@ namespace Trekker07.Report.Tests
             {
                 var output = child.StandardOutput.ReadToEndAsync();
                 string error = child.StandardError.ReadToEnd();
-                if (!child.WaitForExit(180000))
+                if (!child.WaitForExit(120000))
                 {
                     child.Kill();
                     throw new XunitException(method + " did not finish in time\n" + output.Result + error);
