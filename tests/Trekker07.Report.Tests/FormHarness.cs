@@ -36,6 +36,8 @@ namespace Trekker07.Report.Tests
             else
                 args = args.Skip(1).ToArray();
             Messages.Clear();
+            // No print job of an earlier test is left in the spooler.
+            CancelPrintJobs();
             GlobalError.MessageShower = (text, caption, buttons) =>
             {
                 Messages.Add(text);
@@ -45,6 +47,13 @@ namespace Trekker07.Report.Tests
             form.Show();
             Pump(300);
             return form;
+        }
+
+        /// <summary>Cancels the print jobs that earlier tests left in the spooler.</summary>
+        public static void CancelPrintJobs()
+        {
+            using (Process cancel = Process.Start(new ProcessStartInfo("cancel", "-a") { UseShellExecute = false }))
+                cancel.WaitForExit();
         }
 
         /// <summary>Processes the window messages for a while.</summary>

@@ -89,13 +89,16 @@ namespace Trekker07.Report.Tests
         /// <summary>The PDF the printer writes after <paramref name="since"/> (cups-pdf into ~/PDF).</summary>
         private static string Printed(DateTime since)
         {
-            FileInfo file = null;
+            // cups-pdf rewrites the same file name for every job: keep a copy of the finished file.
+            string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
             Assert.True(FormHarness.PumpUntil(() =>
             {
-                file = Directory.Exists(PrintFolder) ? new DirectoryInfo(PrintFolder).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= since).OrderBy(f => f.LastWriteTimeUtc).LastOrDefault() : null;
-                return file != null && file.Length > 0 && DateTime.UtcNow - file.LastWriteTimeUtc > TimeSpan.FromMilliseconds(500);
+                FileInfo file = Directory.Exists(PrintFolder) ? new DirectoryInfo(PrintFolder).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= since).OrderBy(f => f.LastWriteTimeUtc).LastOrDefault() : null;
+                if (file == null || file.Length == 0 || DateTime.UtcNow - file.LastWriteTimeUtc < TimeSpan.FromMilliseconds(500)) return false;
+                try { File.Copy(file.FullName, copy, true); return true; }
+                catch (IOException) { return false; }
             }, 30000), "nothing printed");
-            return file.FullName;
+            return copy;
         }
 
         private static void AssertInk(string pdf)

@@ -95,15 +95,17 @@ namespace Trekker07.Report.Tests
         private static string Printed(DateTime since)
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            string newest = null;
-            FormHarness.PumpUntil(() =>
+            // cups-pdf rewrites the same file name for every job: keep a copy of the finished file.
+            string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            bool printed = FormHarness.PumpUntil(() =>
             {
-                newest = Directory.Exists(folder) ? new DirectoryInfo(folder).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= since && f.Length > 0)
-                    .OrderBy(f => f.LastWriteTimeUtc).Select(f => f.FullName).LastOrDefault() : null;
-                return newest != null;
+                FileInfo newest = Directory.Exists(folder) ? new DirectoryInfo(folder).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= since && f.Length > 0)
+                    .OrderBy(f => f.LastWriteTimeUtc).LastOrDefault() : null;
+                if (newest == null || DateTime.UtcNow - newest.LastWriteTimeUtc < TimeSpan.FromMilliseconds(1000)) return false;
+                try { File.Copy(newest.FullName, copy, true); return true; }
+                catch (IOException) { return false; }
             }, 30000);
-            FormHarness.Pump(1000);
-            return newest;
+            return printed ? copy : null;
         }
 
         /// <summary>Uploads through the button: the file arrives under the name GetFileNameAndPath gives and no local copy stays.</summary>
