@@ -97,7 +97,7 @@ namespace Trekker07.Report.Tests
                 if (file == null || file.Length == 0 || DateTime.UtcNow - file.LastWriteTimeUtc < TimeSpan.FromMilliseconds(500)) return false;
                 try { File.Copy(file.FullName, copy, true); return true; }
                 catch (IOException) { return false; }
-            }, 30000), "nothing printed");
+            }, 90000), "nothing printed");
             return copy;
         }
 

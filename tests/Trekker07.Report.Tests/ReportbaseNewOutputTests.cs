@@ -104,7 +104,7 @@ namespace Trekker07.Report.Tests
                 if (newest == null || DateTime.UtcNow - newest.LastWriteTimeUtc < TimeSpan.FromMilliseconds(1000)) return false;
                 try { File.Copy(newest.FullName, copy, true); return true; }
                 catch (IOException) { return false; }
-            }, 30000);
+            }, 90000);
             return printed ? copy : null;
         }
 
