@@ -214,9 +214,9 @@ namespace ReportBase
         public virtual bool RemoveRow()
         {
             bool Result = false;
-            // A row is removed only when the grid is visible and the current row index is greater
-            // than Rows.Fixed; the result reports whether anything was removed.
-            if (fdgRpt.Visible && fdgRpt.Row > fdgRpt.Rows.Fixed && fdgRpt.Rows.Count >= fdgRpt.Row)
+            // A row is removed only when the grid is visible and the current row is a data row;
+            // the result reports whether anything was removed.
+            if (fdgRpt.Visible && fdgRpt.Row >= fdgRpt.Rows.Fixed && fdgRpt.Rows.Count >= fdgRpt.Row)
             {
                 Result = true;
                 fdgRpt.RemoveItem(fdgRpt.Row);
@@ -463,11 +463,14 @@ namespace ReportBase
                     SaveGridLayout((BrironexRibbon)item);
                 }
             }
-            // The form position is stored and the confirmation shown at the end of every call of
-            // this overload, nested container calls included.
-            base.SetFormPosition();
-            BrironexMessageBox objMsgBox = new BrironexMessageBox();
-            objMsgBox.Show(GlobalError.GetMessage("LaySave"), "Save Layout", true);
+            // The form position is stored and the confirmation shown once, at the end of the call
+            // for the form's own controls, not for the nested containers.
+            if (conCollection == Controls)
+            {
+                base.SetFormPosition();
+                BrironexMessageBox objMsgBox = new BrironexMessageBox();
+                objMsgBox.Show(GlobalError.GetMessage("LaySave"), "Save Layout", true);
+            }
         }
 
         /// <summary>

@@ -585,6 +585,7 @@ namespace ReportBase
             else if (this.ViewType == 'A')
             {
                 CreateAnalysisControls();
+                rgbView.Items.Add(tsbGrid);
             }
             else if (this.ViewType == 'P')
             {

@@ -350,11 +350,11 @@ namespace ReportBase
                 if (!IsFromUpload)
                 {
                     // The comparison is on the exact type. A C1Report is rendered through
-                    // RenderToFile as Excel, and any other document is cast to C1PrintDocument.
+                    // RenderToFile as Open XML, and any other document is cast to C1PrintDocument.
                     // This branch writes the file but does not open it.
                     if (cc.Document.GetType() == typeof(C1Report))
                     {
-                        ((C1Report)cc.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+                        ((C1Report)cc.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.OpenXml);
                     }
                     else
                     {
@@ -369,7 +369,7 @@ namespace ReportBase
                     {
                         if (cc.Document.GetType() == typeof(C1Report))
                         {
-                            ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                            ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.OpenXml);
                         }
                         else
                         {
@@ -385,7 +385,7 @@ namespace ReportBase
                                 UploadPath = Path;
                                 if (cc.Document.GetType() == typeof(C1Report))
                                 {
-                                    ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                                    ((C1Report)cc.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.OpenXml);
                                 }
                                 else
                                 {

@@ -774,9 +774,8 @@ namespace Trekker07
             bool RVal = false;
             if (fdgRpt.Visible)
             {
-                // Row must be greater than Fixed, so neither fixed rows nor the first data row at
-                // index Fixed can be removed this way.
-                if (fdgRpt.Row > fdgRpt.Rows.Fixed && fdgRpt.Rows.Count >= fdgRpt.Row)
+                // Any data row can be removed; the fixed rows can't.
+                if (fdgRpt.Row >= fdgRpt.Rows.Fixed && fdgRpt.Rows.Count >= fdgRpt.Row)
                 {
                     RVal = true;
                     fdgRpt.RemoveItem(fdgRpt.Row);

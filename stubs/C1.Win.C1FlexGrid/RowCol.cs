@@ -50,7 +50,7 @@ namespace C1.Win.C1FlexGrid
         /// <summary>Width in pixels; -1 means the collection's DefaultSize.</summary>
         public int Width { get { return _width; } set { if (_width != value) { _width = value; Grid?.LayoutChanged(); } } }
 
-        public int WidthDisplay { get { return _width < 0 ? (Grid != null ? Grid.Cols.DefaultSize : 75) : _width; } set { Width = Math.Max(0, value); } }
+        public int WidthDisplay { get { return !_visible ? 0 : _width < 0 ? (Grid != null ? Grid.Cols.DefaultSize : 75) : _width; } set { Width = Math.Max(0, value); } }
 
         public CellStyle Style { get { return StyleNew; } set { _style = value; Grid?.Invalidate(); } }
 

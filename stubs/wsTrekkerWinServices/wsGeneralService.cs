@@ -59,7 +59,7 @@ namespace wsTrekkerWinServices
             }
         }
 
-        /// <summary>Replaces, for each ReptName and user in the rows given, the saved rows with the rows given.</summary>
+        /// <summary>Replaces, for each ReptName, ParameterName and user in the rows given, the saved rows with the rows given.</summary>
         public void wsSetRptParameter(DataSet parameters)
         {
             if (parameters == null || parameters.Tables.Count == 0)
@@ -73,7 +73,7 @@ namespace wsTrekkerWinServices
                 foreach (DataRow lvRow in lvNew)
                 {
                     string lvUser = Convert.ToString(lvRow["FKUserID"]);
-                    foreach (DataRow lvOld in lvAll.Select("ReptName = " + ServerStore.Quote(lvRow["ReptName"]) + " AND " + UserFilter(lvUser)))
+                    foreach (DataRow lvOld in lvAll.Select("ReptName = " + ServerStore.Quote(lvRow["ReptName"]) + " AND ParameterName = " + ServerStore.Quote(lvRow["ParameterName"]) + " AND " + UserFilter(lvUser)))
                     {
                         lvOld.Delete();
                     }

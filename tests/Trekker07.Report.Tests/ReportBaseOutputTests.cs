@@ -275,6 +275,8 @@ namespace Trekker07.Report.Tests
                 });
                 Press(form, Keys.Alt | Keys.V);
                 Assert.Contains(FirstProduct(form).Substring(0, 8), preview);
+                // The hidden ID column takes no place on the page.
+                Assert.DoesNotMatch(@"\bID\b", preview);
             }
             finally
             {
@@ -609,6 +611,7 @@ namespace Trekker07.Report.Tests
                 Run(form.tsbExportExcel.PerformClick);
                 Assert.Contains(product, SheetText(Sheet(Exported(".xls"))));
                 Run(form.tsbExportExcelx.PerformClick);
+                Assert.StartsWith("PK", File.ReadAllText(Exported(".xlsx"))); // an Open XML package, not a BIFF workbook
                 Assert.Contains(product, SheetText(Sheet(Exported(".xlsx"))));
                 Run(form.tsbExportText.PerformClick);
                 Assert.Contains(product, File.ReadAllText(Exported(".csv")));

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -162,11 +163,11 @@ namespace Trekker07.Report.Tests
             try
             {
                 form.fdgRpt.Cols["Amount"].Move(2);
-                form.fdgRpt.Cols["Party"].WidthDisplay = 130;
+                form.fdgRpt.Cols["Party"].WidthDisplay = 85;
                 ComboColumn(form, "cboLocation", "StockLocation").Width = 150;
                 Press(form, Keys.Alt | Keys.L);
                 Assert.Contains("<FieldName>Amount</FieldName>", SavedLayout());
-                Assert.Contains("LaySave", FormHarness.Messages);
+                Assert.Equal(new[] { "LaySave" }, FormHarness.Messages);
             }
             finally
             {
@@ -176,7 +177,7 @@ namespace Trekker07.Report.Tests
             try
             {
                 Assert.Equal(2, form.fdgRpt.Cols["Amount"].Index);
-                Assert.Equal(130, form.fdgRpt.Cols["Party"].WidthDisplay);
+                Assert.Equal(85, form.fdgRpt.Cols["Party"].WidthDisplay);
                 Assert.Equal(150, ComboColumn(form, "cboLocation", "StockLocation").Width);
                 Assert.False(ComboColumn(form, "cboLocation", "PKLocationID").Visible);
             }
@@ -195,7 +196,7 @@ namespace Trekker07.Report.Tests
             {
                 BrironexFlexGrid grid = form.fdgRpt;
                 int rows = grid.Rows.Count;
-                grid.Row = grid.Rows.Fixed + 1;
+                grid.Row = grid.Rows.Fixed;
                 string removed = grid.GetDataDisplay(grid.Row, "EntryNo");
                 decimal amount = Convert.ToDecimal(grid[grid.Row, "Amount"]);
                 decimal total = Convert.ToDecimal(grid[rows - 1, "Amount"]);
@@ -272,8 +273,9 @@ namespace Trekker07.Report.Tests
             {
                 C1Chart chart = Get<C1Chart>(form, "chtBase");
                 ChartGroup group = chart.ChartGroups[0];
-                SelectAmount(form, form.fdgRpt.Rows.Fixed);
+                // Straight after View, before any cell is clicked: X is the first scrollable column.
                 Get<RibbonSplitButton>(form, "tsbChart").PerformClick();
+                Assert.Equal(form.fdgRpt.Cols[form.fdgRpt.Cols.Fixed].Name, group.ChartData.SeriesList[0].X.DataField);
                 Action<string> click = name => Get<RibbonButton>(form, name).PerformClick();
 
                 click("btnChartColumn");
@@ -549,6 +551,13 @@ namespace Trekker07.Report.Tests
             {
                 DoubleClicks++;
             }
+
+            /// <summary>Its records carry a product picture (ImageID 7).</summary>
+            public override void ViewData()
+            {
+                base.ViewData();
+                dsReport.Tables[0].Columns.Add("ImageID", typeof(long), "7");
+            }
         }
 
         [Fact]
@@ -561,6 +570,8 @@ namespace Trekker07.Report.Tests
             form.Show();
             try
             {
+                Directory.CreateDirectory(Path.Combine(FormHarness.Store, "Images"));
+                new System.Drawing.Bitmap(90, 90).Save(Path.Combine(FormHarness.Store, "Images", "7.png"));
                 form.btnView.PerformClick();
                 BrironexFlexGrid grid = form.fdgRpt;
                 Assert.True(FormHarness.PumpUntil(() => form.btnView.Enabled && grid.Rows.Count > grid.Rows.Fixed));
@@ -569,10 +580,11 @@ namespace Trekker07.Report.Tests
                 Call(form, "fdgRpt_CallDoubleClick", grid, EventArgs.Empty);
                 Assert.Equal(1, form.DoubleClicks);
 
-                grid.Cols.Add(1);
-                grid.Cols[grid.Cols.Count - 1].Name = "ImageID";
-                grid[grid.Row, "ImageID"] = 7L;
+                // The picture's row takes the session's image size.
                 grid.Col = grid.Cols["ImageID"].Index;
+                grid.Refresh();
+                Assert.True(SystemClass.General.gblintImageSize > 0);
+                Assert.Equal(SystemClass.General.gblintImageSize, grid.Rows[grid.Row].Height);
                 bool previewed = false;
                 FormHarness.OnDialog<frmImagePreview>(d => { previewed = true; d.Close(); });
                 Call(form, "fdgRpt_CallDoubleClick", grid, EventArgs.Empty);
@@ -654,6 +666,8 @@ namespace Trekker07.Report.Tests
             frmReportBase form = OpenAndView("A");
             try
             {
+                // Started as 'A', the Grid button (totals, zeros) is on the ribbon.
+                Assert.Contains(Get<RibbonItem>(form, "tsbGrid"), Get<RibbonGroup>(form, "rgbView").Items.Cast<RibbonItem>());
                 BrironexOLAPPage olap = Get<BrironexOLAPPage>(form, "olapRpt");
                 olap.OlapEngine.RowFields.Add("Brand");
                 olap.OlapEngine.ColumnFields.Add("Category");

@@ -556,8 +556,13 @@ namespace Trekker07.Report.Tests
                 Key(form, Keys.Alt | Keys.O);
                 Assert.True(form.IsDotMatrix);
                 Assert.False(form.IsPortrait);
+                // The format that the next preview saves under the same key leaves the options saved.
+                FormHarness.OnDialog<BaseForms.Report>(d => d.Close());
+                form.cboFormat.SelectedValue = "Product Wise Sale";
+                Key(form, Keys.Control | Keys.I);
                 DataTable saved = new wsTrekkerWinServices.wsGeneralService().GetRptParameter(form.ReportName).Tables[0];
                 Assert.Contains(saved.Rows.Cast<DataRow>(), r => (string)r["ParameterName"] == "IsDotMatrix" && Convert.ToBoolean(r["ParameterValue"]));
+                Assert.Contains(saved.Rows.Cast<DataRow>(), r => (string)r["ParameterName"] == "cboFormat");
             }
             finally { FormHarness.Close(form); }
         }

@@ -94,7 +94,7 @@ namespace BrironexControls
                     }
                     if (lvColumnStr.ColumnWidth > 0)
                     {
-                        lvColumn.Width = (int)Math.Round(lvColumnStr.ColumnWidth * WidthUnit);
+                        lvColumn.Width = (int)Math.Ceiling(lvColumnStr.ColumnWidth * WidthUnit);
                     }
                     else
                     {
