@@ -282,6 +282,7 @@ namespace C1.Win.C1FlexGrid
             int totalW = 0;
             foreach (int c in cols) { cs.Add(new Span(c, totalW, Cols[c].WidthDisplay)); totalW += Cols[c].WidthDisplay; }
             List<int> starts = null;
+            List<List<Span>> bands = null;
             int page = 0;
             Font hf = PrintParameters.HeaderFont ?? Font, ff = PrintParameters.FooterFont ?? Font;
             PrintEventHandler begin = (s, e) => { page = 0; starts = null; };
@@ -303,6 +304,23 @@ namespace C1.Win.C1FlexGrid
                     foreach (int r in fixedRows) fixedH += Rows[r].HeightDisplay;
                     if (starts == null)
                     {
+                        // At actual size the columns past the page width go on further pages, the fixed columns repeated on each.
+                        bands = new List<List<Span>>();
+                        List<Span> fixedCols = cs.FindAll(x => x.Index < Cols.Fixed), band = null;
+                        int bx = 0;
+                        foreach (Span col in cs)
+                        {
+                            if (col.Index < Cols.Fixed) continue;
+                            if (band == null || k == 1 && bx + col.Size > pw && band.Count > fixedCols.Count)
+                            {
+                                bands.Add(band = new List<Span>());
+                                bx = 0;
+                                foreach (Span f in fixedCols) { band.Add(new Span(f.Index, bx, f.Size)); bx += f.Size; }
+                            }
+                            band.Add(new Span(col.Index, bx, col.Size));
+                            bx += col.Size;
+                        }
+                        if (bands.Count == 0) bands.Add(cs);
                         float avail = Math.Max(10, (ph - hh - fh) / k - fixedH);
                         starts = new List<int> { 0 };
                         float used = 0;
@@ -313,8 +331,9 @@ namespace C1.Win.C1FlexGrid
                             used += h;
                         }
                     }
-                    int from = starts[page], to = page + 1 < starts.Count ? starts[page + 1] : body.Count;
-                    DrawBand(g, header, hf, new RectangleF(0, 0, pw, hh), page + 1, starts.Count);
+                    int rowPage = page % starts.Count, pages = starts.Count * bands.Count;
+                    int from = starts[rowPage], to = rowPage + 1 < starts.Count ? starts[rowPage + 1] : body.Count;
+                    DrawBand(g, header, hf, new RectangleF(0, 0, pw, hh), page + 1, pages);
                     List<Span> rs = new List<Span>();
                     int y = 0;
                     foreach (int r in fixedRows) { rs.Add(new Span(r, y, Rows[r].HeightDisplay)); y += Rows[r].HeightDisplay; }
@@ -322,16 +341,24 @@ namespace C1.Win.C1FlexGrid
                     var state = g.Save();
                     g.TranslateTransform(0, hh);
                     g.ScaleTransform(k, k);
-                    DrawCells(g, rs, cs, false);
+                    DrawCells(g, rs, bands[page / starts.Count], false);
                     g.Restore(state);
-                    DrawBand(g, footer, ff, new RectangleF(0, ph - fh, pw, fh), page + 1, starts.Count);
+                    DrawBand(g, footer, ff, new RectangleF(0, ph - fh, pw, fh), page + 1, pages);
                     e.Graphics.DrawImage(bmp, m);
                 }
                 page++;
-                e.HasMorePages = page < starts.Count;
+                e.HasMorePages = page < starts.Count * bands.Count;
+            };
+            // Mono's preview draws each page on the paper's portrait size: a landscape page is previewed on the paper turned.
+            QueryPageSettingsEventHandler query = (s, e) =>
+            {
+                if (!pd.PrintController.IsPreview || !e.PageSettings.Landscape) return;
+                e.PageSettings.PaperSize = new PaperSize(e.PageSettings.PaperSize.PaperName, e.PageSettings.PaperSize.Height, e.PageSettings.PaperSize.Width);
+                e.PageSettings.Landscape = false;
             };
             pd.BeginPrint += begin;
             pd.PrintPage += print;
+            pd.QueryPageSettings += query;
             try
             {
                 if ((flags & PrintGridFlags.ShowPreviewDialog) != 0)
@@ -350,6 +377,7 @@ namespace C1.Win.C1FlexGrid
             {
                 pd.BeginPrint -= begin;
                 pd.PrintPage -= print;
+                pd.QueryPageSettings -= query;
             }
             return true;
         }

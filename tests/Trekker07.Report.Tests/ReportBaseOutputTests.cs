@@ -164,7 +164,10 @@ namespace Trekker07.Report.Tests
             {
                 DateTime since = DateTime.UtcNow.AddSeconds(-1);
                 Press(form, Keys.Alt | Keys.P);
-                AssertInk(Printed(since));
+                string pdf = Printed(since);
+                AssertInk(pdf);
+                // At actual size the columns past the page's width (Amount) go on a second page.
+                Assert.Equal(2, PdfText(pdf).Count(c => c == '\f'));
                 Assert.Empty(FormHarness.Messages);
             }
             finally
@@ -205,13 +208,20 @@ namespace Trekker07.Report.Tests
             try
             {
                 int pages = 0;
+                Size page = Size.Empty;
                 FormHarness.OnDialog<PrintPreviewDialog>(d =>
                 {
                     pages = d.PrintPreviewControl.Document == null ? -1 : 1;
+                    // The landscape page is previewed whole (Mono's preview draws on the paper's portrait size).
+                    System.Drawing.Printing.PreviewPrintController preview = new System.Drawing.Printing.PreviewPrintController();
+                    d.Document.PrintController = preview;
+                    d.Document.Print();
+                    page = preview.GetPreviewPageInfo()[0].Image.Size;
                     d.Close();
                 });
                 Press(form, Keys.Alt | Keys.V);
                 Assert.Equal(1, pages);
+                Assert.True(page.Width > page.Height, "preview page " + page);
                 Assert.Empty(FormHarness.Messages);
             }
             finally
