@@ -328,6 +328,9 @@ namespace C1.Win.C1Chart
                 document.DocumentName = string.IsNullOrEmpty(Header.Text) ? Name : Header.Text;
                 document.PrintPage += (s, e) =>
                 {
+                    // Mono's printer Graphics sets text at points (fonts at their size in pixels) but lines in the page unit (1/100 inch): drawn in points scaled to hundredths, both land together.
+                    e.Graphics.PageUnit = GraphicsUnit.Point;
+                    e.Graphics.ScaleTransform(0.72f, 0.72f);
                     Rectangle bounds = e.MarginBounds;
                     if (scale == PrintScaleEnum.PrintSize && Width > 0 && Height > 0)
                     {

@@ -159,6 +159,9 @@ namespace C1.C1Preview
             document.BeginPrint += (s, e) => page = 0;
             document.PrintPage += (s, e) =>
             {
+                // Mono's printer Graphics sets text at points (fonts at their size in pixels) but lines in the page unit (1/100 inch): drawn in points scaled to hundredths, both land together.
+                e.Graphics.PageUnit = GraphicsUnit.Point;
+                e.Graphics.ScaleTransform(0.72f, 0.72f);
                 DrawPage(e.Graphics, e.MarginBounds, page);
                 page++;
                 e.HasMorePages = page < PageCount(e.MarginBounds);

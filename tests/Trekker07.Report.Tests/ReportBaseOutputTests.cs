@@ -123,9 +123,9 @@ namespace Trekker07.Report.Tests
             return (double)Enumerable.Range(from * width, (to - from) * width).Count(i => data[offset + i] < 230) / ((to - from) * width);
         }
 
-        private static string PdfText(string path)
+        private static string PdfText(string path, string options = "-layout")
         {
-            ProcessStartInfo start = new ProcessStartInfo("pdftotext", "-layout \"" + path + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+            ProcessStartInfo start = new ProcessStartInfo("pdftotext", options + " \"" + path + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
             using (Process process = Process.Start(start))
             {
                 string text = process.StandardOutput.ReadToEnd();
@@ -133,6 +133,12 @@ namespace Trekker07.Report.Tests
                 return text;
             }
         }
+
+        /// <summary>The centres (in points) of the printed words reading <paramref name="word"/> (pdftotext -bbox).</summary>
+        private static PointF[] Words(string pdf, string word) =>
+            System.Text.RegularExpressions.Regex.Matches(PdfText(pdf, "-bbox"), "xMin=\"([\\d.]+)\" yMin=\"([\\d.]+)\" xMax=\"([\\d.]+)\" yMax=\"([\\d.]+)\">" + word + "<")
+                .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups.Cast<System.Text.RegularExpressions.Group>().Skip(1).Select(g => float.Parse(g.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray())
+                .Select(b => new PointF((b[0] + b[2]) / 2, (b[1] + b[3]) / 2)).ToArray();
 
         /// <summary>The first data row's product as the grid shows it, and the grid's shown rows.</summary>
         private static string FirstProduct(frmReportBase form) =>
@@ -191,6 +197,8 @@ namespace Trekker07.Report.Tests
                     string text = PdfText(Printed(since));
                     Assert.Contains(view == "A" ? Caption : "Product Wise Sale", text);
                     Assert.Contains(Convert.ToString(records.Rows[0][view == "A" ? "Category" : "Party"]), text);
+                    // The last column lands inside the page (Mono's printer set text 1.39 times too far out).
+                    Assert.Contains("Amount", text);
                     Assert.Empty(FormHarness.Messages);
                 }
                 finally
@@ -356,6 +364,9 @@ namespace Trekker07.Report.Tests
                 string text = PdfText(Printed(since));
                 Assert.Contains(Caption, text);
                 Assert.Contains(Convert.ToString(((DataSet)typeof(frmReportBase).GetField("dsReport", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form)).Tables[0].Rows[0]["Party"]), text);
+                // Amounts and their caption whole, not cut by text set 1.39 times too far out.
+                Assert.Contains("2800", text);
+                Assert.Contains("Amount", text);
 
                 string previewed = null;
                 FormHarness.OnDialog<BaseForms.Report>(d =>
@@ -386,7 +397,11 @@ namespace Trekker07.Report.Tests
                 Field<C1.Win.C1Ribbon.RibbonButton>(form, "tsbChart").PerformClick();
                 DateTime since = DateTime.UtcNow.AddSeconds(-1);
                 Press(form, Keys.Alt | Keys.C);
-                AssertInk(Printed(since));
+                string pdf = Printed(since);
+                AssertInk(pdf);
+                // The X axis's title lands beside the axis's labels, not 1.39 times too far out.
+                PointF title = Words(pdf, "Location").First();
+                Assert.Contains(Words(pdf, "(?:Store|Outlet|Warehouse)"), p => Math.Abs(p.X - title.X) + Math.Abs(p.Y - title.Y) < 50);
             }
             finally
             {

@@ -138,6 +138,12 @@ namespace BaseForms
             lvDocument.PrintPage += (s, e) =>
             {
                 lvPage++;
+                // Mono's printer Graphics sets text at points (fonts at their size in pixels) but lines in the page unit (1/100 inch): drawn in points scaled to hundredths, both land together (font heights taken at 100 dpi). The preview's bitmap has no such fault.
+                if (!lvDocument.PrintController.IsPreview)
+                {
+                    e.Graphics.PageUnit = GraphicsUnit.Point;
+                    e.Graphics.ScaleTransform(0.72f, 0.72f);
+                }
                 Rectangle lvBounds = e.MarginBounds;
                 using (Font lvFont = new Font(FontFamily.GenericSansSerif, 8f))
                 using (Font lvBold = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold))
@@ -149,10 +155,10 @@ namespace BaseForms
                         if (lvLine.Trim() != "")
                         {
                             e.Graphics.DrawString(lvLine, lvTitle, Brushes.Black, lvBounds.Left, lvY);
-                            lvY += lvTitle.GetHeight(e.Graphics) + 2;
+                            lvY += lvTitle.GetHeight(100) + 2;
                         }
                     }
-                    float lvLineHeight = lvFont.GetHeight(e.Graphics) + 3;
+                    float lvLineHeight = lvFont.GetHeight(100) + 3;
                     float lvFooterHeight = lvLineHeight * 2;
 
                     float lvScale = 1f;
