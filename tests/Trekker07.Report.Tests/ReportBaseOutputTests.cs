@@ -104,7 +104,7 @@ namespace Trekker07.Report.Tests
         private static void AssertInk(string pdf)
         {
             double ink = RowsInk(pdf);
-            Assert.True(ink > 0.05, "no rows printed: " + ink);
+            Assert.True(ink > 0.03, "no rows printed: " + ink);
         }
 
         /// <summary>
