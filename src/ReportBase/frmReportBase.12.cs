@@ -490,6 +490,11 @@ namespace ReportBase
             }
             catch (Exception ex)
             {
+                try
+                {
+                    DesetGrid((C1FlexGrid)dg);
+                }
+                catch { }
                 GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportRtfData");
             }
         }

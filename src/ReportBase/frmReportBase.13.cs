@@ -137,9 +137,11 @@ namespace ReportBase
                                 UploadFormat = "Excel";
                                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                                bool Saved = false;
                                 try
                                 {
                                     ((BrironexFlexGrid)ActiveControl).SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                                 catch (System.IO.IOException ex)
                                 {
@@ -153,6 +155,7 @@ namespace ReportBase
                                             try
                                             {
                                                 ((BrironexFlexGrid)ActiveControl).SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                                Saved = true;
                                             }
                                             catch (Exception exp)
                                             {
@@ -173,12 +176,15 @@ namespace ReportBase
 
                                 // The saved file exists only to be uploaded, so it is deleted
                                 // right after UploadOnWeb. The order must stay upload first, then
-                                // delete.
-                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                // delete. Nothing is uploaded when no save succeeded.
+                                if (Saved)
+                                {
+                                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
 
-                                System.IO.File.Delete(UploadPath);
+                                    System.IO.File.Delete(UploadPath);
 
-                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
                             }
 
                             DesetGrid((C1FlexGrid)ActiveControl);
@@ -256,9 +262,11 @@ namespace ReportBase
                                 UploadFormat = "Excel";
                                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                                bool Saved = false;
                                 try
                                 {
                                     ((BrironexOLAPPage)ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.NoFreezing);
+                                    Saved = true;
                                 }
                                 catch (System.IO.IOException ex)
                                 {
@@ -270,6 +278,7 @@ namespace ReportBase
                                             try
                                             {
                                                 ((BrironexOLAPPage)ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.NoFreezing);
+                                                Saved = true;
                                             }
                                             catch (Exception exp)
                                             {
@@ -287,11 +296,14 @@ namespace ReportBase
                                 {
                                     SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                                 }
-                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                if (Saved)
+                                {
+                                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
 
-                                System.IO.File.Delete(UploadPath);
+                                    System.IO.File.Delete(UploadPath);
 
-                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
                             }
 
                             DesetGrid(((BrironexOLAPPage)ActiveControl).OlapGrid, colCr);
@@ -343,9 +355,11 @@ namespace ReportBase
                                 UploadFormat = "Excel";
                                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                                bool Saved = false;
                                 try
                                 {
                                     ((BrironexOLAPPage)ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                                 catch (System.IO.IOException ex)
                                 {
@@ -358,6 +372,7 @@ namespace ReportBase
                                             {
 
                                                 ((BrironexOLAPPage)ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                                Saved = true;
                                             }
                                             catch (Exception exp)
                                             {
@@ -374,11 +389,14 @@ namespace ReportBase
                                 {
                                     SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                                 }
-                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                if (Saved)
+                                {
+                                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
 
-                                System.IO.File.Delete(UploadPath);
+                                    System.IO.File.Delete(UploadPath);
 
-                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
 
                             }
                             DesetGrid(((BrironexOLAPPage)ActiveControl).RawDataGrid);
@@ -420,6 +438,7 @@ namespace ReportBase
                                 UploadFormat = "Excel";
                                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                                bool Saved = false;
                                 try
                                 {
                                     if (c1pre.Document.GetType() == typeof(C1Report))
@@ -430,6 +449,7 @@ namespace ReportBase
                                     {
                                         ((C1PrintDocument)(c1pre.Document)).Export(UploadPath, true);
                                     }
+                                    Saved = true;
                                 }
                                 catch (System.IO.IOException ex)
                                 {
@@ -450,6 +470,7 @@ namespace ReportBase
                                             {
                                                 ((C1PrintDocument)(c1pre.Document)).Export(UploadPath, true);
                                             }
+                                            Saved = true;
                                         }
                                     }
                                     catch (Exception exdlgShow)
@@ -461,11 +482,14 @@ namespace ReportBase
                                 {
                                     SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                                 }
-                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                if (Saved)
+                                {
+                                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
 
-                                System.IO.File.Delete(UploadPath);
+                                    System.IO.File.Delete(UploadPath);
 
-                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
                             }
                         }
                         else

@@ -127,9 +127,11 @@ namespace ReportBase
                             // GetFileNameAndPath fills both the name used for the upload and the
                             // local path the grid is saved to.
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                            bool Saved = false;
                             try
                             {
                                 ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                Saved = true;
                             }
                             catch (System.IO.IOException ex)
                             {
@@ -141,6 +143,7 @@ namespace ReportBase
                                         // the file then uploaded and deleted.
                                         UploadPath = Path;
                                         ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        Saved = true;
                                     }
                                 }
                                 catch (System.Exception saveError)
@@ -152,12 +155,15 @@ namespace ReportBase
                             {
                                 SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                             }
-                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            // The delete comes after UploadOnWeb, so the file still exists while
-                            // it is being sent. File.Delete raises no error when the file itself
-                            // is absent.
-                            System.IO.File.Delete(UploadPath);
-                            SystemClass.GlobalError.Show("Uploaded", "Reports");
+                            if (Saved)
+                            {
+                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                // The delete comes after UploadOnWeb, so the file still exists while
+                                // it is being sent. File.Delete raises no error when the file itself
+                                // is absent.
+                                System.IO.File.Delete(UploadPath);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports");
+                            }
                             #endregion
                         }
                         DesetGrid((C1FlexGrid)this.ActiveControl);
@@ -217,9 +223,11 @@ namespace ReportBase
                         #region If being Uploaded
                         UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            Saved = true;
                         }
                         catch (System.IO.IOException ex)
                         {
@@ -229,6 +237,7 @@ namespace ReportBase
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                             }
                             catch (System.Exception saveError)
@@ -240,9 +249,12 @@ namespace ReportBase
                         {
                             SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports");
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports");
+                        }
                         #endregion
                     }
                     DesetGrid(((BrironexOLAPPage)this.ActiveControl).OlapGrid, cr);
@@ -288,9 +300,11 @@ namespace ReportBase
                         #region If being Uploaded
                         UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            Saved = true;
                         }
                         catch (System.IO.IOException ex)
                         {
@@ -300,6 +314,7 @@ namespace ReportBase
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                             }
                             catch (System.Exception saveError)
@@ -311,9 +326,12 @@ namespace ReportBase
                         {
                             SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports");
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports");
+                        }
                         #endregion
                     }
                     DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
@@ -345,12 +363,14 @@ namespace ReportBase
                     #region Being Uploaded
                     UploadFormat = "Text";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         if (pp.Document.GetType() == typeof(C1.C1Report.C1Report))
                             ((C1.C1Report.C1Report)pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.CommaSeparated);
                         else
                             ((C1.C1Preview.C1PrintDocument)pp.Document).Export(UploadPath, true);
+                        Saved = true;
                     }
                     catch (System.IO.IOException ex)
                     {
@@ -363,6 +383,7 @@ namespace ReportBase
                                     ((C1.C1Report.C1Report)pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.CommaSeparated);
                                 else
                                     ((C1.C1Preview.C1PrintDocument)pp.Document).Export(UploadPath, true);
+                                Saved = true;
                             }
                         }
                         catch (System.Exception saveError)
@@ -374,9 +395,12 @@ namespace ReportBase
                     {
                         SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                     }
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    System.IO.File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports");
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        System.IO.File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports");
+                    }
                     #endregion
                 }
             }
@@ -428,7 +452,9 @@ namespace ReportBase
                       || ((ds.GetType().IsSubclassOf(typeof(System.Data.DataTable)) || ds.GetType() == typeof(System.Data.DataTable)) && ((System.Data.DataTable)ds).Rows.Count > 0 || ds.GetType() == typeof(System.Data.DataView) && ((System.Data.DataView)((BrironexFlexGrid)this.ActiveControl).DataSource).Table.Rows.Count > 0))
                     {
                         // For a DataView the whole underlying Table is kept, so rows hidden by the
-                        // view's filter are written as well.
+                        // view's filter are written as well. The DataSet of an earlier export is
+                        // dropped, or XMLReportData would write it instead of this grid's table.
+                        dsReportData = null;
                         if (ds.GetType().IsSubclassOf(typeof(System.Data.DataSet)) || ds.GetType() == typeof(System.Data.DataSet))
                             dsReportData = (System.Data.DataSet)((BrironexFlexGrid)this.ActiveControl).DataSource;
                         else if (ds.GetType().IsSubclassOf(typeof(System.Data.DataTable)) || ds.GetType() == typeof(System.Data.DataTable))
@@ -451,6 +477,7 @@ namespace ReportBase
                 object ds = ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource;
                 if (ds != null)
                 {
+                    dsReportData = null;
                     if (ds.GetType().IsSubclassOf(typeof(System.Data.DataSet)) || ds.GetType() == typeof(System.Data.DataSet))
                         dsReportData = (System.Data.DataSet)((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource;
                     else if (ds.GetType().IsSubclassOf(typeof(System.Data.DataTable)) || ds.GetType() == typeof(System.Data.DataTable))
@@ -489,12 +516,14 @@ namespace ReportBase
                     #region Being Uploaded
                     UploadFormat = "XML";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         if (pp.Document.GetType() == typeof(C1.C1Report.C1Report))
                             ((C1.C1Report.C1Report)pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.XML);
                         else
                             ((C1.C1Preview.C1PrintDocument)pp.Document).Export(UploadPath, true);
+                        Saved = true;
                     }
                     catch (System.IO.IOException ex)
                     {
@@ -507,6 +536,7 @@ namespace ReportBase
                                     ((C1.C1Report.C1Report)pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.XML);
                                 else
                                     ((C1.C1Preview.C1PrintDocument)pp.Document).Export(UploadPath, true);
+                                Saved = true;
                             }
                         }
                         catch (System.Exception saveError)
@@ -518,9 +548,12 @@ namespace ReportBase
                     {
                         SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                     }
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    System.IO.File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports");
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        System.IO.File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports");
+                    }
                     #endregion
                 }
             }
@@ -580,12 +613,14 @@ namespace ReportBase
                 #region If being Uploaded
                 UploadFormat = "XML";
                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                bool Saved = false;
                 try
                 {
                     if (dsReportData != null)
                         dsReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
                     else if (dtReportData != null)
                         dtReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
+                        Saved = true;
                 }
                 catch (System.IO.IOException ex)
                 {
@@ -598,6 +633,7 @@ namespace ReportBase
                                 dsReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
                             else if (dtReportData != null)
                                 dtReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
+                                Saved = true;
                         }
                     }
                     catch (System.Exception saveError)
@@ -609,9 +645,12 @@ namespace ReportBase
                 {
                     SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
                 }
-                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                System.IO.File.Delete(UploadPath);
-                SystemClass.GlobalError.Show("Uploaded", "Reports");
+                if (Saved)
+                {
+                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                    System.IO.File.Delete(UploadPath);
+                    SystemClass.GlobalError.Show("Uploaded", "Reports");
+                }
                 #endregion
             }
         }
