@@ -104,9 +104,9 @@ namespace ReportBase
                                         if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                         {
 
-                                            // The extension is appended to Path before the retry,
-                                            // e.g. a Path of Sales becomes Sales.xls.
-                                            Path += Extn;
+                                            // The extension is given to the chosen Path before the
+                                            // retry, e.g. Sales and Sales.xls both become Sales.xls.
+                                            Path = System.IO.Path.ChangeExtension(Path, Extn);
                                             try
                                             {
                                                 ((BrironexFlexGrid)ActiveControl).SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
@@ -233,7 +233,7 @@ namespace ReportBase
                                         if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                         {
 
-                                            Path += Extn;
+                                            Path = System.IO.Path.ChangeExtension(Path, Extn);
                                             try
                                             {
                                                 ((BrironexOLAPPage)ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.NoFreezing);
@@ -327,7 +327,7 @@ namespace ReportBase
                                     {
                                         if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                         {
-                                            Path += Extn;
+                                            Path = System.IO.Path.ChangeExtension(Path, Extn);
                                             try
                                             {
                                                 ((BrironexOLAPPage)ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
@@ -414,23 +414,29 @@ namespace ReportBase
                     else
                     {
                         // A print preview is exported by rendering its document, not a grid.
-                        // Nothing is opened afterwards, no row count is checked, and the local
-                        // export has no catch of its own.
+                        // Nothing is opened afterwards and no row count is checked.
                         if (ActiveControl.GetType() == typeof(C1.Win.C1Preview.C1PrintPreviewControl))
                         {
                             C1PrintPreviewControl c1pre = (C1PrintPreviewControl)ActiveControl;
 
                             if (!IsFromUpload)
                             {
-                                // Only an exact C1Report renders through RenderToFile; any other
-                                // document is treated as a C1PrintDocument.
-                                if (c1pre.Document.GetType() == typeof(C1Report))
+                                try
                                 {
-                                    ((C1Report)(c1pre.Document)).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+                                    // Only an exact C1Report renders through RenderToFile; any other
+                                    // document is treated as a C1PrintDocument.
+                                    if (c1pre.Document.GetType() == typeof(C1Report))
+                                    {
+                                        ((C1Report)(c1pre.Document)).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+                                    }
+                                    else
+                                    {
+                                        ((C1PrintDocument)(c1pre.Document)).Export(Path, true);
+                                    }
                                 }
-                                else
+                                catch (Exception ex)
                                 {
-                                    ((C1PrintDocument)(c1pre.Document)).Export(Path, true);
+                                    SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                                 }
                             }
                             else

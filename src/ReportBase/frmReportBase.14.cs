@@ -26,7 +26,7 @@ namespace ReportBase
             dlgSave.Filter = "CSV Files(*.csv)|";
             string FileType = ".csv";
             // The filter and FileType are set before any branch runs because every IOException
-            // fallback below reopens dlgSave and appends FileType to Path.
+            // fallback below reopens dlgSave and gives the chosen Path the extension FileType.
             GetFileNameToExport(FileType);
 
             #region BrironexFlexGrid
@@ -100,9 +100,9 @@ namespace ReportBase
                                 {
                                     if (DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
-                                        // The extension is appended before the second write, so a
-                                        // Path of report becomes report.csv.
-                                        Path += FileType;
+                                        // The extension is given to the chosen Path before the
+                                        // second write, so report and report.csv become report.csv.
+                                        Path = System.IO.Path.ChangeExtension(Path, FileType);
                                         ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         System.Diagnostics.Process.Start(Path);
                                     }
@@ -202,7 +202,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path += FileType;
+                                    Path = System.IO.Path.ChangeExtension(Path, FileType);
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
                                 }
@@ -279,7 +279,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path += FileType;
+                                    Path = System.IO.Path.ChangeExtension(Path, FileType);
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
                                 }
@@ -351,11 +351,18 @@ namespace ReportBase
                     // A document whose exact type is C1Report renders as comma-separated text; any
                     // other document is treated as a C1PrintDocument and exported through the XLS
                     // provider.
-                    if (pp.Document.GetType() == typeof(C1.C1Report.C1Report))
-                        ((C1.C1Report.C1Report)pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.CommaSeparated);
-                    else
-                        ((C1.C1Preview.C1PrintDocument)pp.Document).Export(Path, C1.C1Preview.Export.ExportProviders.XlsExportProvider, C1.C1Preview.OutputRange.All, true);
-                    System.Diagnostics.Process.Start(Path);
+                    try
+                    {
+                        if (pp.Document.GetType() == typeof(C1.C1Report.C1Report))
+                            ((C1.C1Report.C1Report)pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.CommaSeparated);
+                        else
+                            ((C1.C1Preview.C1PrintDocument)pp.Document).Export(Path, C1.C1Preview.Export.ExportProviders.XlsExportProvider, C1.C1Preview.OutputRange.All, true);
+                        System.Diagnostics.Process.Start(Path);
+                    }
+                    catch (System.Exception error)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
+                    }
                     #endregion
                 }
                 else
@@ -503,12 +510,19 @@ namespace ReportBase
                 if (IsFromUpload == false)
                 {
                     #region If not being altered
-                        // This branch has no Process.Start, so the XML file is written but not
-                        // opened.
+                    // This branch has no Process.Start, so the XML file is written but not
+                    // opened.
+                    try
+                    {
                         if (pp.Document.GetType() == typeof(C1.C1Report.C1Report))
                             ((C1.C1Report.C1Report)pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.XML);
                         else
                             ((C1.C1Preview.C1PrintDocument)pp.Document).Export(Path, true);
+                    }
+                    catch (System.Exception error)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, error, true, error.Message, "Export");
+                    }
                     #endregion
                 }
                 else
@@ -590,7 +604,7 @@ namespace ReportBase
                     {
                         if (DialogResult.OK == dlgSave.ShowDialog(this))
                         {
-                            Path += FileType;
+                            Path = System.IO.Path.ChangeExtension(Path, FileType);
                             if (dsReportData != null)
                                 dsReportData.WriteXml(Path, System.Data.XmlWriteMode.WriteSchema);
                             else if (dtReportData != null)

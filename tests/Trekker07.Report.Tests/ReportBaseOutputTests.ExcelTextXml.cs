@@ -93,5 +93,57 @@ namespace Trekker07.Report.Tests
                 FormHarness.Close(form);
             }
         }
+
+        [Fact]
+        public void ExportToALockedFileSavesUnderTheNameChosenInTheDialog()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenViewed();
+            try
+            {
+                foreach (var export in new[] { System.Tuple.Create(form.tsbExportExcel, ".xls"), System.Tuple.Create(form.tsbExportText, ".csv"), System.Tuple.Create(form.tsbExportXML, ".xml") })
+                {
+                    string chosen = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + export.Item2);
+                    // The last export is still open elsewhere: the user picks another name, with its extension, in the save dialog.
+                    using (new FileStream(Exported(export.Item2), FileMode.Create, FileAccess.Write, FileShare.None))
+                    {
+                        FormHarness.OnDialog<Form>(d =>
+                        {
+                            AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = chosen;
+                            AllControls(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                        });
+                        Run(export.Item1.PerformClick);
+                    }
+                    Assert.True(File.Exists(chosen), chosen);
+                    File.Delete(chosen);
+                }
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
+        public void ExportFromTheReportPreviewToATakenNameReportsTheError()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenViewed("P");
+            try
+            {
+                foreach (var export in new[] { System.Tuple.Create(form.tsbExportExcel, ".xls"), System.Tuple.Create(form.tsbExportText, ".csv"), System.Tuple.Create(form.tsbExportXML, ".xml") })
+                {
+                    // A folder holds the export file's name, so writing it fails (UnauthorizedAccessException).
+                    Directory.CreateDirectory(Exported(export.Item2));
+                    FormHarness.Messages.Clear();
+                    export.Item1.PerformClick();
+                    Assert.Single(FormHarness.Messages);
+                }
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
     }
 }
