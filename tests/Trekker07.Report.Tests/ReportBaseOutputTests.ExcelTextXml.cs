@@ -27,6 +27,7 @@ namespace Trekker07.Report.Tests
                         olap.TabControl.SelectedIndex = 2;
                         FormHarness.Pump(100);
                         olap.RawDataGrid.Focus();
+                        Assert.False(olap.OlapGrid.Visible);
                     }
                     C1FlexGridBase grid = view == "R" ? form.fdgRpt : view == "A" ? olap.OlapGrid : view == "Raw" ? (C1FlexGridBase)olap.RawDataGrid : null;
                     int fixedRows = grid == null ? 0 : grid.Rows.Fixed;
