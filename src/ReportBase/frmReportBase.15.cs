@@ -91,7 +91,7 @@ namespace ReportBase
                                 {
                                     // The extension is appended to the current Path, for example
                                     // "C:\out\Sales" becomes "C:\out\Sales.rtf".
-                                    Path = Path + DefaultExt;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
                                     (((BrironexControls.BrironexFlexGrid)this.ActiveControl)).ExportToRtf(Path);
                                     Process.Start(Path); // This line is to Open a file when
                                 }
@@ -114,9 +114,11 @@ namespace ReportBase
                         // Fills the upload file name and the local path the grid is written to
                         // before it is sent.
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             (((BrironexControls.BrironexFlexGrid)this.ActiveControl)).ExportToRtf(UploadPath);
+                            Saved = true;
                         }
                         catch (System.IO.IOException Exp)
                         {
@@ -127,6 +129,7 @@ namespace ReportBase
                                     // On a retry, the upload writes to the export Path.
                                     UploadPath = Path ;
                                     (((BrironexControls.BrironexFlexGrid)this.ActiveControl)).ExportToRtf(UploadPath);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Exp1)
@@ -138,12 +141,15 @@ namespace ReportBase
                         {
                             SystemClass.GlobalError.ErrorHandling((long)100, Exp, true, Exp.Message, "Export");
                         }
-                        // This runs after both try blocks, whether or not the file was written.
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        // The local copy is deleted only after UploadOnWeb has been given its
-                        // path.
-                        System.IO.File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        // This runs only when one of the two tries wrote the file.
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            // The local copy is deleted only after UploadOnWeb has been given its
+                            // path.
+                            System.IO.File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     // Restores the grid after the export or upload.
                     DesetGrid((C1FlexGrid)(((BrironexControls.BrironexFlexGrid)this.ActiveControl)));
@@ -180,7 +186,7 @@ namespace ReportBase
                             {
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultExt;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
                                     ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Process.Start(Path); // This line is to Open a file when
                                 }
@@ -199,9 +205,11 @@ namespace ReportBase
                     {
                         UploadFormat = "RTF";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            Saved = true;
                         }
                         catch (System.IO.IOException Exp)
                         {
@@ -211,6 +219,7 @@ namespace ReportBase
                                 {
                                     UploadPath = Path;
                                     (((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid)).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Exp1)
@@ -222,9 +231,12 @@ namespace ReportBase
                         {
                             SystemClass.GlobalError.ErrorHandling((long)100, Exp, true, Exp.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid((((BrironexControls.BrironexOLAPPage)this.ActiveControl)).OlapGrid, Cr);
                 }
@@ -246,7 +258,7 @@ namespace ReportBase
                             {
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultExt;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
                                     (((C1FlexGrid)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid))).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Process.Start(Path); // This line is to Open a file when
                                 }
@@ -265,9 +277,11 @@ namespace ReportBase
                     {
                         UploadFormat = "RTF";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((C1FlexGrid)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid)).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            Saved = true;
                         }
                         catch (System.IO.IOException Exp)
                         {
@@ -277,6 +291,7 @@ namespace ReportBase
                                 {
                                     UploadPath = Path;
                                     (((C1.Win.C1FlexGrid.C1FlexGridBase)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid))).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Exp1)
@@ -288,9 +303,12 @@ namespace ReportBase
                         {
                             SystemClass.GlobalError.ErrorHandling((long)100, Exp, true, Exp.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     // The raw data grid is restored without saved ranges, unlike the pivot grid.
                     DesetGrid((((BrironexControls.BrironexOLAPPage)this.ActiveControl)).RawDataGrid);
@@ -307,24 +325,32 @@ namespace ReportBase
                 C1.Win.C1Preview.C1PrintPreviewControl PreviewControl = (C1.Win.C1Preview.C1PrintPreviewControl)this.ActiveControl;
                 if (IsFromUpload == false)
                 {
-                    // Only an exact C1Report is rendered this way. Any other document is treated
-                    // as a C1PrintDocument.
-                    if (PreviewControl.Document.GetType() == typeof(C1Report))
+                    try
                     {
-                        ((C1Report)PreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
+                        // Only an exact C1Report is rendered this way. Any other document is treated
+                        // as a C1PrintDocument.
+                        if (PreviewControl.Document.GetType() == typeof(C1Report))
+                        {
+                            ((C1Report)PreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
+                        }
+                        else
+                        {
+                            ((C1PrintDocument)PreviewControl.Document).Export(Path, true);
+                        }
+                        // Opens the exported file with its associated program.
+                        Process.Start(Path);
                     }
-                    else
+                    catch (Exception Exp)
                     {
-                        ((C1PrintDocument)PreviewControl.Document).Export(Path, true);
+                        SystemClass.GlobalError.ErrorHandling((long)100, Exp, true, Exp.Message, "Export");
                     }
-                    // Opens the exported file with its associated program.
-                    Process.Start(Path);
                 }
                 else
                 {
 
                     UploadFormat = "RTF";                    
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         if (PreviewControl.Document.GetType() == typeof(C1Report))
@@ -335,6 +361,7 @@ namespace ReportBase
                         {
                             ((C1PrintDocument)PreviewControl.Document).Export(UploadPath, true);
                         }
+                        Saved = true;
                     }
                     catch (System.IO.IOException Exp)
                     {
@@ -345,12 +372,13 @@ namespace ReportBase
                                 UploadPath = Path ;
                                 if (PreviewControl.Document.GetType() == typeof(C1Report))
                                 {
-                                    ((C1Report)PreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.OpenXml);
+                                    ((C1Report)PreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.RTF);
                                 }
                                 else
                                 {
                                     ((C1PrintDocument)PreviewControl.Document).Export(UploadPath, true);
                                 }
+                                Saved = true;
                             }
                         }
                         catch (Exception Exp1)
@@ -362,10 +390,13 @@ namespace ReportBase
                     {
                         SystemClass.GlobalError.ErrorHandling((long)100, Exp, true, Exp.Message, "Export");
                     }
-                    // The upload runs even when the export and its retry both failed.
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    System.IO.File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    // The upload runs only when the export or its retry wrote the file.
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        System.IO.File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
             }
             else

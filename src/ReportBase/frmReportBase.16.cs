@@ -98,10 +98,9 @@ namespace ReportBase
                                 // message.
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))    //if file in use, save as
                                     {
-                                    // The retry writes to Path with sExt appended, so it never
-                                    // targets the same name as the failed attempt. For example,
-                                    // "Sales.pdf" becomes "Sales.pdf.pdf".
-                                    Path += sExt;
+                                    // The retry writes to the file chosen in the dialog (Path), with the .pdf
+                                    // extension.
+                                    Path = System.IO.Path.ChangeExtension(Path, sExt);
                                     ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                                      (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
                                     //open saved document
@@ -131,10 +130,12 @@ namespace ReportBase
                         // Builds the temporary name from the caption, and "PDF" gives it a .pdf
                         // extension.
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                             {
                             ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                              (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                            Saved = true;
                             }
                         catch (IOException err)
                             {
@@ -148,6 +149,7 @@ namespace ReportBase
                                     UploadPath = Path;
                                     ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                                      (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                                    Saved = true;
                                     }
                                 }
 
@@ -163,13 +165,14 @@ namespace ReportBase
                             {
                             SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                             }
-                        // Runs even when both export attempts failed or the dialog was cancelled,
-                        // and "Uploaded" is still shown. File.Delete does not throw when the file
-                        // does not exist.
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
+                        // Runs only when one of the export attempts wrote the file.
+                        if (Saved)
+                            {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
 
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
 
                         #endregion
                         }
@@ -215,7 +218,7 @@ namespace ReportBase
                                     {
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
-                                        Path += sExt;
+                                        Path = System.IO.Path.ChangeExtension(Path, sExt);
                                         ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid(Path,
                                                                                                       C1.Win.C1FlexGrid.FileFormatEnum
                                                                                                           .Excel);
@@ -245,10 +248,12 @@ namespace ReportBase
                             UploadFormat = "Excel";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                            bool Saved = false;
                             try
                                 {
                                 ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid
                                     (UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Excel);
+                                Saved = true;
                                 }
                             catch (IOException err)
                                 {
@@ -260,6 +265,7 @@ namespace ReportBase
                                         ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid(UploadPath,
                                                                                                       C1.Win.C1FlexGrid.FileFormatEnum
                                                                                                           .Excel);
+                                        Saved = true;
                                         }
                                     }
 
@@ -276,11 +282,14 @@ namespace ReportBase
                                 SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                                 }
 
-                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            File.Delete(UploadPath);
+                            if (Saved)
+                                {
+                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                File.Delete(UploadPath);
 
 
-                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
                             #endregion
                             }
                          DesetGrid(((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid,  tempColRangeColl);
@@ -312,7 +321,7 @@ namespace ReportBase
                                     {
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
-                                        Path += sExt;
+                                        Path = System.IO.Path.ChangeExtension(Path, sExt);
                                         ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(Path,
                                             FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         //open saved document
@@ -338,10 +347,12 @@ namespace ReportBase
                             #region File to Upload
                             UploadFormat = "Excel";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                            bool Saved = false;
                             try
                                 {
                                 ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(UploadPath,
                                     FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                Saved = true;
                                 }
                             catch (IOException err)
                                 {
@@ -352,6 +363,7 @@ namespace ReportBase
                                         UploadPath = Path;
                                         ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(UploadPath,
                                             FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        Saved = true;
                                         }
                                     }
 
@@ -368,10 +380,13 @@ namespace ReportBase
                                 SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                                 }
 
-                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            File.Delete(UploadPath);
+                            if (Saved)
+                                {
+                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                File.Delete(UploadPath);
 
-                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                                }
 
                             #endregion
                             }
@@ -401,14 +416,20 @@ namespace ReportBase
                     if (!IsFromUpload)
                         {
                         // A C1Report document is rendered to PDF. Any other document is cast to
-                        // C1PrintDocument. This non-upload branch has no try, so errors here go to
-                        // the caller.
-                        if (pp.Document.GetType() == typeof(C1Report))
-                            ((C1Report) pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
-                        else
-                            ((C1PrintDocument) pp.Document).Export(Path, true);
-                        //open saved document
-                        System.Diagnostics.Process.Start(Path);
+                        // C1PrintDocument.
+                        try
+                            {
+                            if (pp.Document.GetType() == typeof(C1Report))
+                                ((C1Report) pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
+                            else
+                                ((C1PrintDocument) pp.Document).Export(Path, true);
+                            //open saved document
+                            System.Diagnostics.Process.Start(Path);
+                            }
+                        catch (Exception err)
+                            {
+                            SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
+                            }
                         }
                     else
                         {
@@ -416,12 +437,14 @@ namespace ReportBase
                         UploadFormat = "PDF";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                        bool Saved = false;
                         try
                             {
                             if (pp.Document.GetType() == typeof(C1Report))
                                 ((C1Report) pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.PDF);
                             else
                                 ((C1PrintDocument) pp.Document).Export(UploadPath, true);
+                            Saved = true;
 
                             }
                         catch (IOException err)
@@ -436,6 +459,7 @@ namespace ReportBase
                                                                               C1.C1Report.FileFormatEnum.PDF);
                                     else
                                         ((C1PrintDocument) pp.Document).Export(UploadPath, true);
+                                    Saved = true;
 
                                     }
                                 }
@@ -453,10 +477,13 @@ namespace ReportBase
                             SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                             }
                         
-                         UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                         File.Delete(UploadPath);
+                         if (Saved)
+                             {
+                             UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                             File.Delete(UploadPath);
 
-                         SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                             SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                             }
 
                         #endregion
                         }
@@ -540,7 +567,7 @@ namespace ReportBase
                                 {
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK) //if file in use, save as
                                     {
-                                    Path += ".htm";
+                                    Path = System.IO.Path.ChangeExtension(Path, ".htm");
                                     ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                                      (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                                     //open saved document
@@ -568,10 +595,12 @@ namespace ReportBase
                         UploadFormat = sExt;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         
+                        bool Saved = false;
                         try
                             {
                             ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                              (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                            Saved = true;
                             }
 
                         catch (IOException err)
@@ -583,6 +612,7 @@ namespace ReportBase
                                     UploadPath = Path;
                                     ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
                                      (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                                    Saved = true;
 
                                     }
                                 }
@@ -599,10 +629,13 @@ namespace ReportBase
                             {
                             SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                             }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
+                        if (Saved)
+                            {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
 
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
 
                         }
                     #endregion
@@ -622,12 +655,19 @@ namespace ReportBase
                     var pp = (C1.Win.C1Preview.C1PrintPreviewControl) ActiveControl;
                     if (!IsFromUpload)
                         {
-                        if (pp.Document.GetType() == typeof(C1Report))
-                            ((C1Report) pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
-                        else
-                            ((C1PrintDocument) pp.Document).Export(Path, true);
-                        //open saved document
-                        System.Diagnostics.Process.Start(Path);
+                        try
+                            {
+                            if (pp.Document.GetType() == typeof(C1Report))
+                                ((C1Report) pp.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
+                            else
+                                ((C1PrintDocument) pp.Document).Export(Path, true);
+                            //open saved document
+                            System.Diagnostics.Process.Start(Path);
+                            }
+                        catch (Exception err)
+                            {
+                            SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
+                            }
                         }
                     else
                         {
@@ -635,12 +675,14 @@ namespace ReportBase
                         UploadFormat = sExt;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                        bool Saved = false;
                         try
                             {
                             if (pp.Document.GetType() == typeof(C1Report))
                                 ((C1Report) pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
                             else
                                 ((C1PrintDocument) pp.Document).Export(UploadPath, true);
+                            Saved = true;
 
                             }
                         catch (IOException err)
@@ -654,6 +696,7 @@ namespace ReportBase
                                         ((C1Report) pp.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
                                     else
                                         ((C1PrintDocument) pp.Document).Export(UploadPath, true);
+                                    Saved = true;
 
                                     }
                                 }
@@ -671,10 +714,13 @@ namespace ReportBase
                             SystemClass.GlobalError.ErrorHandling( 100,err, true, err.Message,"Export");
                             }
 
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
+                        if (Saved)
+                            {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
 
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
 
                         #endregion
                         }

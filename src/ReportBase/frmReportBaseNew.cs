@@ -110,7 +110,7 @@ namespace ReportBase
                                     {
                                         // The extension is appended before the retry, so a Path of
                                         // "C:\Temp\Pay" becomes "C:\Temp\Pay.xlsx".
-                                        Path = Path + DefaultPathAndExtension;
+                                        Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
                                         ((BrironexFlexGrid)ActiveControl).SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         System.Diagnostics.Process.Start(Path);
                                     }
@@ -133,9 +133,11 @@ namespace ReportBase
                             // format.
                             UploadFormat = "Excelx";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                            bool Saved = false;
                             try
                             {
                                 ((BrironexFlexGrid)ActiveControl).SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                Saved = true;
                             }
                             catch (System.IO.IOException EIO)
                             {
@@ -149,6 +151,7 @@ namespace ReportBase
                                         // UploadPath keeps the value from GetFileNameAndPath.
                                         UploadPath = Path;
                                         ((BrironexFlexGrid)ActiveControl).SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        Saved = true;
                                     }
                                 }
                                 catch (Exception Ex)
@@ -161,12 +164,14 @@ namespace ReportBase
                                 GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                             }
 
-                            // These three steps run after the try/catch whether or not a save
-                            // succeeded. The local copy is deleted straight after the upload call
-                            // returns.
-                            BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            System.IO.File.Delete(UploadPath);
-                            GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            // These three steps run only when a save succeeded. The local copy is
+                            // deleted straight after the upload call returns.
+                            if (Saved)
+                            {
+                                BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                System.IO.File.Delete(UploadPath);
+                                GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
 
                         }
                         DesetGrid((C1FlexGrid)ActiveControl);
@@ -216,7 +221,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultPathAndExtension;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
                                     ((C1OlapPage)ActiveControl).OlapGrid.SaveExcel(Path,
                                        FileFlags.VisibleOnly | FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges | FileFlags.OpenXml);
 
@@ -238,10 +243,12 @@ namespace ReportBase
                         UploadFormat = "Excelx";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                        bool Saved = false;
                         try
                         {
                             ((C1OlapPage)ActiveControl).OlapGrid.SaveExcel(UploadPath,
                                FileFlags.VisibleOnly | FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges | FileFlags.OpenXml);
+                            Saved = true;
 
                         }
                         catch (System.IO.IOException EIO)
@@ -253,6 +260,7 @@ namespace ReportBase
                                     UploadPath = Path;
                                     ((C1OlapPage)ActiveControl).OlapGrid.SaveExcel(UploadPath,
                                        FileFlags.VisibleOnly | FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges | FileFlags.OpenXml);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception ex)
@@ -265,9 +273,12 @@ namespace ReportBase
                             GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                         }
 
-                        BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid(((C1OlapPage)ActiveControl).OlapGrid, c);
                 }
@@ -287,7 +298,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultPathAndExtension;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
                                     ((C1OlapPage)ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
                                 }
@@ -306,9 +317,11 @@ namespace ReportBase
                     {
                         UploadFormat = "Excelx";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((C1OlapPage)ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            Saved = true;
                         }
                         catch (System.IO.IOException EIO)
                         {
@@ -318,6 +331,7 @@ namespace ReportBase
                                 {
                                     UploadPath = Path;
                                     ((C1OlapPage)ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception ex)
@@ -330,9 +344,12 @@ namespace ReportBase
                             GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                         }
 
-                        BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        System.IO.File.Delete(UploadPath);
-                        GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            System.IO.File.Delete(UploadPath);
+                            GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
 
                     DesetGrid(((C1OlapPage)ActiveControl).RawDataGrid);
@@ -352,19 +369,27 @@ namespace ReportBase
                     // The comparison is on the exact type. A C1Report is rendered through
                     // RenderToFile as Open XML, and any other document is cast to C1PrintDocument.
                     // This branch writes the file but does not open it.
-                    if (cc.Document.GetType() == typeof(C1Report))
+                    try
                     {
-                        ((C1Report)cc.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.OpenXml);
+                        if (cc.Document.GetType() == typeof(C1Report))
+                        {
+                            ((C1Report)cc.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.OpenXml);
+                        }
+                        else
+                        {
+                            ((C1PrintDocument)cc.Document).Export(Path, true);
+                        }
                     }
-                    else
+                    catch (Exception Ex)
                     {
-                        ((C1PrintDocument)cc.Document).Export(Path, true);
+                        GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                     }
                 }
                 else
                 {
                     UploadFormat = "Excelx";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         if (cc.Document.GetType() == typeof(C1Report))
@@ -375,6 +400,7 @@ namespace ReportBase
                         {
                             ((C1PrintDocument)cc.Document).Export(UploadPath, true);
                         }
+                        Saved = true;
                     }
                     catch (System.IO.IOException EIO)
                     {
@@ -391,6 +417,7 @@ namespace ReportBase
                                 {
                                     ((C1PrintDocument)cc.Document).Export(UploadPath, true);
                                 }
+                                Saved = true;
                             }
                         }
                         catch (Exception ex)
@@ -403,9 +430,12 @@ namespace ReportBase
                         GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                     }
 
-                    BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    System.IO.File.Delete(UploadPath);
-                    GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    if (Saved)
+                    {
+                        BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        System.IO.File.Delete(UploadPath);
+                        GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
 
 

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.C1Ribbon;
+using ReportBase;
+using Xunit;
+
+namespace Trekker07.Report.Tests
+{
+    /// <summary>RTF, PDF, HTML and xlsx export and upload of frmReportBase when the file cannot be written first.</summary>
+    public partial class ReportBaseOutputTests
+    {
+        /// <summary>
+        /// A file named BRIRONEXTemp in place of the folder: writing into it throws an IOException (the folder cannot
+        /// be made), as a locked file does on Windows.
+        /// </summary>
+        private static void LockTempFolder()
+        {
+            Directory.Delete(TempFolder, true);
+            File.WriteAllText(TempFolder, "");
+        }
+
+        private static void UnlockTempFolder()
+        {
+            if (File.Exists(TempFolder)) File.Delete(TempFolder);
+            Directory.CreateDirectory(TempFolder);
+        }
+
+        /// <summary>Answers the next save dialog (Mono's file dialog): Save with <paramref name="path"/>, or Cancel when null.</summary>
+        private static void AnswerSave(string path) => FormHarness.OnDialog<Form>(d =>
+        {
+            if (path != null) AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            AllControls(d).OfType<Button>().First(b => b.Text.Replace("&", "") == (path != null ? "Save" : "Cancel")).PerformClick();
+        });
+
+        [Fact]
+        public void ExportToALockedFileWritesWhereTheSaveDialogSays()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenViewed();
+            try
+            {
+                LockTempFolder();
+                foreach (var export in new[] { Tuple.Create(form.tsbExportPDF, ".pdf"), Tuple.Create(form.tsbExportHTML, ".htm"),
+                    Tuple.Create(form.tsbExportRTF, ".rtf"), Tuple.Create(form.tsbExportExcelx, ".xlsx") })
+                {
+                    string chosen = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + export.Item2);
+                    AnswerSave(chosen);
+                    Run(export.Item1.PerformClick);
+                    Assert.True(File.Exists(chosen), chosen);
+                    File.Delete(chosen);
+                }
+            }
+            finally
+            {
+                UnlockTempFolder();
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
+        public void UploadWhoseFileCannotBeWrittenUploadsNothing()
+        {
+            if (!TestHost.RunsHere()) return;
+            foreach (string view in new[] { "R", "A", "P" })
+            {
+                frmReportBase form = OpenViewed(view);
+                try
+                {
+                    LockTempFolder();
+                    // The pivot has no HTML branch.
+                    foreach (RibbonButton upload in new[] { form.rbtnUploadExcelx, form.rbtnUploadRTF, form.rbtnUploadPDF, form.rbtnUploadHTML }.Take(view == "A" ? 3 : 4))
+                    {
+                        AnswerSave(null);
+                        upload.PerformClick();
+                    }
+                    Assert.DoesNotContain("Uploaded", FormHarness.Messages);
+                    Assert.False(Directory.Exists(UploadFolder));
+                }
+                finally
+                {
+                    UnlockTempFolder();
+                    FormHarness.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void ExportFromTheReportPreviewToALockedFileReportsTheError()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenViewed("P");
+            try
+            {
+                LockTempFolder();
+                foreach (RibbonButton export in new[] { form.tsbExportRTF, form.tsbExportExcelx, form.tsbExportPDF, form.tsbExportHTML })
+                    export.PerformClick();
+                Assert.Equal(4, FormHarness.Messages.Count);
+            }
+            finally
+            {
+                UnlockTempFolder();
+                FormHarness.Close(form);
+            }
+        }
+    }
+}
