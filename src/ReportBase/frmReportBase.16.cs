@@ -205,9 +205,8 @@ namespace ReportBase
 
                             try
                                 {
-                                ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid(Path,
-                                                                                              C1.Win.C1FlexGrid.FileFormatEnum
-                                                                                                  .Excel);
+                                new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.CreateImage()) } } }
+                                    .Export(Path, true);
                                 //open saved document
                                 System.Diagnostics.Process.Start(Path);
                                 }
@@ -219,9 +218,8 @@ namespace ReportBase
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
                                         Path = System.IO.Path.ChangeExtension(Path, sExt);
-                                        ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid(Path,
-                                                                                                      C1.Win.C1FlexGrid.FileFormatEnum
-                                                                                                          .Excel);
+                                        new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.CreateImage()) } } }
+                                            .Export(Path, true);
                                         //open saved document
                                         System.Diagnostics.Process.Start(Path);
                                         }
@@ -243,16 +241,14 @@ namespace ReportBase
                         else
                             {
                             #region File to Upload
-                            // "Excel" gives the temporary file a .xls name, matching the format
-                            // SaveGrid writes.
-                            UploadFormat = "Excel";
+                            UploadFormat = "PDF";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
                             bool Saved = false;
                             try
                                 {
-                                ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid
-                                    (UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.Excel);
+                                new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.CreateImage()) } } }
+                                    .Export(UploadPath, true);
                                 Saved = true;
                                 }
                             catch (IOException err)
@@ -262,9 +258,8 @@ namespace ReportBase
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
                                         UploadPath = Path;
-                                        ((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.SaveGrid(UploadPath,
-                                                                                                      C1.Win.C1FlexGrid.FileFormatEnum
-                                                                                                          .Excel);
+                                        new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).OlapGrid.CreateImage()) } } }
+                                            .Export(UploadPath, true);
                                         Saved = true;
                                         }
                                     }
@@ -305,12 +300,12 @@ namespace ReportBase
                         SetGridForExportToExcel(((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid);
                         if (!IsFromUpload)
                             {
-                            // IncludeFixedCells carries the added caption rows into the file.
-                            // VisibleOnly drops column 0, which SetGridForExportToExcel hid.
+                            // The grid's picture holds the added caption rows and leaves out column 0,
+                            // which SetGridForExportToExcel hid.
                             try
                                 {
-                                ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(Path,
-                                    FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.CreateImage()) } } }
+                                    .Export(Path, true);
                                 //open saved document
                                 System.Diagnostics.Process.Start(Path);
                                 }
@@ -322,8 +317,8 @@ namespace ReportBase
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
                                         Path = System.IO.Path.ChangeExtension(Path, sExt);
-                                        ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(Path,
-                                            FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.CreateImage()) } } }
+                                            .Export(Path, true);
                                         //open saved document
                                         System.Diagnostics.Process.Start(Path);
                                         }
@@ -345,13 +340,13 @@ namespace ReportBase
                         else
                             {
                             #region File to Upload
-                            UploadFormat = "Excel";
+                            UploadFormat = "PDF";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                             bool Saved = false;
                             try
                                 {
-                                ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(UploadPath,
-                                    FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.CreateImage()) } } }
+                                    .Export(UploadPath, true);
                                 Saved = true;
                                 }
                             catch (IOException err)
@@ -361,8 +356,8 @@ namespace ReportBase
                                     if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                         {
                                         UploadPath = Path;
-                                        ((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.SaveExcel(UploadPath,
-                                            FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        new C1PrintDocument { Body = { Children = { new RenderImage(((BrironexControls.BrironexOLAPPage) ActiveControl).RawDataGrid.CreateImage()) } } }
+                                            .Export(UploadPath, true);
                                         Saved = true;
                                         }
                                     }

@@ -252,23 +252,6 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
-        /// <summary>A picture of the grid's shown cells (at most 16000 pixels each way).</summary>
-        public Image CreateImage()
-        {
-            List<int> rows = ExportRows(true, true), cols = ExportCols(true, true);
-            List<Span> rs = new List<Span>(), cs = new List<Span>();
-            int y = 0, x = 0;
-            foreach (int r in rows) { int h = Rows[r].HeightDisplay; if (y + h > 16000) break; rs.Add(new Span(r, y, h)); y += h; }
-            foreach (int c in cols) { int w = Cols[c].WidthDisplay; if (x + w > 16000) break; cs.Add(new Span(c, x, w)); x += w; }
-            Bitmap bmp = new Bitmap(Math.Max(1, x), Math.Max(1, y));
-            using (Graphics g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                DrawCells(g, rs, cs, false);
-            }
-            return bmp;
-        }
-
         /// <summary>
         /// Prints the shown cells through PrintParameters.PrintDocument, page by page, scaled to the page width unless
         /// ActualSize; header and footer are lines of left\tcenter\tright text where {0} is the page and {1} the page count.

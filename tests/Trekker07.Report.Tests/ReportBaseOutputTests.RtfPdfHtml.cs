@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BrironexControls;
 using C1.Win.C1Ribbon;
 using ReportBase;
 using Xunit;
@@ -83,6 +84,25 @@ namespace Trekker07.Report.Tests
                     UnlockTempFolder();
                     FormHarness.Close(form);
                 }
+            }
+        }
+
+        [Fact]
+        public void PdfExportOfThePivotsRawDataWritesAPdf()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenViewed("A");
+            try
+            {
+                BrironexOLAPPage page = Field<BrironexOLAPPage>(form, "olapRpt");
+                page.TabControl.SelectedIndex = 2;
+                page.RawDataGrid.Focus();
+                Run(form.tsbExportPDF.PerformClick);
+                Assert.StartsWith("%PDF", File.ReadAllText(Exported(".pdf")));
+            }
+            finally
+            {
+                FormHarness.Close(form);
             }
         }
 

@@ -610,9 +610,9 @@ namespace Trekker07.Report.Tests
                 Assert.Contains(cell, File.ReadAllText(Exported(".rtf")));
                 Run(form.tsbExportXML.PerformClick);
                 Assert.True(new DataSet().ReadXml(Exported(".xml")) == XmlReadMode.ReadSchema);
-                // The pivot's "PDF" is the Excel workbook the code writes (SaveGrid Excel).
+                // The pivot's PDF holds the grid's picture.
                 Run(form.tsbExportPDF.PerformClick);
-                Assert.Contains(cell, SheetText(Sheet(Exported(".pdf"))));
+                Assert.StartsWith("%PDF", File.ReadAllText(Exported(".pdf")));
                 // HTML has no pivot branch.
                 FormHarness.Messages.Clear();
                 form.tsbExportHTML.PerformClick();
