@@ -25,10 +25,6 @@ namespace ReportBase
         public DataColumn MarketingCo;
         public DataColumn ManufacturingCo;
         public DataColumn FKLotID;
-        /// <summary>
-        /// FKLocationID is declared but never assigned in the constructor, so it stays null and the
-        /// table has no column by that name; using it as a row index will fail.
-        /// </summary>
         public DataColumn FKLocationID;
         public DataColumn StockLocation;
         public DataColumn Batch;
@@ -156,6 +152,7 @@ namespace ReportBase
             // "LotNo" while code still refers to it as "FKLotID".
             FKLotID = Columns.Add("FKLotID", typeof(Int64));
             FKLotID.Caption = "LotNo";
+            FKLocationID = Columns.Add("FKLocationID", typeof(Int64));
             StockLocation = Columns.Add("StockLocation", typeof(string));
             Batch = Columns.Add("Batch", typeof(string));
             Color = Columns.Add("Color", typeof(string));
@@ -218,9 +215,7 @@ namespace ReportBase
             SuggestedRate = Columns.Add("SuggestedRate", typeof(decimal));
             MRPSaleRateUnitDesc = Columns.Add("MRPSaleRateUnitDesc", typeof(string));
             PurchaseRate = Columns.Add("PurchaseRate", typeof(decimal));
-            // CostRate is Int64 while the other rates are decimal, so any fractional cost assigned
-            // here is rejected or rounded by the DataTable conversion instead of kept.
-            CostRate = Columns.Add("CostRate", typeof(Int64));
+            CostRate = Columns.Add("CostRate", typeof(decimal));
             PurchaseRateUnitDesc = Columns.Add("PurchaseRateUnitDesc", typeof(string));
 
             FKSeriesID = Columns.Add("FKSeriesID", typeof(Int64));

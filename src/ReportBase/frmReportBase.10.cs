@@ -76,6 +76,8 @@ namespace ReportBase
                 {
                     strBldrTemp.AppendLine(GetCenterAllignString(ReportName.Trim()));
                     strBldrTemp.AppendLine(GetCenterAllignString(HeaderText.Trim()));
+                    NoOfRowHeader = NoOfRowHeader + 1;
+                    TotLineCopied = TotLineCopied + 1;
                 }
             }
             NoOfRowHeader = NoOfRowHeader + 1;
@@ -189,7 +191,7 @@ namespace ReportBase
                                         }
                                         else if (PrintCtrl == 0)
                                         {
-                                            PrintCtrl = 1;
+                                            PrintCtrl = BrironexConvert.ToString(dg.GetDataDisplay(Rowno, Colno)).Length > (ControlCol * 2) ? 2 : 1;
                                         }
                                     }
                                 }
@@ -284,7 +286,7 @@ namespace ReportBase
                                             }
                                             else if (PrintCtrl == 0)
                                             {
-                                                PrintCtrl = 1;
+                                                PrintCtrl = BrironexConvert.ToString(dg.GetDataDisplay(Rowno, Colno)).Length > (ControlCol * 2) ? 2 : 1;
                                             }
                                         }
                                     }
@@ -335,7 +337,8 @@ namespace ReportBase
                                     if (dg[Rowno, Colno] != null)
                                     {
                                         CellRange mergeRange = dg.GetMergedRange(Rowno, Colno, false);
-                                        // Merged header cells write nothing on continuation lines.
+                                        // Merged header cells write only blanks of their width on
+                                        // continuation lines.
                                         if (mergeRange.IsSingleCell || mergeRange.LeftCol == mergeRange.RightCol)
                                         {
                                             if (dg.Cols[Colno].TextAlign == global::C1.Win.C1FlexGrid.TextAlignEnum.LeftBottom ||
@@ -357,6 +360,10 @@ namespace ReportBase
                                                 ColValue += dg.GetDataDisplay(Rowno, Colno).ToString().PadRight(ControlCol * (ss + 1))
                                                                 .Substring(ControlCol * ss, ControlCol).Trim().PadLeft(ControlCol, ' ') + CurrJust;
                                             }
+                                        }
+                                        else
+                                        {
+                                            ColValue += " ".PadRight(ControlCol).Substring(0, ControlCol) + CurrJust;
                                         }
                                     }
                                     else
@@ -522,10 +529,10 @@ namespace ReportBase
                         
                         strBldrForHeader.AppendLine("");
                         Page = Page + 1;
-                        // Rows left are counted by index, hidden ones included. When only the last
-                        // row is still to print, no "Continued On" line or new header is written
-                        // and the counter is not reset.
-                        if ((RowNo + 1) < dg.Rows.Count - 1)
+                        // Rows left are counted by index, hidden ones included. When no row is
+                        // left to print, no "Continued On" line or new header is written and the
+                        // counter is not reset.
+                        if ((RowNo + 1) < dg.Rows.Count)
                         {
                             if (PrintPageNo == true)
                             {
@@ -539,7 +546,7 @@ namespace ReportBase
                         strBldrForHeader.AppendLine("");
                         strBldrForHeader.AppendLine("");
                         strBldrForHeader.AppendLine("");
-                        if ((RowNo + 1) < dg.Rows.Count - 1)
+                        if ((RowNo + 1) < dg.Rows.Count)
                         {
                             strBldrForHeader.Append(strBldrTemp);
                             NoOfRowHeader = TotLineCopied;

@@ -205,7 +205,7 @@ namespace ReportBase
                                         }
                                         else if (Continue == 0)
                                         {
-                                            Continue = 1;
+                                            Continue = BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > (Chars * 2) ? 2 : 1;
                                         }
                                     }
 
@@ -292,7 +292,7 @@ namespace ReportBase
                                             }
                                             else if (Continue == 0)
                                             {
-                                                Continue = 1;
+                                                Continue = BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > (Chars * 2) ? 2 : 1;
                                             }
                                         }
                                     }
@@ -371,6 +371,12 @@ namespace ReportBase
                                                 // against the column's right edge.
                                                 s = s + dg.GetDataDisplay(i, k).ToString().PadRight(Chars * (j + 1)).Substring(Chars * j, Chars).Trim().PadLeft(Chars, ' ') + suffixS;
                                             }
+                                        }
+                                        else
+                                        {
+                                            // Merged header cells write only blanks of their width
+                                            // on continuation lines.
+                                            s = s + (" ").PadRight(Chars).Substring(0, Chars) + suffixS;
                                         }
                                     }
                                     else
@@ -539,7 +545,7 @@ namespace ReportBase
 
                         objBuilder1.AppendLine("");
                         PageNo = PageNo + 1;
-                        if (i + 1 < dg.Rows.Count - 1)
+                        if (i + 1 < dg.Rows.Count)
                         {
                             if (PrintPageNo)
                             {
@@ -553,7 +559,7 @@ namespace ReportBase
                         objBuilder1.AppendLine("");
                         objBuilder1.AppendLine("");
                         objBuilder1.AppendLine("");
-                        if (i + 1 < dg.Rows.Count - 1)
+                        if (i + 1 < dg.Rows.Count)
                         {
                             objBuilder1.Append(objBuilder);
                             // The repeated block holds only the lines counted in FixedPrintLine.

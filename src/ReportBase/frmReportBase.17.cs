@@ -205,6 +205,10 @@ namespace ReportBase
                 {
                     chtBase.Header.Text = ReportName;
                 }
+                else
+                {
+                    chtBase.Header.Text = "";
+                }
             }
             else if (ViewType == 'A')
             {
@@ -309,7 +313,7 @@ namespace ReportBase
         /// <summary>
         /// All chart type methods follow the same steps in the 'R' view. If GraphPressed is set,
         /// the chart is rebuilt through GraphData and the flag is cleared; otherwise
-        /// SetSeriesforBar runs. Only then is the type set.
+        /// SetSeriesforBar runs (SetPieChart for the pie). Only then is the type set.
         /// </summary>
         internal virtual void BarChart()
         {
@@ -479,7 +483,7 @@ namespace ReportBase
                 }
                 else
                 {
-                    SetSeriesforBar();
+                    SetPieChart();
                 }
                 chtBase.ChartGroups[0].ChartType = Chart2DTypeEnum.Pie;
                 SetOtherButtons(btnChartPie, tsbChartType);

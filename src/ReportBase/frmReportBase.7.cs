@@ -26,7 +26,7 @@ namespace ReportBase
         #region "Constructor & Events"        
         protected void fdgRpt_OwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
         {
-            if (fdgRpt.Row > 0)
+            if (e.Row >= 0)
             {
                 // Group node rows are never given images or passed to the OwnerDrawCell hook.
                 if (!fdgRpt.Rows[e.Row].IsNode)
@@ -491,9 +491,10 @@ namespace ReportBase
                 }
                 else
                 {
+                    // Y is never the X column, so a numeric X takes the next decimal column.
                     for (int i = fdgRpt.Col; i < fdgRpt.Cols.Count; i++)
                     {
-                        if (fdgRpt.Cols[i].DataType == typeof(decimal) && fdgRpt.Cols[i].Visible)
+                        if (fdgRpt.Cols[i].DataType == typeof(decimal) && fdgRpt.Cols[i].Visible && fdgRpt.Cols[i].Name != XAxisColumn)
                         {
                             YAxisColumn = fdgRpt.Cols[i].Name;
                             break;

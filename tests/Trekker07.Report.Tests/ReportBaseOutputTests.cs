@@ -22,7 +22,7 @@ namespace Trekker07.Report.Tests
     /// frmReportBase's ways of getting a viewed report out: print, preview, print options, template, formats,
     /// export, upload, e-mail and scheduled runs, started from the buttons and shortcuts of the window Program creates.
     /// </summary>
-    public class ReportBaseOutputTests
+    public partial class ReportBaseOutputTests
     {
         private const string Caption = "Product Wise Sale";
 
