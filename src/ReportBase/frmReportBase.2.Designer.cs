@@ -140,7 +140,7 @@ namespace ReportBase
                             {
                                 dtpFromDate.Value = SystemClass.General.gbldtFRDate;
                             }
-                            if (SystemClass.General.gbldtRptLockDate.Date != DateTime.MinValue.Date && SystemClass.General.gbldtFRDate <= SystemClass.General.gbldtRptLockDate.Date)
+                            if (SystemClass.General.gbldtRptLockDate.Date != DateTime.MinValue.Date && BrironexConvert.ToDateTime(dtpFromDate.Value).Date <= SystemClass.General.gbldtRptLockDate.Date)
                             {
                                 dtpFromDate.Value = SystemClass.General.gbldtRptLockDate.Date.AddDays(1);
                             }
@@ -203,13 +203,18 @@ namespace ReportBase
                                 {
                                     rbnBase.Tabs[lvParam.RibbonTab].Groups[lvParam.RibbonGroup].Items.Insert(lvControlIndex, lvControl);
                                 }
-                                if (lvParam.DefaultValue != null)
+                                // The report type and transaction type combos are taken up with or
+                                // without a default value.
+                                if (lvParam.DefaultValue != null || lvControl.GetType().BaseType == typeof(BrironexComboBoxHost))
                                 {
                                     if (lvControl.GetType().BaseType == typeof(BrironexComboBoxHost))
                                     {
                                         BrironexComboBoxHost lvCombo = (BrironexComboBoxHost)lvControl;
-                                        lvCombo.SetDropDown();
-                                        lvCombo.SelectedValue = lvParam.DefaultValue;
+                                        if (lvParam.DefaultValue != null)
+                                        {
+                                            lvCombo.SetDropDown();
+                                            lvCombo.SelectedValue = lvParam.DefaultValue;
+                                        }
                                         if (lvControl.GetType() == typeof(cboReportTypeHost) || lvControl.GetType() == typeof(cboReportTypeExtHost) || lvControl.GetType() == typeof(cboSumDtlHost))
                                         {
                                             cboReportType = (BrironexComboBoxHost)lvControl;

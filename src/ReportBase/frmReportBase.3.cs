@@ -119,8 +119,8 @@ namespace ReportBase
         private void frmReportBase_KeyDown(object sender, KeyEventArgs e)
         {
             // The report-action shortcuts form one else-if chain, so a key press runs at most one
-            // action. Each action also needs its button visible and enabled, except Alt+T, Alt+X,
-            // Alt+H, Alt+W and Alt+U, which always run.
+            // action. Each action also needs its button visible and enabled, except Alt+X, Alt+H
+            // and Alt+W, which always run.
             if (!tsRptBase.Visible) { return; }
 
             #region RptBase
@@ -171,7 +171,7 @@ namespace ReportBase
             {
                 PrintFormat(true);
             }
-            else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.T)
+            else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.T && tsbExport.Visible && tsbExport.Enabled)
             {
                 // Alt+T and Alt+U switch to the View tab first, then open the export or upload
                 // drop-down.
@@ -199,7 +199,7 @@ namespace ReportBase
                 }
                 BaseViewData();
             }
-            else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.U)
+            else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.U && rsbUpload.Visible && rsbUpload.Enabled)
             {
                 rbnBase.SelectedTab = (RibbonTab)rtabView;
                 rsbUpload.DroppedDown = true;

@@ -833,8 +833,10 @@ namespace ReportBase
 
         public void SetViewData()
         {
-            // Parameter controls are disabled for the duration of the run.
-            if (!bgWorker.IsBusy) EnableControls(false);
+            // Parameter controls are disabled for the duration of the run. A View pressed while a
+            // run is still going is ignored, so the running report's state is left alone.
+            if (bgWorker.IsBusy) return;
+            EnableControls(false);
             PreSetViewData();
             // Scheduled runs call ViewData on the calling thread and then run the completion step
             // directly, with no progress panel.
@@ -867,10 +869,12 @@ namespace ReportBase
             {
                 foreach (General.ParamStr pstr in ParamList)
                 {
-                    // Only parameters flagged Enabled are toggled. Their groups are looked up on the
-                    // tab that holds the date range group (groups move with the selected tab), and
-                    // the group and control names must exist there, or the indexer lookup fails.
-                    if (pstr.Enabled == true)
+                    // Only parameters flagged Enabled that sit in a named group are toggled (an
+                    // empty RibbonGroup names a group parameter or the date range, not an item).
+                    // Their groups are looked up on the tab that holds the date range group (groups
+                    // move with the selected tab), and the group and control names must exist there,
+                    // or the indexer lookup fails.
+                    if (pstr.Enabled == true && pstr.RibbonGroup != "")
                         rgbDateRange.Tab.Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = false;
                 }
             }
@@ -878,7 +882,7 @@ namespace ReportBase
             {
                 foreach (General.ParamStr pstr in ParamList)
                 {
-                    if (pstr.Enabled == true)
+                    if (pstr.Enabled == true && pstr.RibbonGroup != "")
                         rgbDateRange.Tab.Groups[pstr.RibbonGroup].Items[pstr.ControlName].Enabled = true;
                 }
             }

@@ -396,8 +396,8 @@ namespace ReportBase
             //Grand total
             fdg.AllowMerging = C1.Win.C1FlexGrid.AllowMergingEnum.None;
             // Merging stays off while subtotal rows are added, and it becomes Spill only when the
-            // grid is grouped.
-            foreach (ColumnStr WrkColumn in ColumnStr2)
+            // grid is grouped. With no column list there are no grand totals.
+            foreach (ColumnStr WrkColumn in ColumnStr2 ?? new List<ColumnStr>())
             {
                 if (fdg.Cols.Contains(WrkColumn.FieldName))
                 {
@@ -551,7 +551,10 @@ namespace ReportBase
             {
                 fdg.AllowMerging = C1.Win.C1FlexGrid.AllowMergingEnum.Spill;
             }
-            fdg.Cols[ShowGroupColumnAt].Visible = (ShowGroupColumnAt == "" ? false : true);
+            if (ShowGroupColumnAt != "")
+            {
+                fdg.Cols[ShowGroupColumnAt].Visible = true;
+            }
 
             fdg.Visible = true;
         }

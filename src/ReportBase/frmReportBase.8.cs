@@ -501,9 +501,9 @@ namespace ReportBase
                         GetColumnXML(strOutput, Column);
                     }
                     strOutput.AppendLine("</NewDataSet>");
-                    // The key is parent name + grid name + ReportName + ReportFlag, the same
-                    // composition SetGridLayout(ControlCollection) uses when the layout is loaded.
-                    objwsGeneral.wsSaveGridLayouts(strOutput.ToString(), fdgRpt.Parent.Name + fdgRpt.Name + ReportName + ReportFlag, "fdgReport", false, "");
+                    // The key is the given grid's parent name + grid name + ReportName + ReportFlag,
+                    // the same composition SetGridLayout(ControlCollection) uses when the layout is loaded.
+                    objwsGeneral.wsSaveGridLayouts(strOutput.ToString(), dgDtl.Parent.Name + dgDtl.Name + ReportName + ReportFlag, "fdgReport", false, "");
                 }
             }
             catch (Exception e)

@@ -13,7 +13,7 @@ using Xunit;
 namespace Trekker07.Report.Tests
 {
     /// <summary>frmReportBase with the report on screen: find, layouts, remove row, graph, analysis, 'P' view, grid events.</summary>
-    public class ReportBaseViewTests
+    public partial class ReportBaseViewTests
     {
         public ReportBaseViewTests() => TestHost.Prepare();
 
