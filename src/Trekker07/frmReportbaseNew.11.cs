@@ -195,9 +195,9 @@ namespace Trekker07
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    // The extension is appended to Path again, so a retried local
-                                    // save ends with the extension twice, e.g. "Sales .xls.xls".
-                                    Path = Path + Extension;
+                                    // Path holds the file chosen in the dialog; it gets the
+                                    // extension unless it already has it.
+                                    Path = System.IO.Path.ChangeExtension(Path, Extension);
                                     ((BrironexFlexGrid)this.ActiveControl).SaveExcel(Path, FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
                                     Process.Start(Path);
                                 }
@@ -218,10 +218,12 @@ namespace Trekker07
                     {
                         UploadFormat = "Excel";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexFlexGrid)this.ActiveControl).SaveExcel(UploadPath, 
                                 FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
+                            Saved = true;
                         }
                         catch (IOException IoEx)
                         {
@@ -229,13 +231,12 @@ namespace Trekker07
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    // On retry the upload uses Path, the name built by
-                                    // GetFileNameToExport from ReportName, not UploadPath from
-                                    // GetFileNameAndPath; the file chosen in the dialog is not
-                                    // used.
+                                    // On retry the upload uses Path, the file chosen in the
+                                    // dialog (its FileOk handler sets Path).
                                     UploadPath = Path;
                                     ((BrironexFlexGrid)this.ActiveControl).SaveExcel(UploadPath, 
                                         FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Ex)
@@ -247,14 +248,16 @@ namespace Trekker07
                         {
                             SystemClass.GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                         }
-                        // Upload, delete and the "Uploaded" message run even when the save failed
-                        // or the retry dialog was cancelled, because every catch above falls
-                        // through to here.
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        // The temporary file is removed once UploadOnWeb returns; it lives only in
-                        // the BRIRONEXTemp folder.
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        // Upload, delete and the "Uploaded" message run only when the file was
+                        // saved; a failed save or a cancelled retry dialog uploads nothing.
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            // The temporary file is removed once UploadOnWeb returns; it lives only in
+                            // the BRIRONEXTemp folder.
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid((C1FlexGrid)this.ActiveControl);
                     // Returns at once after a grid export so that no "no data" or "select grid"
@@ -299,7 +302,7 @@ namespace Trekker07
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + Extension;
+                                    Path = System.IO.Path.ChangeExtension(Path, Extension);
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, 
                                         FileFlags.IncludeFixedCells
                                         | FileFlags.VisibleOnly
@@ -321,12 +324,14 @@ namespace Trekker07
                     {
                         UploadFormat = "Excel";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath,
                                 FileFlags.IncludeFixedCells
                                 | FileFlags.VisibleOnly
                                 | FileFlags.IncludeMergedRanges);
+                            Saved = true;
                         }
                         catch (IOException IoEx)
                         {
@@ -339,6 +344,7 @@ namespace Trekker07
                                         FileFlags.IncludeFixedCells
                                         | FileFlags.VisibleOnly
                                         | FileFlags.IncludeMergedRanges);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Ex)
@@ -350,9 +356,12 @@ namespace Trekker07
                         {
                             SystemClass.GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName,UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName,UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid(((BrironexOLAPPage)this.ActiveControl).OlapGrid, col);
                     return;
@@ -374,7 +383,7 @@ namespace Trekker07
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + Extension;
+                                    Path = System.IO.Path.ChangeExtension(Path, Extension);
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
                                     Process.Start(Path);
                                 }
@@ -393,9 +402,11 @@ namespace Trekker07
                     {
                         UploadFormat = "Excel";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
+                            Saved = true;
                         }
                         catch (IOException IoEx)
                         {
@@ -405,6 +416,7 @@ namespace Trekker07
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.VisibleOnly | FileFlags.IncludeFixedCells);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Ex)
@@ -416,9 +428,12 @@ namespace Trekker07
                         {
                             SystemClass.GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid((C1FlexGrid)((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
                     return;
@@ -435,16 +450,25 @@ namespace Trekker07
                 C1PrintPreviewControl preview = (C1PrintPreviewControl)this.ActiveControl;
                 if (!IsFromUpload)
                 {
-                    ((C1Report)preview.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
-                    Process.Start(Path);
+                    try
+                    {
+                        ((C1Report)preview.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Excel);
+                        Process.Start(Path);
+                    }
+                    catch (Exception ex)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
+                    }
                 }
                 else
                 {
                     UploadFormat = "Excel";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         ((C1Report)preview.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                        Saved = true;
                     }
                     catch (IOException IoEx)
                     {
@@ -454,6 +478,7 @@ namespace Trekker07
                             {
                                 UploadPath = Path;
                                 ((C1Report)preview.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excel);
+                                Saved = true;
                             }
                         }
                         catch (Exception Ex)
@@ -465,9 +490,12 @@ namespace Trekker07
                     {
                         SystemClass.GlobalError.ErrorHandling(100, Ex, true, Ex.Message, "Export");
                     }
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
             }
             else

@@ -71,9 +71,9 @@ namespace Trekker07
                                     if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
                                         // The dialog filter carries no pattern, so the extension
-                                        // is appended here. Path is appended to as it already
-                                        // stands, so "Report.xlsx" becomes "Report.xlsx.xlsx".
-                                        Path = Path + DefaultExtension;
+                                        // is set here on the file chosen in the dialog (Path), so
+                                        // "Report" and "Report.xlsx" both become "Report.xlsx".
+                                        Path = System.IO.Path.ChangeExtension(Path, DefaultExtension);
 
                                         tempgrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         System.Diagnostics.Process.Start(Path);
@@ -97,9 +97,11 @@ namespace Trekker07
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
 
+                            bool Saved = false;
                             try
                             {
                                 tempgrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                Saved = true;
 
                             }
                             catch (IOException excIO)
@@ -108,11 +110,12 @@ namespace Trekker07
                                 {
                                     if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
-                                        // The retry uploads from Path rather than from a name
-                                        // picked in the dialog.
+                                        // The retry uploads from Path, the name picked in the
+                                        // dialog (its FileOk handler sets Path).
                                         UploadPath = Path;
 
                                         tempgrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                        Saved = true;
                                     }
                                 }
                                 catch (Exception Exc)
@@ -125,14 +128,16 @@ namespace Trekker07
                                 SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
                             }
 
-                            // Upload and delete run after the try blocks. They run even when the
-                            // save failed and was only reported, so UploadOnWeb can receive a path
-                            // with no file behind it.
-                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            // The local workbook is temporary in upload mode and is removed once
-                            // it has been handed to UploadOnWeb.
-                            File.Delete(UploadPath);
-                            SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                            // Upload and delete run after the try blocks, only when the save (or
+                            // its retry) wrote the file; a failed save is only reported.
+                            if (Saved)
+                            {
+                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                // The local workbook is temporary in upload mode and is removed once
+                                // it has been handed to UploadOnWeb.
+                                File.Delete(UploadPath);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                            }
                         }
                         // Runs in both modes, after the file is written or uploaded, so the user
                         // sees the grid as it was before export.
@@ -189,7 +194,7 @@ namespace Trekker07
                             {
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultExtension;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultExtension);
 
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
                                     System.Diagnostics.Process.Start(Path);
@@ -210,9 +215,11 @@ namespace Trekker07
                         UploadFormat = "Excelx";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                            Saved = true;
 
                         }
                         catch (IOException excIO)
@@ -224,6 +231,7 @@ namespace Trekker07
                                     UploadPath = Path;
 
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly | FileFlags.SaveMergedRanges | FileFlags.LoadMergedRanges);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Exc)
@@ -236,9 +244,12 @@ namespace Trekker07
                             SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
                         }
 
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                        }
                     }
                     // Restores the OLAP grid using the ranges captured before saving, in both open
                     // and upload modes.
@@ -260,7 +271,7 @@ namespace Trekker07
                             {
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = Path + DefaultExtension;
+                                    Path = System.IO.Path.ChangeExtension(Path, DefaultExtension);
 
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
@@ -282,9 +293,11 @@ namespace Trekker07
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
 
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                            Saved = true;
 
                         }
                         catch (IOException excIO)
@@ -295,6 +308,7 @@ namespace Trekker07
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveExcel(UploadPath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
+                                    Saved = true;
                                 }
                             }
                             catch (Exception Exc)
@@ -307,9 +321,12 @@ namespace Trekker07
                             SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
                         }
 
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                        }
                     }
                     DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
                 }
@@ -333,24 +350,33 @@ namespace Trekker07
 
                 if (!IsFromUpload)
                 {
-                    // The preview's Document is cast to C1Report. A preview showing any other
-                    // document type would throw an InvalidCastException here.
-                    C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
-                    // In the open path, the report render has no IOException retry, unlike the
-                    // grid branches. Any exception leaves this method.
-                    objReport.RenderToFile(Path, C1.C1Report.FileFormatEnum.Excelx);
-                    System.Diagnostics.Process.Start(Path);
+                    try
+                    {
+                        // The preview's Document is cast to C1Report. A preview showing any other
+                        // document type throws an InvalidCastException here.
+                        C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
+                        // In the open path, the report render has no IOException retry, unlike the
+                        // grid branches. Any exception is reported as in the other branches.
+                        objReport.RenderToFile(Path, C1.C1Report.FileFormatEnum.Excelx);
+                        System.Diagnostics.Process.Start(Path);
+                    }
+                    catch (Exception Exc)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
+                    }
                 }
                 else
                 {
                     UploadFormat = "Excelx";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     C1.C1Report.C1Report objReport = (C1.C1Report.C1Report)c1prePreview.Document;
+                    bool Saved = false;
                     try
                     {
                         // The report is rendered straight to Excelx. No grid preparation or
                         // restore is needed for the report branch.
                         objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excelx);
+                        Saved = true;
 
                     }
                     catch (IOException excIO)
@@ -361,6 +387,7 @@ namespace Trekker07
                             {
                                 UploadPath = Path;
                                 objReport.RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Excelx);
+                                Saved = true;
                             }
                         }
                         catch (Exception Exc)
@@ -373,9 +400,12 @@ namespace Trekker07
                         SystemClass.GlobalError.ErrorHandling(100, Exc, true, Exc.Message, "Export");
                     }
 
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", System.Windows.Forms.MessageBoxButtons.OK);
+                    }
                 }
             }
             else

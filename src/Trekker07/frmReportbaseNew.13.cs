@@ -62,10 +62,10 @@ namespace Trekker07
                                     if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                     {
                                         // After an IOException the user is asked for another file,
-                                        // and the extension is appended to Path before the save is
-                                        // retried. Cancelling the dialog skips the retry and
-                                        // nothing is opened.
-                                        Path = Path + File_Extension;
+                                        // which is given the extension (unless it has it already)
+                                        // before the save is retried. Cancelling the dialog skips
+                                        // the retry and nothing is opened.
+                                        Path = System.IO.Path.ChangeExtension(Path, File_Extension);
                                         ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                         Process.Start(Path);
                                     }
@@ -87,9 +87,11 @@ namespace Trekker07
                             UploadFormat = "Text";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                            bool Saved = false;
                             try
                             {
                                 ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                Saved = true;
                             }
                             catch (IOException exIO)
                             {
@@ -102,6 +104,7 @@ namespace Trekker07
                                         // same file.
                                         UploadPath = Path;
                                         ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                        Saved = true;
                                     }
                                 }
                                 catch (Exception ex)
@@ -114,14 +117,17 @@ namespace Trekker07
                                 SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                             }
 
-                            // Upload and delete run after the try/catch whatever the save's
-                            // outcome. The delete comes after the upload, so the local copy only
-                            // goes once it has been sent.
-                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            // The file written for upload is temporary and is always removed here,
-                            // including when the user picked it in the retry dialog.
-                            File.Delete(UploadPath);
-                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            // Upload and delete run after the try/catch when the save worked.
+                            // The delete comes after the upload, so the local copy only goes once
+                            // it has been sent.
+                            if (Saved)
+                            {
+                                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                // The file written for upload is temporary and is removed here,
+                                // including when the user picked it in the retry dialog.
+                                File.Delete(UploadPath);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
                         }
 
                         // This undoes SetGridForExportToExcel before returning, whether the save
@@ -168,7 +174,7 @@ namespace Trekker07
                             {
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
-                                    Path = Path + File_Extension;
+                                    Path = System.IO.Path.ChangeExtension(Path, File_Extension);
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                     Process.Start(Path);
                                 }
@@ -189,9 +195,11 @@ namespace Trekker07
                         // previews.
                         UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            Saved = true;
                         }
                         catch (IOException exIO)
                         {
@@ -201,6 +209,7 @@ namespace Trekker07
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    Saved = true;
                                 }
                             }
                             catch (Exception ex)
@@ -212,9 +221,12 @@ namespace Trekker07
                         {
                             SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
 
                     // This restores the pivot grid with the ranges saved before the export. It
@@ -242,7 +254,7 @@ namespace Trekker07
                             {
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
-                                    Path = Path + File_Extension;
+                                    Path = System.IO.Path.ChangeExtension(Path, File_Extension);
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
                                     Process.Start(Path);
                                 }
@@ -261,9 +273,11 @@ namespace Trekker07
                     {
                         UploadFormat = "Text";
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                        bool Saved = false;
                         try
                         {
                             ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            Saved = true;
                         }
                         catch (IOException exIO)
                         {
@@ -273,6 +287,7 @@ namespace Trekker07
                                 {
                                     UploadPath = Path;
                                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    Saved = true;
                                 }
                             }
                             catch (Exception ex)
@@ -284,9 +299,12 @@ namespace Trekker07
                         {
                             SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                         }
-                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                        File.Delete(UploadPath);
-                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        if (Saved)
+                        {
+                            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                            File.Delete(UploadPath);
+                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                        }
                     }
 
                     DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
@@ -312,23 +330,30 @@ namespace Trekker07
                 {
                     // A C1Report is rendered as text through RenderToFile. Any other document is
                     // cast to C1PrintDocument and exported through Export(path, true).
-                    if (c1PrintPreviewControl.Document.GetType() == typeof(C1Report))
+                    try
                     {
-                        ((C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Text);
+                        if (c1PrintPreviewControl.Document.GetType() == typeof(C1Report))
+                        {
+                            ((C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Text);
+                        }
+                        else
+                        {
+                            ((C1.C1Preview.C1PrintDocument)c1PrintPreviewControl.Document).Export(Path, true);
+                        }
+                        // A failure to render or open is reported, as in the grid branches.
+                        Process.Start(Path);
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        ((C1.C1Preview.C1PrintDocument)c1PrintPreviewControl.Document).Export(Path, true);
+                        SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                     }
-                    // Opening the file is not inside a try block here, unlike the grid branches. A
-                    // failure to render or open propagates to the caller.
-                    Process.Start(Path);
                 }
                 else
                 {
                     UploadFormat = "Text";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
+                    bool Saved = false;
                     try
                     {
                         if (c1PrintPreviewControl.Document.GetType() == typeof(C1Report))
@@ -339,6 +364,7 @@ namespace Trekker07
                         {
                             ((C1.C1Preview.C1PrintDocument)c1PrintPreviewControl.Document).Export(UploadPath, true);
                         }
+                        Saved = true;
                     }
                     catch (IOException exIO)
                     {
@@ -357,6 +383,7 @@ namespace Trekker07
                                 {
                                     ((C1.C1Preview.C1PrintDocument)c1PrintPreviewControl.Document).Export(UploadPath, true);
                                 }
+                                Saved = true;
                             }
                         }
                         catch (Exception ex)
@@ -369,9 +396,12 @@ namespace Trekker07
                         SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                     }
 
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
                 return;
             }
@@ -398,8 +428,9 @@ namespace Trekker07
                     if ((((BrironexFlexGrid)this.ActiveControl).DataSource.GetType() == typeof(DataSet) || ((BrironexFlexGrid)this.ActiveControl).DataSource.GetType().IsSubclassOf(typeof(DataSet))) && ((DataSet)((BrironexFlexGrid)this.ActiveControl).DataSource).Tables[((BrironexFlexGrid)this.ActiveControl).DataMember].Rows.Count > 0 || (((BrironexFlexGrid)this.ActiveControl).DataSource.GetType() == typeof(DataTable) && ((DataTable)((BrironexFlexGrid)this.ActiveControl).DataSource).Rows.Count > 0 || (((BrironexFlexGrid)this.ActiveControl).DataSource.GetType() == typeof(DataView) && ((DataView)((BrironexFlexGrid)this.ActiveControl).DataSource).Table.Rows.Count > 0)))
                     {
                         // These checks repeat the ones above and pick which field XMLReportData
-                        // writes. XMLReportData tests dsReportData first, so a DataSet already
-                        // held there is written even when this call sets dtReportData.
+                        // writes. XMLReportData tests dsReportData first, so a DataSet held there
+                        // from an earlier export is dropped before this call sets dtReportData.
+                        dsReportData = null;
                         if (((BrironexFlexGrid)this.ActiveControl).DataSource.GetType() == typeof(DataSet) || ((BrironexFlexGrid)this.ActiveControl).DataSource.GetType().IsSubclassOf(typeof(DataSet)))
                         {
                             dsReportData = (DataSet)((BrironexFlexGrid)this.ActiveControl).DataSource;
@@ -439,6 +470,7 @@ namespace Trekker07
                 // visible. There is no row count check, so an empty table is still written.
                 if ((((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource) != null)
                 {
+                    dsReportData = null;
                     if (((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource.GetType() == typeof(DataSet) || ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource.GetType().IsSubclassOf(typeof(DataSet)))
                     {
                         dsReportData = (DataSet)((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource;
@@ -467,18 +499,27 @@ namespace Trekker07
                 C1PrintPreviewControl c1PrintPreviewControl = (C1PrintPreviewControl)this.ActiveControl;
 
                 // The document is cast to C1Report without a type check, so this branch expects a
-                // report rather than a C1PrintDocument.
+                // report rather than a C1PrintDocument; a failed cast is reported as an error.
                 if (IsFromUpload == false)
                 {
-                    ((C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Xml);
+                    try
+                    {
+                        ((C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.Xml);
+                    }
+                    catch (Exception ex)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
+                    }
                 }
                 else
                 {
                     UploadFormat = "XML";
                     GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
                     try
                     {
                         ((C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Xml);
+                        Saved = true;
                     }
                     catch (IOException exIO)
                     {
@@ -488,6 +529,7 @@ namespace Trekker07
                             {
                                 UploadPath = Path;
                                 ((C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.Xml);
+                                Saved = true;
                             }
                         }
                         catch (Exception ex)
@@ -500,9 +542,12 @@ namespace Trekker07
                         SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                     }
 
-                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    if (Saved)
+                    {
+                        UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
                 return;
             }
@@ -544,9 +589,9 @@ namespace Trekker07
                     {
                         if (dlgSave.ShowDialog(this) == DialogResult.OK)
                         {
-                            // The extension is appended before the retry, the same way as in the
-                            // CSV export.
-                            Path = Path + File_Extension;
+                            // The extension is given to the chosen file before the retry, the
+                            // same way as in the CSV export.
+                            Path = System.IO.Path.ChangeExtension(Path, File_Extension);
                             if (dsReportData != null)
                             {
                                 dsReportData.WriteXml(Path, XmlWriteMode.WriteSchema);
@@ -573,6 +618,7 @@ namespace Trekker07
             {
                 UploadFormat = "XML";
                 GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                bool Saved = false;
                 try
                 {
                     if (dsReportData != null)
@@ -583,6 +629,7 @@ namespace Trekker07
                     {
                         dtReportData.WriteXml(UploadPath, XmlWriteMode.WriteSchema);
                     }
+                    Saved = true;
                 }
                 catch (IOException exIO)
                 {
@@ -601,6 +648,7 @@ namespace Trekker07
                             {
                                 dtReportData.WriteXml(UploadPath, XmlWriteMode.WriteSchema);
                             }
+                            Saved = true;
                         }
                     }
                     catch (Exception ex)
@@ -613,11 +661,14 @@ namespace Trekker07
                     SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                 }
 
-                // As in the other upload paths, the upload runs after the save attempt whether it
-                // worked or not, and the file is deleted right after.
-                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                File.Delete(UploadPath);
-                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                // As in the other upload paths, the upload runs after the save attempt only when
+                // it worked, and the file is deleted right after.
+                if (Saved)
+                {
+                    UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                    File.Delete(UploadPath);
+                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                }
             }
         } // End method XMLReportData()
 
