@@ -111,11 +111,11 @@ namespace Trekker07
                 // dtFilterLocation is still filled from gblstrUserLocationID.
                 if (strFilterLocation == null || strFilterLocation == "")
                 {
-                    // The global value is a comma list. Example: "3,7," gives rows 3 and 7,
-                    // because empty pieces are skipped below.
+                    // The global value is a comma list. Example: "3,7," gives a PKID element and
+                    // a row for each of 3 and 7, because empty pieces are skipped.
                     string[] gblstrUserLocationID = SystemClass.General.gblstrUserLocationID.Split(',');
                     strFilterLocation = (SystemClass.General.gblboolIsAdmin) ? null :
-                                        "<NewDataSet><Table1><PKID>" + SystemClass.General.gblstrUserLocationID + "</PKID></Table1></NewDataSet>";
+                                        "<NewDataSet><Table1><PKID>" + string.Join("</PKID></Table1><Table1><PKID>", SystemClass.General.gblstrUserLocationID.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)) + "</PKID></Table1></NewDataSet>";
                     dtFilterLocation = new DataTable();
                     dtFilterLocation.Columns.Add("PKID", typeof(System.Int64));
                     DataRow r;
@@ -176,9 +176,12 @@ namespace Trekker07
             // The manufacturer pick reuses the vendor dialog, but its results go into separate
             // manufacturer fields.
             strFilterManufacturer = objManufacturerFilter.strFilterParty;
-            // Unlike the vendor handler, this reads Tables[0] without checking for a null dataset
-            // or an empty table.
-            dtFilterManufacturer = objManufacturerFilter.dsFilterXml.Tables[0];
+            // As in the vendor handler, the selections are kept only when the dialog returns a
+            // table. Otherwise dtFilterManufacturer keeps its previous value.
+            if (objManufacturerFilter.dsFilterXml != null && objManufacturerFilter.dsFilterXml.Tables.Count > 0)
+            {
+                dtFilterManufacturer = objManufacturerFilter.dsFilterXml.Tables[0];
+            }
         }
         /// <summary>
         /// Flips the pressed state of a toggle button, for use from a shortcut key.

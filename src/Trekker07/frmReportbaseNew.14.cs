@@ -69,8 +69,8 @@ namespace Trekker07
                 {
                   if (DialogResult.OK == dlgSave.ShowDialog(this))
                   {
-                    // The extension is appended to Path before the retry.
-                    Path += _ext;
+                    // Path holds the file chosen in the dialog; it gets the export's extension.
+                    Path = System.IO.Path.ChangeExtension(Path, _ext);
                     ((BrironexFlexGrid)this.ActiveControl).ExportToRtf(Path);
                     System.Diagnostics.Process.Start(Path);
 
@@ -86,9 +86,11 @@ namespace Trekker07
               // This fills UploadFileName and UploadPath for the chosen format. The upload goes
               // from UploadPath, not from Path.
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+              bool Saved = false;
               try
               {
                 ((BrironexFlexGrid)this.ActiveControl).ExportToRtf(UploadPath);
+                Saved = true;
               }
               catch (IOException iOExp)
               {
@@ -100,18 +102,22 @@ namespace Trekker07
                     // generated UploadPath.
                     UploadPath = Path;
                     ((BrironexFlexGrid)this.ActiveControl).ExportToRtf(UploadPath);
+                    Saved = true;
                   }
                 }
                 catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
               }
               catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-              // The catch blocks above only report errors, so the upload, the delete and the
-              // "Uploaded" message run even when both save attempts failed.
-              UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-              // The local copy is removed once UploadOnWeb returns. File.Delete does not throw if
-              // the file is absent.
-              File.Delete(UploadPath);
-              SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              // The upload, the delete and the "Uploaded" message run only when a save attempt
+              // above succeeded.
+              if (Saved)
+              {
+                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                // The local copy is removed once UploadOnWeb returns. File.Delete does not throw if
+                // the file is absent.
+                File.Delete(UploadPath);
+                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              }
             }
             this.DesetGrid((BrironexFlexGrid)this.ActiveControl);
             return;
@@ -149,8 +155,8 @@ namespace Trekker07
                 {
                   if (DialogResult.OK == dlgSave.ShowDialog(this))
                   {
-                    // The extension is appended to Path before the retry.
-                    Path += _ext;
+                    // Path holds the file chosen in the dialog; it gets the export's extension.
+                    Path = System.IO.Path.ChangeExtension(Path, _ext);
                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
                     System.Diagnostics.Process.Start(Path);
 
@@ -164,9 +170,11 @@ namespace Trekker07
             {
               UploadFormat = "RTF";
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+              bool Saved = false;
               try
               {
                 ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
+                Saved = true;
               }
               catch (IOException iOExp)
               {
@@ -176,14 +184,18 @@ namespace Trekker07
                   {
                     UploadPath = Path;
                     ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
+                    Saved = true;
                   }
                 }
                 catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
               }
               catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-              UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-              File.Delete(UploadPath);
-              SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              if (Saved)
+              {
+                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                File.Delete(UploadPath);
+                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              }
             }
             // The ranges saved when the grid was prepared are passed back here.
             this.DesetGrid(((BrironexOLAPPage)this.ActiveControl).OlapGrid, _cr);
@@ -209,8 +221,8 @@ namespace Trekker07
                 {
                   if (DialogResult.OK == dlgSave.ShowDialog(this))
                   {
-                    // The extension is appended to Path before the retry.
-                    Path += _ext;
+                    // Path holds the file chosen in the dialog; it gets the export's extension.
+                    Path = System.IO.Path.ChangeExtension(Path, _ext);
                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
                     System.Diagnostics.Process.Start(Path);
 
@@ -224,9 +236,11 @@ namespace Trekker07
             {
               UploadFormat = "RTF";
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+              bool Saved = false;
               try
               {
                 ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
+                Saved = true;
               }
               catch (IOException iOExp)
               {
@@ -236,14 +250,18 @@ namespace Trekker07
                   {
                     UploadPath = Path;
                     ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
+                    Saved = true;
                   }
                 }
                 catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
               }
               catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-              UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-              File.Delete(UploadPath);
-              SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              if (Saved)
+              {
+                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                File.Delete(UploadPath);
+                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              }
             }
             this.DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
             return;
@@ -259,20 +277,39 @@ namespace Trekker07
       {
         // The preview's Document is cast to C1Report, so a document of any other type throws here.
         C1PrintPreviewControl _C1PPC = (C1PrintPreviewControl)this.ActiveControl;
-        // This branch has no try or retry dialog, so an exception from rendering or from opening
-        // the file leaves this method.
+        // As in the grid branches, an IOException gets one retry through the save dialog and
+        // other errors are reported.
         if (!IsFromUpload)
         {
-          ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
-          System.Diagnostics.Process.Start(Path);
+          try
+          {
+            ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
+            System.Diagnostics.Process.Start(Path);
+          }
+          catch (IOException iOExp)
+          {
+            try
+            {
+              if (DialogResult.OK == dlgSave.ShowDialog(this))
+              {
+                Path = System.IO.Path.ChangeExtension(Path, _ext);
+                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
+                System.Diagnostics.Process.Start(Path);
+              }
+            }
+            catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
+          }
+          catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
         }
         else
         {
           UploadFormat = "RTF";
           GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+          bool Saved = false;
           try
           {
             ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.RTF);
+            Saved = true;
           }
           catch (IOException iOExp)
           {
@@ -282,15 +319,19 @@ namespace Trekker07
               {
                 UploadPath = Path;
                 ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.RTF);
+                Saved = true;
               }
             }
             catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
           }
           catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-          // As with the grids, this runs whether or not the render succeeded.
-          UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-          File.Delete(UploadPath);
-          SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+          // As with the grids, this runs only when the render succeeded.
+          if (Saved)
+          {
+            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+            File.Delete(UploadPath);
+            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+          }
         }
       }
       else
@@ -344,8 +385,8 @@ namespace Trekker07
                 {
                   if (DialogResult.OK == dlgSave.ShowDialog(this))
                   {
-                    // The extension is appended to Path before the retry.
-                    Path += _ext;
+                    // Path holds the file chosen in the dialog; it gets the export's extension.
+                    Path = System.IO.Path.ChangeExtension(Path, _ext);
                     ((BrironexFlexGrid)this.ActiveControl).ExportToPdf(Path);
                     System.Diagnostics.Process.Start(Path);
 
@@ -359,9 +400,11 @@ namespace Trekker07
             {
               UploadFormat = "PDF";
               GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+              bool Saved = false;
               try
               {
                 ((BrironexFlexGrid)this.ActiveControl).ExportToPdf(UploadPath);
+                Saved = true;
               }
               catch (IOException iOExp)
               {
@@ -372,16 +415,19 @@ namespace Trekker07
                     // After the dialog, the upload continues from Path.
                     UploadPath = Path;
                     ((BrironexFlexGrid)this.ActiveControl).ExportToPdf(UploadPath);
+                    Saved = true;
                   }
                 }
                 catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
               }
               catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-              // The upload and delete run even if both save attempts failed, because the catch
-              // blocks only report.
-              UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-              File.Delete(UploadPath);
-              SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              // The upload and delete run only when a save attempt succeeded.
+              if (Saved)
+              {
+                UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                File.Delete(UploadPath);
+                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+              }
             }
             this.DesetGrid((BrironexFlexGrid)this.ActiveControl);
             return;
@@ -395,19 +441,38 @@ namespace Trekker07
       if (ActiveControl.GetType() == typeof(C1PrintPreviewControl))
       {
         C1PrintPreviewControl _C1PPC = (C1PrintPreviewControl)this.ActiveControl;
-        // This branch has no try or retry, so a rendering exception leaves the method.
+        // As in the grid branch, an IOException gets one retry through the save dialog.
         if (!IsFromUpload)
         {
-          ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
-          System.Diagnostics.Process.Start(Path);
+          try
+          {
+            ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
+            System.Diagnostics.Process.Start(Path);
+          }
+          catch (IOException iOExp)
+          {
+            try
+            {
+              if (DialogResult.OK == dlgSave.ShowDialog(this))
+              {
+                Path = System.IO.Path.ChangeExtension(Path, _ext);
+                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
+                System.Diagnostics.Process.Start(Path);
+              }
+            }
+            catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
+          }
+          catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
         }
         else
         {
           UploadFormat = "PDF";
           GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+          bool Saved = false;
           try
           {
             ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.PDF);
+            Saved = true;
           }
           catch (IOException iOExp)
           {
@@ -417,16 +482,20 @@ namespace Trekker07
               {
                 UploadPath = Path;
                 ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.PDF);
+                Saved = true;
               }
             }
             catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
           }
           catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
-          // This runs whether or not the render succeeded.
-          UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-          // The local copy is removed after the upload call returns.
-          File.Delete(UploadPath);
-          SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+          // This runs only when the render succeeded.
+          if (Saved)
+          {
+            UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+            // The local copy is removed after the upload call returns.
+            File.Delete(UploadPath);
+            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+          }
         }
       }
       else

@@ -69,7 +69,7 @@ namespace Trekker07
                                 {
                                     if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
-                                        Path = Path + ".htm";
+                                        Path = System.IO.Path.ChangeExtension(Path, ".htm");
                                         ((BrironexFlexGrid)this.ActiveControl).ExportToHtml(Path);
                                         Process.Start(Path);
                                     }
@@ -93,9 +93,11 @@ namespace Trekker07
                             // it to build the upload name and path.
                             UploadFormat = UploadType;
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                            bool Saved = false;
                             try
                             {
                                 ((BrironexFlexGrid)this.ActiveControl).ExportToHtml(UploadPath);
+                                Saved = true;
                             }
                             catch (IOException exIO)
                             {
@@ -108,6 +110,7 @@ namespace Trekker07
                                         // below use the file actually written.
                                         UploadPath = Path;
                                         ((BrironexFlexGrid)this.ActiveControl).ExportToHtml(UploadPath);
+                                        Saved = true;
                                     }
                                 }
                                 catch (Exception ex)
@@ -119,14 +122,16 @@ namespace Trekker07
                             {
                                 SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                             }
-                            // The upload, delete and "Uploaded" message run whether or not the
-                            // export above succeeded, because its errors are caught and not
-                            // rethrown.
-                            BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                            // The local HTML is only a temporary copy for the upload and is
-                            // removed once it has been handed over.
-                            File.Delete(UploadPath);
-                            SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            // The upload, delete and "Uploaded" message run only when the export
+                            // above succeeded.
+                            if (Saved)
+                            {
+                                BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                                // The local HTML is only a temporary copy for the upload and is
+                                // removed once it has been handed over.
+                                File.Delete(UploadPath);
+                                SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                            }
                         }
                         DesetGrid((C1FlexGrid)this.ActiveControl);
                     }
@@ -155,16 +160,10 @@ namespace Trekker07
                 C1.Win.C1Preview.C1PrintPreviewControl c1PrintPreviewControl = (C1.Win.C1Preview.C1PrintPreviewControl)this.ActiveControl;
                 if (!IsFromUpload)
                 {
-                    ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
-                    System.Diagnostics.Process.Start(Path);
-                }
-                else
-                {
-                    UploadFormat = "HTML";
-                    GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                     try
                     {
-                        ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
+                        ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
+                        System.Diagnostics.Process.Start(Path);
                     }
                     catch (IOException exIO)
                     {
@@ -172,8 +171,9 @@ namespace Trekker07
                         {
                             if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                             {
-                                UploadPath = Path;
-                                ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
+                                Path = System.IO.Path.ChangeExtension(Path, ".htm");
+                                ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
+                                System.Diagnostics.Process.Start(Path);
                             }
                         }
                         catch (Exception ex)
@@ -185,11 +185,44 @@ namespace Trekker07
                     {
                         SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
                     }
-                    // As in the grid branch, this runs even if rendering failed and was only
-                    // logged.
-                    BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
-                    File.Delete(UploadPath);
-                    SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                }
+                else
+                {
+                    UploadFormat = "HTML";
+                    GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
+                    bool Saved = false;
+                    try
+                    {
+                        ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
+                        Saved = true;
+                    }
+                    catch (IOException exIO)
+                    {
+                        try
+                        {
+                            if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
+                            {
+                                UploadPath = Path;
+                                ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(UploadPath, C1.C1Report.FileFormatEnum.HTML);
+                                Saved = true;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            SystemClass.GlobalError.ErrorHandling(100, exIO, true, ex.Message, "Export");
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");
+                    }
+                    // As in the grid branch, this runs only when rendering succeeded.
+                    if (Saved)
+                    {
+                        BaseForms.UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
+                        File.Delete(UploadPath);
+                        SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
+                    }
                 }
             }
         }

@@ -461,7 +461,8 @@ namespace Trekker07
 		{
 		}
 		/// <summary>
-		/// 'R' prints the grid, 'A' prints the olap grid and 'P' prints the loaded report document.
+		/// 'R' prints the grid, 'A' prints the olap grid and 'P' prints the loaded report document;
+		/// with IsPreview each is shown in a preview instead.
 		/// </summary>
 		public virtual void PrintData(bool IsPreview)
 		{
@@ -516,7 +517,16 @@ namespace Trekker07
 			{
 				if (objReport.c1Report1 != null && objReport.c1Report1.Document != null)
 				{
-					objReport.c1Report1.Document.Print();
+					if (IsPreview)
+					{
+						PrintPreviewDialog preDialog = new PrintPreviewDialog();
+						preDialog.Document = objReport.c1Report1.Document;
+						preDialog.ShowDialog(this);
+					}
+					else
+					{
+						objReport.c1Report1.Document.Print();
+					}
 				}
 			}
 		}

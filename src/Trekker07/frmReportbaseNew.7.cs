@@ -234,6 +234,7 @@ namespace Trekker07
             StationTree = FilterAcc.StationTree;
             LocalityTree = FilterAcc.LocalityTree;
             AcGroupTree = FilterAcc.AcGroupTree;
+            ReferByTree = FilterAcc.ReferByTree;
             ReferByRegionTree = FilterAcc.ReferByRegionTree;
             ReferByAreaTree = FilterAcc.ReferByAreaTree;
             ReferByLocalityTree = FilterAcc.ReferByLocalityTree;
@@ -754,7 +755,7 @@ namespace Trekker07
 
         /// <summary>
         /// For non-admins, builds the location filter XML and table straight from the user's
-        /// assigned location ids, with one PKID row per comma-separated entry.
+        /// assigned location ids, with one PKID row per non-empty comma-separated entry.
         /// </summary>
         public void SetFilterLocation()
         {
@@ -766,7 +767,7 @@ namespace Trekker07
                 dsFilterXml.Tables[0].Columns.Add("PKID", typeof(long));
 
                 DataRow dr;
-                string[] FilterParameter = SystemClass.General.gblstrUserLocationID.Split(",".ToCharArray());
+                string[] FilterParameter = SystemClass.General.gblstrUserLocationID.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 0; i < FilterParameter.Length; i++)
                 {

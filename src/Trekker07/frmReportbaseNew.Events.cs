@@ -219,14 +219,14 @@ namespace Trekker07
             // this branch is never reached.
             if (e.Control && !e.Shift && !e.Alt && e.KeyCode == Keys.F && rbtnPrintFormat.Visible && rbtnPrintFormat.Enabled) { PrintFormat(false); return; }
             if (e.Control && !e.Shift && !e.Alt && e.KeyCode == Keys.I && rbtnPreviewFormat.Visible && rbtnPreviewFormat.Enabled) { PrintFormat(true); return; }
-            // Alt+T, Alt+X, Alt+W and Alt+U do not check their button's state.
-            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.T) { rbnBase.SelectedTab = rtabView; tsbExport.DroppedDown = true; return; }
+            // Alt+X and Alt+W do not check their button's state.
+            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.T && tsbExport.Visible && tsbExport.Enabled) { rbnBase.SelectedTab = rtabView; tsbExport.DroppedDown = true; return; }
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.V && tsbPreview.Visible && tsbPreview.Enabled) { PrintData(true); return; } 
             // The last three Alt shortcuts have no return, but at most one key matches, so nothing
             // else fires after them.
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.X) { BaseExit(); }
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.W) { BaseViewData(); }
-            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.U) { rbnBase.SelectedTab = rtabView; rsbUpload.DroppedDown = true; } 
+            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.U && rsbUpload.Visible && rsbUpload.Enabled) { rbnBase.SelectedTab = rtabView; rsbUpload.DroppedDown = true; } 
         }
 
     }

@@ -20,7 +20,7 @@ namespace Trekker07.Report.Tests
     /// frmReportbaseNew as Program opens it ("New"), with the report viewed: every way of getting it out
     /// (print, preview, export, upload, e-mail, schedule).
     /// </summary>
-    public class ReportbaseNewOutputTests
+    public partial class ReportbaseNewOutputTests
     {
         public ReportbaseNewOutputTests() => TestHost.Prepare();
 

@@ -14,7 +14,7 @@ namespace Trekker07.Report.Tests
     /// frmReportbaseNew as Program opens it ("New": the product-wise sale report derived from it): the start, View,
     /// the date checks, Cancel, the report type, the filters and the saved parameters.
     /// </summary>
-    public class ReportbaseNewStartTests
+    public partial class ReportbaseNewStartTests
     {
         public ReportbaseNewStartTests() => TestHost.Prepare();
 
