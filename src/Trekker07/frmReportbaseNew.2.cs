@@ -515,7 +515,7 @@ namespace Trekker07
 			}
 			else if (ViewType == 'P')
 			{
-				if (objReport.c1Report1 != null && objReport.c1Report1.Document != null)
+				if (objReport != null && objReport.c1Report1 != null && objReport.c1Report1.Document != null)
 				{
 					if (IsPreview)
 					{

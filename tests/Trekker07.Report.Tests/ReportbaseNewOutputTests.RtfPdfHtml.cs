@@ -79,6 +79,20 @@ namespace Trekker07.Report.Tests
         }
 
         [Fact]
+        public void PrintAndPreviewBeforeViewInThePViewDoNothing()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportbaseNew form = OpenAs(f => f.ViewType = 'P');
+            try
+            {
+                Key(form, Keys.Alt | Keys.P);
+                Key(form, Keys.Alt | Keys.V);
+                Assert.Empty(Application.OpenForms.OfType<PrintPreviewDialog>());
+            }
+            finally { FormHarness.Close(form); }
+        }
+
+        [Fact]
         public void PreviewUploadsCarryTheirFormat()
         {
             if (!TestHost.RunsHere()) return;
