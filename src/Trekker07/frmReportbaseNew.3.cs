@@ -304,7 +304,7 @@ namespace Trekker07
                 lb.AttachMethod = AttachMethodEnum.DataIndex;
                 AttachMethodData amd = lb.AttachMethodData;
                 amd.GroupIndex = 0;
-                amd.SeriesIndex = 1;
+                amd.SeriesIndex = 0;
                 amd.PointIndex = i;
             }
         }

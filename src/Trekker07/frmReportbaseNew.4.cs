@@ -56,7 +56,7 @@ namespace Trekker07
                 if (this.fdgRpt != null)
                 {
                     // Grid redraw is suspended while data is bound and columns are set up. The
-                    // matching EndUpdate below is only reached when no exception is thrown.
+                    // matching EndUpdate runs below, or in the catch when a step throws.
                     this.fdgRpt.BeginUpdate();
                 }
                 PostSetViewData();
@@ -104,6 +104,10 @@ namespace Trekker07
             }
             catch (Exception ex)
             {
+                if (this.fdgRpt != null)
+                {
+                    this.fdgRpt.EndUpdate();
+                }
                 GlobalError.Show(ex.Message, this.ReportName);
                 EnableControls(true);
             }
@@ -396,7 +400,7 @@ namespace Trekker07
                 string strFileName;
                 strFileName = DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + ".htm";
 
-                ((C1.C1Report.C1Report)dg.Document).RenderToFile(@".\SWILTemp\" + strFileName, C1.C1Report.FileFormatEnum.HTML);
+                ((C1.C1Report.C1Report)dg.Document).RenderToFile(SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + strFileName, C1.C1Report.FileFormatEnum.HTML);
 
                 BaseForms.frmMail objFrmMail = new BaseForms.frmMail(SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + strFileName);
                 if (objFrmMail.PathExist == true)

@@ -600,11 +600,11 @@ namespace Trekker07
                         }
                         while (strHide.Length > 0)
                         {
+                            string strEntry = strHide;
                             try
                             {
-                                // An entry without a colon or comma throws, and the catch skips it
-                                // without removing text, so the loop relies on well-formed stored
-                                // text to end.
+                                // An entry without a colon or comma throws; the catch then drops it
+                                // up to its comma (or drops the rest when no comma is left).
                                 string colname = strHide.Substring(0, strHide.IndexOf(":"));
                                 int pos = BrironexConvert.ToInt16(strHide.Substring(strHide.IndexOf(":") + 1, strHide.IndexOf(",") - (strHide.IndexOf(":") + 1)));
                                 strHide = strHide.Remove(0, strHide.IndexOf(",") + 1);
@@ -615,6 +615,10 @@ namespace Trekker07
                             }
                             catch
                             {
+                                if (strHide == strEntry)
+                                {
+                                    strHide = strHide.IndexOf(",") < 0 ? "" : strHide.Remove(0, strHide.IndexOf(",") + 1);
+                                }
                                 tt++;
                             }
                         }

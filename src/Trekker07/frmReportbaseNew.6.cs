@@ -520,8 +520,11 @@ namespace Trekker07
             {
                 fdg.AllowMerging = AllowMergingEnum.Spill;
             }
-            // When ShowGroupColumnAt is "", Cols[""] is looked up before Visible is set to false.
-            fdg.Cols[ShowGroupColumnAt].Visible = ShowGroupColumnAt == "" ? false : true;
+            // The column that shows the groups is made visible again; "" names none.
+            if (ShowGroupColumnAt != "")
+            {
+                fdg.Cols[ShowGroupColumnAt].Visible = true;
+            }
             // Always shows fdgRpt, even when a different grid is passed in.
             fdgRpt.Visible = true;
         }
@@ -602,9 +605,9 @@ namespace Trekker07
                     if (dsVirtualProd.Tables[0].Rows[i]["Qtyunit"].ToString() == "2")
                     {
                         ProdStock = Math.Round(BrironexConvert.ToDecimal(DataFreeProduct[0]["Stock(Unit1)"]) * BrironexConvert.ToDecimal(DataFreeProduct[0]["ProdConv1"]), 4);
-                        // 0 is used as "not set yet", so a component with zero stock does not hold
-                        // the minimum at zero. A later component can raise it again.
-                        if (MinFreeStock == 0)
+                        // The first component sets the minimum; each later one can only lower it,
+                        // so a component with zero stock holds it at zero.
+                        if (i == 0)
                         {
 
                             MinFreeStock = ProdStock / BrironexConvert.ToDecimal(dsVirtualProd.Tables[0].Rows[i]["Qty"]);
@@ -617,7 +620,7 @@ namespace Trekker07
                     else
                     {
                         ProdStock = Math.Round(BrironexConvert.ToDecimal(DataFreeProduct[0]["Stock(Unit1)"]), 4);
-                        if (MinFreeStock == 0)
+                        if (i == 0)
                         {
 
                             MinFreeStock = ProdStock / BrironexConvert.ToDecimal(dsVirtualProd.Tables[0].Rows[i]["Qty"]);

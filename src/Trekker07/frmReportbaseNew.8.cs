@@ -148,14 +148,17 @@ namespace Trekker07
             {
                 int i = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 int m;
-                // Advance = 36*i mod 216, so it stays below the 216 step sent just before it.
-                // Example: i = 8 gives 288 mod 216 = 72. The quotient is discarded, so for six or
-                // more lines the forward move never passes the 216 step plus the remainder.
-                Math.DivRem((36 * i), 216, out m);
-                // Paper is fed back before the header prints: a fixed ESC j 216 step, then ESC j
-                // with the remainder. The CRLF after them takes a row, which is why RowsCount goes
-                // up by one below.
-                strCompanyHeader = (char)27 + "j" + (char)216 + (char)27 + "j" + (char)m + "\r\n" + strCompanyHeader;
+                // The reverse feed is 36 (one line) per line to move, sent as one ESC j 216 step
+                // per six lines (the quotient) and ESC j with the remainder. Example: i = 8 gives
+                // 288 = one 216 step plus 72, the same eight lines that are fed forward at the end.
+                int q = Math.DivRem((36 * i), 216, out m);
+                // Paper is fed back before the header prints. The CRLF after the steps takes a
+                // row, which is why RowsCount goes up by one below.
+                strCompanyHeader = (char)27 + "j" + (char)m + "\r\n" + strCompanyHeader;
+                for (int k = 0; k < q; k++)
+                {
+                    strCompanyHeader = (char)27 + "j" + (char)216 + strCompanyHeader;
+                }
                 RowsCount++;
             }
 
@@ -176,6 +179,8 @@ namespace Trekker07
                 {
                     strRetLine.AppendLine(GetCenterAllignString(ReportName.Trim()));
                     strRetLine.AppendLine(GetCenterAllignString(HeaderText.Trim()));
+                    RowsCount++;
+                    LineCount++;
                 }
 
             RowsCount++;
@@ -583,9 +588,8 @@ namespace Trekker07
                         PageNumber = PageNumber + 1;
 
                         // The "continued" note and the repeated column header are printed only
-                        // when at least two rows come after this one. A page that ends on the
-                        // next-to-last row gets neither, and RowsCount is not reset either.
-                        if (R + 1 < dg.Rows.Count - 1)
+                        // when at least one row comes after this one.
+                        if (R + 1 < dg.Rows.Count)
                         {
                             if (PrintPageNo)
                                 enullStr.AppendLine(("Continued On " + PageNumber.ToString() + ".......").PadLeft(TotalPrintWidth - 1));
@@ -597,7 +601,7 @@ namespace Trekker07
                         enullStr.AppendLine("");
                         enullStr.AppendLine("");
                         enullStr.AppendLine("");
-                        if (R + 1 < dg.Rows.Count - 1)
+                        if (R + 1 < dg.Rows.Count)
                         {
                             enullStr.Append(strRetLine);
                             // After the column header is repeated, the count starts again at the

@@ -51,14 +51,17 @@ namespace Trekker07
                 {
                     int NoOfLines = GeneralClass.BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                     int RemainderPixel;
-                    // The remainder of 36 times the configured line count divided by 216 is the
-                    // value sent after the second ESC "j" below. For example, 10 lines gives 360,
-                    // which leaves a remainder of 144. Only the remainder is used; the quotient is
-                    // discarded.
-                    Math.DivRem(36 * NoOfLines, 216, out RemainderPixel);
-                    // Both ESC "j" sequences go in front of the company header so they reach the
+                    // The reverse feed is 36 per configured line: one ESC "j" 216 step per six
+                    // lines (the quotient), then ESC "j" with the remainder. For example, 10 lines
+                    // give 360, one 216 step and 144, the same ten lines fed forward at the end.
+                    int Steps = Math.DivRem(36 * NoOfLines, 216, out RemainderPixel);
+                    // The ESC "j" sequences go in front of the company header so they reach the
                     // printer first. The extra CRLF adds one line, and TotalLines counts it.
-                    strHeader = (char)27 + "j" + 'Ø' + (char)27 + "j" + (char)RemainderPixel + "\r\n" + strHeader;
+                    strHeader = (char)27 + "j" + (char)RemainderPixel + "\r\n" + strHeader;
+                    for (int k = 0; k < Steps; k++)
+                    {
+                        strHeader = (char)27 + "j" + 'Ø' + strHeader;
+                    }
                     TotalLines += 1;
                 }
             }
@@ -528,7 +531,7 @@ namespace Trekker07
                             // "Continued On" is printed, and the headings repeated, only when at
                             // least one more row follows. This check uses the row index and does
                             // not look at visibility.
-                            if (i + 1 < dg.Rows.Count - 1)
+                            if (i + 1 < dg.Rows.Count)
                             {
                                 if (PrintPageNo)
                                 {
@@ -542,7 +545,7 @@ namespace Trekker07
                             PrintString.AppendLine("");
                             PrintString.AppendLine("");
                             PrintString.AppendLine("");
-                            if (i + 1 < dg.Rows.Count - 1)
+                            if (i + 1 < dg.Rows.Count)
                             {
                                 PrintString.Append(retString);
                                 TotalLines = NoOfLinesPrinted;
