@@ -520,11 +520,8 @@ namespace Trekker07
             {
                 fdg.AllowMerging = AllowMergingEnum.Spill;
             }
-            // The column that shows the groups is made visible again; "" names none.
-            if (ShowGroupColumnAt != "")
-            {
-                fdg.Cols[ShowGroupColumnAt].Visible = true;
-            }
+            // When ShowGroupColumnAt is "", Cols[""] is looked up before Visible is set to false.
+            fdg.Cols[ShowGroupColumnAt].Visible = ShowGroupColumnAt == "" ? false : true;
             // Always shows fdgRpt, even when a different grid is passed in.
             fdgRpt.Visible = true;
         }

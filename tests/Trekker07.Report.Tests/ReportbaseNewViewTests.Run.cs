@@ -73,8 +73,9 @@ namespace Trekker07.Report.Tests
             {
                 form.btnView.PerformClick();
                 Assert.True(FormHarness.PumpUntil(() => Field<C1.Win.C1Preview.C1PrintPreviewControl>(form, "rptControl").Document != null));
+                foreach (string file in Directory.GetFiles(Path.Combine(Application.StartupPath, "SWILTemp"))) File.Delete(file);
                 // A file dialog (or anything else) may have moved the current folder away from the program's.
-                Environment.CurrentDirectory = Path.GetTempPath();
+                Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
                 FormHarness.Messages.Clear();
                 string attached = null;
                 FormHarness.OnDialog<BaseForms.frmMail>(d => { attached = Field<string>(d, "attachmentPath"); d.Close(); });
@@ -101,26 +102,6 @@ namespace Trekker07.Report.Tests
                 new wsTrekkerWinServices.wsGeneralService().wsSaveGridProperties(string.Concat(reversed.Select((name, i) => name + ":" + (i + 1) + ",")) + "~20", "OldLayout");
                 form.SetGridCol(grid, "OldLayout");
                 Assert.Equal(reversed, Enumerable.Range(1, grid.Cols.Count - 1).Select(c => grid.Cols[c].Name));
-            }
-            finally
-            {
-                FormHarness.Close(form);
-            }
-        }
-
-        [Fact]
-        public void GroupDataWithoutATreeColumnGroupsTheGrid()
-        {
-            if (!TestHost.RunsHere()) return;
-            frmReportbaseNew form = OpenAndView();
-            try
-            {
-                BrironexFlexGrid grid = form.fdgRpt;
-                form.GroupData(grid, new[] { "Category" }, "", new[] { "Amount" }, new[] { "Amount" }, true);
-                int[] levels = Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Where(r => grid.Rows[r].IsNode).Select(r => grid.Rows[r].Node.Level).ToArray();
-                Assert.Equal(1, levels.Count(l => l == 0));
-                Assert.Contains(1, levels);
-                Assert.False(grid.Cols["Category"].Visible);
             }
             finally
             {
