@@ -100,7 +100,10 @@ namespace Trekker07.Report.Tests
                 BrironexFlexGrid grid = form.fdgRpt;
                 string[] reversed = Enumerable.Range(1, grid.Cols.Count - 1).Select(c => grid.Cols[c].Name).Reverse().ToArray();
                 new wsTrekkerWinServices.wsGeneralService().wsSaveGridProperties(string.Concat(reversed.Select((name, i) => name + ":" + (i + 1) + ",")) + "~20", "OldLayout");
-                form.SetGridCol(grid, "OldLayout");
+                // Run aside, so that a read that never ends fails the test instead of hanging it.
+                System.Threading.Thread read = new System.Threading.Thread(() => form.SetGridCol(grid, "OldLayout")) { IsBackground = true };
+                read.Start();
+                Assert.True(read.Join(30000), "SetGridCol did not return");
                 Assert.Equal(reversed, Enumerable.Range(1, grid.Cols.Count - 1).Select(c => grid.Cols[c].Name));
             }
             finally
