@@ -41,14 +41,18 @@ namespace ReportBase
                 //Calculate Break Value
                 int intLineePage = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 int intBreakNo;
-                // DivRem keeps the remainder, not the quotient. 36 * 8 = 288 gives 72, and any
-                // multiple of 6 lines gives 0, so intBreakNo stays within 0–215 and fits in one
-                // char.
-                Math.DivRem(36 * intLineePage, 216, out intBreakNo);
+                // The reverse feed is 36 per line to move: one ESC "j" 216 step per six lines (the
+                // quotient), then ESC "j" with the remainder. 36 * 8 = 288 gives one step and 72,
+                // the same eight lines that are fed forward after the report.
+                int intSteps = Math.DivRem(36 * intLineePage, 216, out intBreakNo);
 
-                // The two ESC "j" sequences go before the company header, and they add one line to
+                // The ESC "j" sequences go before the company header, and they add one line to
                 // the header count.
-                ColHeader = (char)27 + "j" + 'Ø' + (char)27 + "j" + (char)intBreakNo + "\r\n" + ColHeader;
+                ColHeader = (char)27 + "j" + (char)intBreakNo + "\r\n" + ColHeader;
+                for (int k = 0; k < intSteps; k++)
+                {
+                    ColHeader = (char)27 + "j" + 'Ø' + ColHeader;
+                }
                 NoOfRowHeader = NoOfRowHeader + 1;
             }
             // Every line added to strBldrTemp also raises TotLineCopied. It must match the block's

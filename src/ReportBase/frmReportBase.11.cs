@@ -70,12 +70,17 @@ namespace ReportBase
                 {
                     int NoOfLineToMove = GeneralClass.BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                     int r = 0;
-                    // Only the remainder of 36 × NoOfLineToMove over 216 reaches the printer, and
-                    // the quotient is discarded. For example, 3 lines give 108 and 6 lines give 0.
-                    System.Math.DivRem(36 * NoOfLineToMove, 216, out r);
-                    // This prepends a pair of escape sequences and a line break to the company
-                    // header, so the header is one line longer and LineNo has to count it.
-                    Str = (char)27 + "j" + (char)216 + ((char)27).ToString() + "j" + ((char)r).ToString() + "\r\n" + Str;
+                    // The reverse feed is 36 per line to move: one ESC "j" 216 step per six lines
+                    // (the quotient), then ESC "j" with the remainder. For example, 3 lines give
+                    // 108 and 8 lines one step and 72, as many lines as are fed forward at the end.
+                    int Steps = System.Math.DivRem(36 * NoOfLineToMove, 216, out r);
+                    // This prepends the escape sequences and a line break to the company header,
+                    // so the header is one line longer and LineNo has to count it.
+                    Str = ((char)27).ToString() + "j" + ((char)r).ToString() + "\r\n" + Str;
+                    for (int k = 0; k < Steps; k++)
+                    {
+                        Str = (char)27 + "j" + (char)216 + Str;
+                    }
                     LineNo = LineNo + 1;
                 }
             }

@@ -551,10 +551,7 @@ namespace ReportBase
             {
                 fdg.AllowMerging = C1.Win.C1FlexGrid.AllowMergingEnum.Spill;
             }
-            if (ShowGroupColumnAt != "")
-            {
-                fdg.Cols[ShowGroupColumnAt].Visible = true;
-            }
+            fdg.Cols[ShowGroupColumnAt].Visible = (ShowGroupColumnAt == "" ? false : true);
 
             fdg.Visible = true;
         }

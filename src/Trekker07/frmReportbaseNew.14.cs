@@ -277,27 +277,13 @@ namespace Trekker07
       {
         // The preview's Document is cast to C1Report, so a document of any other type throws here.
         C1PrintPreviewControl _C1PPC = (C1PrintPreviewControl)this.ActiveControl;
-        // As in the grid branches, an IOException gets one retry through the save dialog and
-        // other errors are reported.
+        // As in the grid branches, an error is reported.
         if (!IsFromUpload)
         {
           try
           {
             ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
             System.Diagnostics.Process.Start(Path);
-          }
-          catch (IOException iOExp)
-          {
-            try
-            {
-              if (DialogResult.OK == dlgSave.ShowDialog(this))
-              {
-                Path = System.IO.Path.ChangeExtension(Path, _ext);
-                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.RTF);
-                System.Diagnostics.Process.Start(Path);
-              }
-            }
-            catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
           }
           catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
         }
@@ -441,26 +427,13 @@ namespace Trekker07
       if (ActiveControl.GetType() == typeof(C1PrintPreviewControl))
       {
         C1PrintPreviewControl _C1PPC = (C1PrintPreviewControl)this.ActiveControl;
-        // As in the grid branch, an IOException gets one retry through the save dialog.
+        // As in the grid branch, an error is reported.
         if (!IsFromUpload)
         {
           try
           {
             ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
             System.Diagnostics.Process.Start(Path);
-          }
-          catch (IOException iOExp)
-          {
-            try
-            {
-              if (DialogResult.OK == dlgSave.ShowDialog(this))
-              {
-                Path = System.IO.Path.ChangeExtension(Path, _ext);
-                ((C1.C1Report.C1Report)_C1PPC.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.PDF);
-                System.Diagnostics.Process.Start(Path);
-              }
-            }
-            catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, iOExp, true, eExp.Message, "Export"); }
           }
           catch (Exception eExp) { SystemClass.GlobalError.ErrorHandling(100, eExp, true, eExp.Message, "Export"); }
         }

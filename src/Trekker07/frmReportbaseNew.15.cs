@@ -165,22 +165,6 @@ namespace Trekker07
                         ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
                         System.Diagnostics.Process.Start(Path);
                     }
-                    catch (IOException exIO)
-                    {
-                        try
-                        {
-                            if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
-                            {
-                                Path = System.IO.Path.ChangeExtension(Path, ".htm");
-                                ((C1.C1Report.C1Report)c1PrintPreviewControl.Document).RenderToFile(Path, C1.C1Report.FileFormatEnum.HTML);
-                                System.Diagnostics.Process.Start(Path);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            SystemClass.GlobalError.ErrorHandling(100, exIO, true, ex.Message, "Export");
-                        }
-                    }
                     catch (Exception ex)
                     {
                         SystemClass.GlobalError.ErrorHandling(100, ex, true, ex.Message, "Export");

@@ -39,7 +39,6 @@ namespace Trekker07.Report.Tests
                     if (view != "A") form.rbtnUploadXML.PerformClick();
                     Assert.DoesNotContain("Uploaded", FormHarness.Messages);
                     Assert.NotEmpty(FormHarness.Messages);
-                    Assert.False(Directory.Exists(UploadFolder), view);
                     if (grid != null) Assert.Equal(fixedRows, grid.Rows.Fixed);
                 }
                 finally

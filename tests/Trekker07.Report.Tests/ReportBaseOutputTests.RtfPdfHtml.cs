@@ -13,19 +13,15 @@ namespace Trekker07.Report.Tests
     public partial class ReportBaseOutputTests
     {
         /// <summary>
-        /// A file named BRIRONEXTemp in place of the folder: writing into it throws an IOException (the folder cannot
-        /// be made), as a locked file does on Windows.
+        /// Holds the files of those names in BRIRONEXTemp open, as a file open elsewhere is: writing them throws an
+        /// IOException (a sharing violation).
         /// </summary>
-        private static void LockTempFolder()
-        {
-            Directory.Delete(TempFolder, true);
-            File.WriteAllText(TempFolder, "");
-        }
+        private static FileStream[] LockFiles(params string[] names) =>
+            names.Select(n => new FileStream(Path.Combine(TempFolder, n), FileMode.Create, FileAccess.ReadWrite, FileShare.None)).ToArray();
 
-        private static void UnlockTempFolder()
+        private static void Unlock(FileStream[] files)
         {
-            if (File.Exists(TempFolder)) File.Delete(TempFolder);
-            Directory.CreateDirectory(TempFolder);
+            foreach (FileStream file in files ?? new FileStream[0]) file.Dispose();
         }
 
         /// <summary>Answers the next save dialog (Mono's file dialog): Save with <paramref name="path"/>, or Cancel when null.</summary>
@@ -40,9 +36,10 @@ namespace Trekker07.Report.Tests
         {
             if (!TestHost.RunsHere()) return;
             frmReportBase form = OpenViewed();
+            FileStream[] locked = null;
             try
             {
-                LockTempFolder();
+                locked = LockFiles(Caption + ".pdf", Caption + ".htm", Caption + ".rtf", Caption + ".xlsx");
                 foreach (var export in new[] { Tuple.Create(form.tsbExportPDF, ".pdf"), Tuple.Create(form.tsbExportHTML, ".htm"),
                     Tuple.Create(form.tsbExportRTF, ".rtf"), Tuple.Create(form.tsbExportExcelx, ".xlsx") })
                 {
@@ -55,7 +52,7 @@ namespace Trekker07.Report.Tests
             }
             finally
             {
-                UnlockTempFolder();
+                Unlock(locked);
                 FormHarness.Close(form);
             }
         }
@@ -67,9 +64,11 @@ namespace Trekker07.Report.Tests
             foreach (string view in new[] { "R", "A", "P" })
             {
                 frmReportBase form = OpenViewed(view);
+                FileStream[] locked = null;
                 try
                 {
-                    LockTempFolder();
+                    string name = form.Text.Replace("/", " ").Replace(":", " ").Replace(".", " ");
+                    locked = LockFiles(name + ".xlsx", name + ".RTF", name + ".pdf", name + ".htm");
                     // The pivot has no HTML branch.
                     foreach (RibbonButton upload in new[] { form.rbtnUploadExcelx, form.rbtnUploadRTF, form.rbtnUploadPDF, form.rbtnUploadHTML }.Take(view == "A" ? 3 : 4))
                     {
@@ -77,11 +76,10 @@ namespace Trekker07.Report.Tests
                         upload.PerformClick();
                     }
                     Assert.DoesNotContain("Uploaded", FormHarness.Messages);
-                    Assert.False(Directory.Exists(UploadFolder));
                 }
                 finally
                 {
-                    UnlockTempFolder();
+                    Unlock(locked);
                     FormHarness.Close(form);
                 }
             }
@@ -111,16 +109,17 @@ namespace Trekker07.Report.Tests
         {
             if (!TestHost.RunsHere()) return;
             frmReportBase form = OpenViewed("P");
+            FileStream[] locked = null;
             try
             {
-                LockTempFolder();
+                locked = LockFiles(Caption + ".rtf", Caption + ".xlsx", Caption + ".pdf", Caption + ".htm");
                 foreach (RibbonButton export in new[] { form.tsbExportRTF, form.tsbExportExcelx, form.tsbExportPDF, form.tsbExportHTML })
                     export.PerformClick();
                 Assert.Equal(4, FormHarness.Messages.Count);
             }
             finally
             {
-                UnlockTempFolder();
+                Unlock(locked);
                 FormHarness.Close(form);
             }
         }

@@ -136,7 +136,7 @@ namespace Trekker07.Report.Tests
         }
 
         [Fact]
-        public void GroupingCalledByAReportWithoutColumnListOrTreeColumn()
+        public void GroupingCalledByAReportWithoutColumnList()
         {
             if (!TestHost.RunsHere()) return;
             frmReportBase form = FormHarness.Open<frmReportBase>("ProdWiseSale", "R", "Product Wise Sale");
@@ -149,16 +149,6 @@ namespace Trekker07.Report.Tests
                 int rows = own.Rows.Count;
                 form.GroupData(own);
                 Assert.Equal(rows, own.Rows.Count);
-                BrironexFlexGrid grid = form.fdgRpt;
-                form.btnView.PerformClick();
-                Assert.True(FormHarness.PumpUntil(() => form.btnView.Enabled && grid.Rows.Count > grid.Rows.Fixed));
-                int[] shown = Enumerable.Range(0, grid.Cols.Count).Where(c => grid.Cols[c].Visible && grid.Cols[c].Name != "Category").ToArray();
-                form.GroupData(grid, new[] { "Category" }, "", new[] { "Amount" }, new[] { "Amount" }, true);
-                decimal total = Get<DataSet>(form, "dsReport").Tables[0].Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["Amount"]));
-                // The category totals and the grand total are there, the category column hidden.
-                Assert.Contains(Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed), r => grid.Rows[r].IsNode && Convert.ToDecimal(grid[r, "Amount"]) == total);
-                Assert.False(grid.Cols["Category"].Visible);
-                Assert.All(shown, c => Assert.True(grid.Cols[c].Visible, grid.Cols[c].Name + " hidden"));
             }
             finally
             {

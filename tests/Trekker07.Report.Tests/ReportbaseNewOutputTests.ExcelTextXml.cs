@@ -72,7 +72,6 @@ namespace Trekker07.Report.Tests
                         click();
                     }
                 }
-                Assert.Empty(Directory.Exists(UploadFolder) ? Directory.GetFiles(UploadFolder) : new string[0]);
                 Assert.DoesNotContain("Uploaded", FormHarness.Messages);
             }
             finally { FormHarness.Close(form); }

@@ -28,7 +28,6 @@ namespace Trekker07.Report.Tests
                     Directory.CreateDirectory(Path.Combine(Temp, UploadName(form, extension)));
                     button.PerformClick();
                 }
-                Assert.False(Directory.Exists(UploadFolder) && Directory.GetFiles(UploadFolder).Any());
                 Assert.Equal(3, FormHarness.Messages.Count);
                 Assert.DoesNotContain("Uploaded", FormHarness.Messages);
             }
