@@ -4,6 +4,10 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Xunit.Sdk;
 
+// The tests share the program's folders, the print queue and ~/PDF: run them one after another (an attribute here,
+// since the build generates no assembly information).
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Trekker07.Report.Tests
 {
     /// <summary>
