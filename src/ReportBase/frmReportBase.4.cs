@@ -94,9 +94,9 @@ namespace ReportBase
             if (SystemClass.General.gblboolIsAdmin == false && SystemClass.General.gblstrUserLocationID != null)
             {
                 Char[] Separator = new char[] { ',' };
-                // For example, "3,7" gives two rows with PKID 3 and 7. Each entry is stored in a
-                // long column, so it must convert to a number.
-                String[] strLocationArr = SystemClass.General.gblstrUserLocationID.Split(Separator);
+                // For example, "3,7" gives two rows with PKID 3 and 7; empty entries are skipped.
+                // Each entry is stored in a long column, so it must convert to a number.
+                String[] strLocationArr = SystemClass.General.gblstrUserLocationID.Split(Separator, StringSplitOptions.RemoveEmptyEntries);
                 foreach (String strLocation in strLocationArr)
                 {
                     DataRow drFilter = dsFilterLocation.Tables[0].NewRow();

@@ -89,7 +89,8 @@ namespace ReportBase
         public virtual void PrintData(bool IsPreview)
         {
             // 'R' prints the grid, 'A' prints the analysis only when olapRpt exists, and 'P'
-            // prints the formatted report. Any other ViewType prints nothing.
+            // prints the formatted report (with IsPreview, shows it in a preview). Any other
+            // ViewType prints nothing.
             if (ViewType == 'R')
             {
                 PrintData(fdgRpt, IsPreview);
@@ -100,7 +101,16 @@ namespace ReportBase
             }
             else if (ViewType == 'P')
             {
-                PrintReportData();
+                if (IsPreview && objReport != null && objReport.c1Report1 != null && objReport.c1Report1.Document != null)
+                {
+                    PrintPreviewDialog preDialog = new PrintPreviewDialog();
+                    preDialog.Document = objReport.c1Report1.Document;
+                    preDialog.ShowDialog(this);
+                }
+                else
+                {
+                    PrintReportData();
+                }
             }
         }
         
@@ -664,8 +674,8 @@ namespace ReportBase
             chtBase.ChartLabels.LabelsCollection.Clear();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                // One label per row of the current view, attached by point index to series 1 of
-                // group 0. Label i matches point i only while the chart shows rows in the same
+                // One label per row of the current view, attached by point index to series 0 of
+                // group 0 (seriesForBar, the only series). Label i matches point i only while the chart shows rows in the same
                 // view order.
                 C1.Win.C1Chart.Label lb = chtBase.ChartLabels.LabelsCollection.AddNewLabel();
                 lb.Text = "x = " + dt.Rows[i][XAxisColumn] + "\r\ny = " + dt.Rows[i][YAxisColumn];
@@ -677,7 +687,7 @@ namespace ReportBase
                 lb.AttachMethod = AttachMethodEnum.DataIndex;
                 AttachMethodData amd = lb.AttachMethodData;
                 amd.GroupIndex = 0;
-                amd.SeriesIndex = 1;
+                amd.SeriesIndex = 0;
                 amd.PointIndex = i;
             }
         }

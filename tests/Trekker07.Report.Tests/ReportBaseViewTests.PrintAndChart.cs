@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BrironexControls;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
@@ -23,6 +24,9 @@ namespace Trekker07.Report.Tests
                 SelectAmount(form, form.fdgRpt.Rows.Fixed);
                 Get<RibbonSplitButton>(form, "tsbChart").PerformClick();
                 Assert.True(chart.Visible);
+                // The bars' labels sit on the bar series.
+                Assert.NotEmpty(chart.ChartLabels.LabelsCollection.Cast<Label>());
+                Assert.All(chart.ChartLabels.LabelsCollection.Cast<Label>(), l => Assert.InRange(l.AttachMethodData.SeriesIndex, 0, chart.ChartGroups[0].ChartData.SeriesList.Count - 1));
                 Action<string> click = name => Get<RibbonButton>(form, name).PerformClick();
 
                 // A pie chosen while the bars are shown: one slice a row.

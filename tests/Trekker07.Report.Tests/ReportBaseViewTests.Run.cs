@@ -157,6 +157,23 @@ namespace Trekker07.Report.Tests
         }
 
         [Fact]
+        public void AUserWithoutAssignedLocationsOpensAndViewsTheReport()
+        {
+            if (!TestHost.RunsHere()) return;
+            frmReportBase form = OpenAs(() => new frmReportBase(), () => { SystemClass.General.gblboolIsAdmin = false; SystemClass.General.gblstrUserLocationID = ""; });
+            try
+            {
+                Assert.Empty(FormHarness.Messages);
+                form.btnView.PerformClick();
+                Assert.True(FormHarness.PumpUntil(() => form.btnView.Enabled && form.fdgRpt.Rows.Count > form.fdgRpt.Rows.Fixed));
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        [Fact]
         public void SaveLayoutKeepsASecondGridsLayoutUnderItsOwnName()
         {
             if (!TestHost.RunsHere()) return;
