@@ -227,11 +227,15 @@ namespace Trekker07
         {
             if (ViewType == 'R')
             {
-                // The header text is only assigned when the button is pressed. Releasing it leaves
-                // the existing header text unchanged.
+                // The header shows the report name while the button is pressed, and nothing
+                // once it is released.
                 if (btnShowTitle.Pressed)
                 {
                     chtBase.Header.Text = this.ReportName;
+                }
+                else
+                {
+                    chtBase.Header.Text = "";
                 }
             }
             else if (ViewType == 'A')

@@ -201,10 +201,11 @@ namespace Trekker07
                     }
 
 
+                    // Y is never the X column, so a numeric X takes the next decimal column.
                     for (int i = fdgRpt.Col; i < fdgRpt.Cols.Count; i++)
                     {
 
-                        if (fdgRpt.Cols[i].DataType == typeof(decimal) && fdgRpt.Cols[i].Visible)
+                        if (fdgRpt.Cols[i].DataType == typeof(decimal) && fdgRpt.Cols[i].Visible && fdgRpt.Cols[i].Name != XAxisColumn)
                         {
                             YAxisColumn = fdgRpt.Cols[i].Name;
                             break;

@@ -450,15 +450,13 @@ namespace Trekker07
         }
 
         /// <summary>
-        /// Controls are disabled only when no worker is running. If the worker is already busy, the
-        /// request is dropped and the controls are enabled again.
+        /// Controls are disabled for the duration of the run. A View pressed while a run is still
+        /// going is ignored, so the running report's state is left alone.
         /// </summary>
         public void SetViewData()
         {
-            if (!this.bgWorker.IsBusy)
-            {
-                EnableControls(false);
-            }
+            if (this.bgWorker.IsBusy) return;
+            EnableControls(false);
             PreSetViewData();
 
             // Scheduled reports run synchronously: ViewData and the completion steps run on this

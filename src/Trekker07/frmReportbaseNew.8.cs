@@ -291,7 +291,7 @@ namespace Trekker07
                                         else
                                             if (WordWrapCount == 0)
                                             {
-                                                WordWrapCount = 1;
+                                                WordWrapCount = BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2) ? 2 : 1;
                                             }
                                     }
                                 }
@@ -378,7 +378,7 @@ namespace Trekker07
                                             else
                                                 if (WordWrapCount == 0)
                                                 {
-                                                    WordWrapCount = 1;
+                                                    WordWrapCount = BrironexConvert.ToString(dg.GetDataDisplay(R, c)).Length > (ColWidth * 2) ? 2 : 1;
                                                 }
                                         }
                                     }
@@ -430,9 +430,8 @@ namespace Trekker07
                                     if (dg[R, cr] != null)
                                     {
                                         CellRange ColMange = dg.GetMergedRange(R, cr, false);
-                                        // Merged headings are never wrapped, and their columns add
-                                        // nothing here. Later columns on a wrap line then move
-                                        // left under merged headings.
+                                        // Merged headings are never wrapped: their columns add only
+                                        // blanks of their width here, so later columns stay in place.
                                         if (ColMange.IsSingleCell == true || ColMange.LeftCol == ColMange.RightCol)
                                         {
                                             if (dg.Cols[cr].TextAlign == TextAlignEnum.LeftBottom || dg.Cols[cr].TextAlign == TextAlignEnum.LeftCenter || dg.Cols[cr].TextAlign == TextAlignEnum.LeftTop)
@@ -449,6 +448,10 @@ namespace Trekker07
                                             {
                                                 strLine = strLine + dg.GetDataDisplay(R, cr).ToString().PadRight((ColWidth * (rc + 1))).Substring((ColWidth * rc), (ColWidth)).Trim().PadLeft(ColWidth, ' ') + FillSpace;
                                             }
+                                        }
+                                        else
+                                        {
+                                            strLine = strLine + "".PadRight(ColWidth).Substring(0, ColWidth) + FillSpace;
                                         }
                                     }
                                     else

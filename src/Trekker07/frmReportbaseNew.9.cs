@@ -179,10 +179,9 @@ namespace Trekker07
                                     strRow = strRow + BrironexConvert.ToString(dg.GetDataDisplay(i, j)).PadRight(PRINTRATIO).Substring(0, PRINTRATIO) + "".PadRight(NoOfMergedCellsInRow, ' ') + strSeparator;
                                     NoOfMergedCellsInRow = 0;
                                     // Text longer than the column turns on continuation lines.
-                                    // MultiLines is 1 when the text overflows once. It becomes 2
-                                    // only when a later cell is more than twice the width while
-                                    // MultiLines is already 1. No more than two extra lines are
-                                    // ever printed.
+                                    // MultiLines is 1 when the text overflows once, and 2 when it
+                                    // is more than twice the width. No more than two extra lines
+                                    // are ever printed.
                                     if (BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > PRINTRATIO)
                                     {
                                         if (MultiLines == 1 && BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > (PRINTRATIO * 2))
@@ -191,7 +190,7 @@ namespace Trekker07
                                         }
                                         else if (MultiLines == 0)
                                         {
-                                            MultiLines = 1;
+                                            MultiLines = BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > (PRINTRATIO * 2) ? 2 : 1;
                                         }
                                     }
                                 }
@@ -294,7 +293,7 @@ namespace Trekker07
                                             }
                                             else if (MultiLines == 0)
                                             {
-                                                MultiLines = 1;
+                                                MultiLines = BrironexConvert.ToString(dg.GetDataDisplay(i, j)).Length > (PRINTRATIO * 2) ? 2 : 1;
                                             }
                                         }
                                     }
@@ -314,8 +313,8 @@ namespace Trekker07
                 {
                     // For each continuation line m, characters PRINTRATIO*m through
                     // PRINTRATIO*(m+1) of each cell are printed. Padding to PRINTRATIO*(m+1) first
-                    // keeps Substring in range for short text. Merged header cells are left out of
-                    // continuation lines.
+                    // keeps Substring in range for short text. Merged header cells write only
+                    // blanks of their width on continuation lines.
                     for (int m = 1; m <= MultiLines; m++)
                     {
                         strRow = "";
@@ -364,6 +363,10 @@ namespace Trekker07
                                                 // slice stays right-aligned.
                                                 strRow = strRow + dg.GetDataDisplay(i, j).ToString().PadRight(PRINTRATIO * (m + 1)).Substring(PRINTRATIO * m, PRINTRATIO).Trim().PadLeft(PRINTRATIO, ' ') + strSeparator;
                                             }
+                                        }
+                                        else
+                                        {
+                                            strRow = strRow + " ".PadRight(PRINTRATIO).Substring(0, PRINTRATIO) + strSeparator;
                                         }
                                     }
                                     else
