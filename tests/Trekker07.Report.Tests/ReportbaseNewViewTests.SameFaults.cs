@@ -103,22 +103,58 @@ namespace Trekker07.Report.Tests
                 grid[0, left] = grid[0, right] = "Sale";
                 grid.MergedRanges.Add(grid.GetCellRange(0, left, 0, right));
 
-                string text = null;
-                FormHarness.OnDialog<BaseForms.Report>(d => { text = d.txtDosPreview.Text; d.Close(); });
-                form.tsbPreview.PerformClick();
-                Assert.NotNull(text);
-                string[] lines = text.Replace("\r\n", "\n").Split('\n');
-                int[] rules = Enumerable.Range(0, lines.Length).Where(i => lines[i].StartsWith("___")).ToArray();
-                string[] header = lines.Skip(rules[0] + 1).Take(rules[1] - rules[0] - 1).ToArray();
-                // Two header rows, each with two continuation lines, all as wide as the rows.
-                Assert.Equal(6, header.Length);
-                int width = lines[rules[1] + 1].Length;
-                Assert.All(header, l => Assert.Equal(width, l.Length));
+                AssertTwoWrappedHeaderRowsAsWideAsTheRows(form);
             }
             finally
             {
                 FormHarness.Close(form);
             }
+        }
+
+        /// <summary>The same in the analysis view: the pivot's two header rows, "Sale" merged over its value columns.</summary>
+        [Fact]
+        public void DotMatrixPivotHeaderWrapsALongCaptionTwiceAndKeepsTheColumnsUnderAMergedCaption()
+        {
+            if (!TestHost.RunsHere()) return;
+            FormHarness.Close(FormHarness.Open<frmReportbaseNew>("New"));
+            LongReport form = new LongReport { Tag = 100L, ViewType = 'A', DataRows = 5 };
+            form.Show();
+            try
+            {
+                form.IsDotMatrix = true;
+                BrironexOLAPPage olap = Field<BrironexOLAPPage>(form, "olapRpt");
+                Func<bool> viewed = () => ((System.Data.DataTable)olap.RawDataGrid.DataSource)?.Rows.Count == form.DataRows;
+                DotMatrixPreview(form, viewed);
+                olap.ViewDefinition = Definition("EntryNo", "Qty,Amount");
+                FormHarness.Pump(500);
+                C1.Win.C1FlexGrid.C1FlexGridBase grid = olap.OlapGrid;
+                grid.Rows.Fixed = 2;
+                for (int c = 0; c < grid.Cols.Count; c++) grid[1, c] = grid[0, c];
+                grid[0, 1] = grid[1, 1] = string.Join(" ", Enumerable.Repeat("Caption", 40));
+                grid.Cols[2].TextAlignFixed = grid.Cols[3].TextAlignFixed = C1.Win.C1FlexGrid.TextAlignEnum.RightCenter;
+                grid[0, 2] = grid[0, 3] = "Sale";
+                grid.MergedRanges.Add(grid.GetCellRange(0, 2, 0, 3));
+                AssertTwoWrappedHeaderRowsAsWideAsTheRows(form);
+            }
+            finally
+            {
+                FormHarness.Close(form);
+            }
+        }
+
+        /// <summary>Previews the viewed report as dot-matrix text: two header rows, each with two continuation lines, all as wide as the rows.</summary>
+        private static void AssertTwoWrappedHeaderRowsAsWideAsTheRows(frmReportbaseNew form)
+        {
+            string text = null;
+            FormHarness.OnDialog<BaseForms.Report>(d => { text = d.txtDosPreview.Text; d.Close(); });
+            form.tsbPreview.PerformClick();
+            Assert.NotNull(text);
+            string[] lines = text.Replace("\r\n", "\n").Split('\n');
+            int[] rules = Enumerable.Range(0, lines.Length).Where(i => lines[i].StartsWith("___")).ToArray();
+            string[] header = lines.Skip(rules[0] + 1).Take(rules[1] - rules[0] - 1).ToArray();
+            Assert.True(header.Length == 6, text);
+            int width = lines[rules[1] + 1].Length;
+            Assert.All(header, l => Assert.Equal(width, l.Length));
         }
     }
 }
