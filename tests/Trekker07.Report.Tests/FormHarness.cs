@@ -87,10 +87,13 @@ namespace Trekker07.Report.Tests
         public static void OnDialog<T>(Action<T> action) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            T seen = null;
             timer.Tick += (s, e) =>
             {
                 T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
-                if (dialog == null) return;
+                // Acts a tick after the dialog shows: Mono's file dialog fills its folder list from a thread, which
+                // fails when the dialog has closed first.
+                if (dialog == null || dialog != seen) { seen = dialog; return; }
                 timer.Stop();
                 timer.Dispose();
                 action(dialog);

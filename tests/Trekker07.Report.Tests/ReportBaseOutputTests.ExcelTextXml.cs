@@ -103,7 +103,7 @@ namespace Trekker07.Report.Tests
             {
                 foreach (var export in new[] { System.Tuple.Create(form.tsbExportExcel, ".xls"), System.Tuple.Create(form.tsbExportText, ".csv"), System.Tuple.Create(form.tsbExportXML, ".xml") })
                 {
-                    string chosen = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + export.Item2);
+                    string chosen = Path.Combine(FormHarness.Store, System.Guid.NewGuid().ToString("N") + export.Item2);
                     // The last export is still open elsewhere: the user picks another name, with its extension, in the save dialog.
                     using (new FileStream(Exported(export.Item2), FileMode.Create, FileAccess.Write, FileShare.None))
                     {

@@ -43,7 +43,7 @@ namespace Trekker07.Report.Tests
                 foreach (var export in new[] { Tuple.Create(form.tsbExportPDF, ".pdf"), Tuple.Create(form.tsbExportHTML, ".htm"),
                     Tuple.Create(form.tsbExportRTF, ".rtf"), Tuple.Create(form.tsbExportExcelx, ".xlsx") })
                 {
-                    string chosen = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + export.Item2);
+                    string chosen = Path.Combine(FormHarness.Store, Guid.NewGuid().ToString("N") + export.Item2);
                     AnswerSave(chosen);
                     Run(export.Item1.PerformClick);
                     Assert.True(File.Exists(chosen), chosen);

@@ -573,7 +573,7 @@ namespace Trekker07.Report.Tests
             frmReportBase form = OpenViewed();
             try
             {
-                string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+                string path = Path.Combine(FormHarness.Store, Guid.NewGuid().ToString("N") + ".xlsx");
                 // Mono's save dialog: the name typed into its file name box, then Save.
                 FormHarness.OnDialog<Form>(d =>
                 {
