@@ -634,7 +634,7 @@ namespace ReportBase
                         dsReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
                     else if (dtReportData != null)
                         dtReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
-                        Saved = true;
+                    Saved = true;
                 }
                 catch (System.IO.IOException ex)
                 {
@@ -647,7 +647,7 @@ namespace ReportBase
                                 dsReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
                             else if (dtReportData != null)
                                 dtReportData.WriteXml(UploadPath, System.Data.XmlWriteMode.WriteSchema);
-                                Saved = true;
+                            Saved = true;
                         }
                     }
                     catch (System.Exception saveError)

@@ -89,8 +89,8 @@ namespace ReportBase
                                 // shown.
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    // The extension is appended to the current Path, for example
-                                    // "C:\out\Sales" becomes "C:\out\Sales.rtf".
+                                    // The extension is given to the current Path, for example
+                                    // "C:\out\Sales" and "C:\out\Sales.rtf" become "C:\out\Sales.rtf".
                                     Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
                                     (((BrironexControls.BrironexFlexGrid)this.ActiveControl)).ExportToRtf(Path);
                                     Process.Start(Path); // This line is to Open a file when

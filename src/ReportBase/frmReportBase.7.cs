@@ -675,8 +675,8 @@ namespace ReportBase
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 // One label per row of the current view, attached by point index to series 0 of
-                // group 0 (seriesForBar, the only series). Label i matches point i only while the chart shows rows in the same
-                // view order.
+                // group 0 (seriesForBar, the only series). Label i matches point i only while the
+                // chart shows rows in the same view order.
                 C1.Win.C1Chart.Label lb = chtBase.ChartLabels.LabelsCollection.AddNewLabel();
                 lb.Text = "x = " + dt.Rows[i][XAxisColumn] + "\r\ny = " + dt.Rows[i][YAxisColumn];
                 lb.TooltipText = lb.Text;

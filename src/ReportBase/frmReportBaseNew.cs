@@ -108,8 +108,8 @@ namespace ReportBase
                                     // reported instead of being thrown.
                                     if (DialogResult.OK == dlgSave.ShowDialog(this))
                                     {
-                                        // The extension is appended before the retry, so a Path of
-                                        // "C:\Temp\Pay" becomes "C:\Temp\Pay.xlsx".
+                                        // The extension is given to Path before the retry, so a Path of
+                                        // "C:\Temp\Pay" or "C:\Temp\Pay.xlsx" becomes "C:\Temp\Pay.xlsx".
                                         Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
                                         ((BrironexFlexGrid)ActiveControl).SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         System.Diagnostics.Process.Start(Path);

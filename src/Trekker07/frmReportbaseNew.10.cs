@@ -113,9 +113,9 @@ namespace Trekker07
                 {
                     // The global value is a comma list. Example: "3,7," gives a PKID element and
                     // a row for each of 3 and 7, because empty pieces are skipped.
-                    string[] gblstrUserLocationID = SystemClass.General.gblstrUserLocationID.Split(',');
+                    string[] gblstrUserLocationID = SystemClass.General.gblstrUserLocationID.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     strFilterLocation = (SystemClass.General.gblboolIsAdmin) ? null :
-                                        "<NewDataSet><Table1><PKID>" + string.Join("</PKID></Table1><Table1><PKID>", SystemClass.General.gblstrUserLocationID.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)) + "</PKID></Table1></NewDataSet>";
+                                        "<NewDataSet><Table1><PKID>" + string.Join("</PKID></Table1><Table1><PKID>", gblstrUserLocationID) + "</PKID></Table1></NewDataSet>";
                     dtFilterLocation = new DataTable();
                     dtFilterLocation.Columns.Add("PKID", typeof(System.Int64));
                     DataRow r;

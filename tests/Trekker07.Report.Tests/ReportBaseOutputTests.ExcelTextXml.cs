@@ -107,11 +107,7 @@ namespace Trekker07.Report.Tests
                     // The last export is still open elsewhere: the user picks another name, with its extension, in the save dialog.
                     using (new FileStream(Exported(export.Item2), FileMode.Create, FileAccess.Write, FileShare.None))
                     {
-                        FormHarness.OnDialog<Form>(d =>
-                        {
-                            AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = chosen;
-                            AllControls(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
-                        });
+                        AnswerSave(chosen);
                         Run(export.Item1.PerformClick);
                     }
                     Assert.True(File.Exists(chosen), chosen);

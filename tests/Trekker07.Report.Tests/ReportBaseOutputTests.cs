@@ -246,13 +246,7 @@ namespace Trekker07.Report.Tests
             try
             {
                 form.IsDotMatrix = true;
-                string product = FirstProduct(form), preview = null;
-                FormHarness.OnDialog<BaseForms.Report>(d =>
-                {
-                    preview = d.txtDosPreview.Visible ? d.txtDosPreview.Text : null;
-                    d.Close();
-                });
-                Press(form, Keys.Alt | Keys.V);
+                string product = FirstProduct(form), preview = string.Join("\n", DotMatrixPreviewLines(form));
                 // Each column is cut to its share of the printer's line.
                 Assert.Contains(product.Substring(0, 8), preview);
 
@@ -285,13 +279,7 @@ namespace Trekker07.Report.Tests
                 Assert.Equal(3, form.LeftMargin);
 
                 // The next preview is the thermal printer's text layout, not the grid's picture.
-                string preview = null;
-                FormHarness.OnDialog<BaseForms.Report>(d =>
-                {
-                    preview = d.txtDosPreview.Visible ? d.txtDosPreview.Text : null;
-                    d.Close();
-                });
-                Press(form, Keys.Alt | Keys.V);
+                string preview = string.Join("\n", DotMatrixPreviewLines(form));
                 Assert.Contains(FirstProduct(form).Substring(0, 8), preview);
                 // The hidden ID column takes no place on the page.
                 Assert.DoesNotMatch(@"\bID\b", preview);
@@ -574,12 +562,7 @@ namespace Trekker07.Report.Tests
             try
             {
                 string path = Path.Combine(FormHarness.Store, Guid.NewGuid().ToString("N") + ".xlsx");
-                // Mono's save dialog: the name typed into its file name box, then Save.
-                FormHarness.OnDialog<Form>(d =>
-                {
-                    AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                    AllControls(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
-                });
+                AnswerSave(path);
                 form.tsbExportAdvanceOptions.PerformClick();
                 Assert.Contains(FirstProduct(form), SheetText(Sheet(path)));
                 Assert.Equal(new[] { "ExpSucc" }, FormHarness.Messages);

@@ -21,6 +21,13 @@ namespace Trekker07.Report.Tests
 
         private static string Clean(string name) => name.Replace("/", " ").Replace(":", " ").Replace(".", " ");
 
+        /// <summary>Answers the next save dialog (Mono's file dialog): its editable file-name box, then its accept (Save) button.</summary>
+        private static void AnswerSave(string path) => FormHarness.OnDialog<Form>(d =>
+        {
+            Descendants(d).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+            ((Button)d.AcceptButton).PerformClick();
+        });
+
         [Fact]
         public void ExportToAnOpenFileSavesTheFileChosenInTheDialog()
         {
@@ -38,11 +45,7 @@ namespace Trekker07.Report.Tests
                     string chosen = Path.Combine(Temp, "Chosen" + extension);
                     using (Locked(Clean(form.ReportName) + extension))
                     {
-                        FormHarness.OnDialog<Form>(d =>
-                        {
-                            Descendants(d).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = chosen;
-                            ((Button)d.AcceptButton).PerformClick();
-                        });
+                        AnswerSave(chosen);
                         click();
                     }
                     Assert.True(File.Exists(chosen), string.Join(", ", Directory.GetFiles(Temp)));

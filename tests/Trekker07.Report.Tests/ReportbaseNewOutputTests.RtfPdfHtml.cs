@@ -11,10 +11,6 @@ namespace Trekker07.Report.Tests
     /// <summary>The RTF, PDF and HTML exports and uploads of frmReportbaseNew when the save fails or goes elsewhere.</summary>
     public partial class ReportbaseNewOutputTests
     {
-        /// <summary>The name GetFileNameAndPath gives an upload of this extension.</summary>
-        private static string UploadName(frmReportbaseNew form, string extension) =>
-            form.Text.Replace("/", " ").Replace(":", " ").Replace(".", " ") + extension;
-
         [Fact]
         public void AnUploadWhoseSaveFailsUploadsNothing()
         {
@@ -25,7 +21,7 @@ namespace Trekker07.Report.Tests
                 foreach (var (button, extension) in new[] { (form.rbtnUploadRTF, ".RTF"), (form.rbtnUploadPDF, ".pdf"), (form.rbtnUploadHTML, ".htm") })
                 {
                     // A folder holds the upload file's place: the save throws (UnauthorizedAccessException).
-                    Directory.CreateDirectory(Path.Combine(Temp, UploadName(form, extension)));
+                    Directory.CreateDirectory(Path.Combine(Temp, Clean(form.Text) + extension));
                     button.PerformClick();
                 }
                 Assert.Equal(3, FormHarness.Messages.Count);
@@ -44,11 +40,7 @@ namespace Trekker07.Report.Tests
                 foreach (var (button, extension) in new[] { (form.tsbExportRTF, ".rtf"), (form.tsbExportPDF, ".pdf"), (form.tsbExportHTML, ".htm") })
                 {
                     string file = Path.Combine(Temp, "Chosen" + extension);
-                    FormHarness.OnDialog<Form>(d =>
-                    {
-                        Descendants(d).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
-                        ((Button)d.AcceptButton).PerformClick();
-                    });
+                    AnswerSave(file);
                     // The export's file is open in another program: the first save throws an IOException.
                     using (new FileStream(Path.Combine(Temp, form.ReportName.Replace(".", " ") + extension), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
                         button.PerformClick();

@@ -711,12 +711,7 @@ namespace Trekker07.Report.Tests
             try
             {
                 string file = Path.Combine(Temp, "Chosen.xlsx");
-                // Mono's save dialog: its editable file-name box, then its accept (Save) button.
-                FormHarness.OnDialog<Form>(d =>
-                {
-                    Descendants(d).OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
-                    ((Button)d.AcceptButton).PerformClick();
-                });
+                AnswerSave(file);
                 form.tsbExportAdvanceOptions.PerformClick();
                 using (FileStream s = File.OpenRead(Written(".xlsx"))) Assert.Contains(Shown(form.fdgRpt).value, CellTexts(new XSSFWorkbook(s)));
                 Assert.Equal(new[] { "ExpSucc" }, FormHarness.Messages);

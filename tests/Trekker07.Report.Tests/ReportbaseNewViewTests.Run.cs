@@ -224,6 +224,12 @@ namespace Trekker07.Report.Tests
         {
             form.btnView.PerformClick();
             Assert.True(FormHarness.PumpUntil(() => form.btnView.Enabled && viewed()));
+            return DotMatrixPreviewLines(form);
+        }
+
+        /// <summary>Previews the viewed report as dot-matrix text and returns its lines.</summary>
+        private static string[] DotMatrixPreviewLines(frmReportbaseNew form)
+        {
             string text = null;
             FormHarness.OnDialog<BaseForms.Report>(d => { text = d.txtDosPreview.Text; d.Close(); });
             form.tsbPreview.PerformClick();

@@ -145,14 +145,10 @@ namespace Trekker07.Report.Tests
         /// <summary>Previews the viewed report as dot-matrix text: two header rows, each with two continuation lines, all as wide as the rows.</summary>
         private static void AssertTwoWrappedHeaderRowsAsWideAsTheRows(frmReportbaseNew form)
         {
-            string text = null;
-            FormHarness.OnDialog<BaseForms.Report>(d => { text = d.txtDosPreview.Text; d.Close(); });
-            form.tsbPreview.PerformClick();
-            Assert.NotNull(text);
-            string[] lines = text.Replace("\r\n", "\n").Split('\n');
+            string[] lines = DotMatrixPreviewLines(form);
             int[] rules = Enumerable.Range(0, lines.Length).Where(i => lines[i].StartsWith("___")).ToArray();
             string[] header = lines.Skip(rules[0] + 1).Take(rules[1] - rules[0] - 1).ToArray();
-            Assert.True(header.Length == 6, text);
+            Assert.True(header.Length == 6, string.Join("\n", lines));
             int width = lines[rules[1] + 1].Length;
             Assert.All(header, l => Assert.Equal(width, l.Length));
         }
