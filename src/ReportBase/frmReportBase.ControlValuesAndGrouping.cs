@@ -54,56 +54,56 @@ namespace ReportBase
                         }
                         // The toggle list is appended as it stands, so GroupList order follows
                         // ParamList order and may repeat a column already taken from PGroupOn.
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbProduct"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbProduct"]).ToggleButtonList);
                         break;
                     case "rgbArea":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbArea"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbArea"]).ToggleButtonList);
                         break;
                     case "rgbAreaWp":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbAreaWp"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbAreaWp"]).ToggleButtonList);
                         break;
                     case "rgbAreaWithoutSP":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbAreaWithoutSP"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbAreaWithoutSP"]).ToggleButtonList);
                         break;
                     case "rgbStation":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbStation"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbStation"]).ToggleButtonList);
                         break;
                     case "rgbStationWp":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbStationWp"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbStationWp"]).ToggleButtonList);
                         break;
                     case "rgbStationWithoutSP":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbStationWithoutSP"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbStationWithoutSP"]).ToggleButtonList);
                         break;
                     case "rgbPayroll":
                         if (ViewType == 'A')
                         {
                             continue;
                         }
-                        GroupList.AddRange(((rgbToggleButtonGroup)((C1Ribbon)rbnBase).SelectedTab.Groups["rgbPayroll"]).ToggleButtonList);
+                        GroupList.AddRange(((rgbToggleButtonGroup)rbnBase.SelectedTab.Groups["rgbPayroll"]).ToggleButtonList);
                         break;
                     case "DateRange":
                         // A date range fills two slots, From at ValueSeq and To at ValueSeq + 1,
@@ -119,19 +119,19 @@ namespace ReportBase
                             ValueArray[ParamValue.ValueSeq + 1] = System.DBNull.Value;
                         break;
                     case "DateTimePicker":
-                        if (!((BrironexRibbonDatePicker)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).ValueIsNull)
-                            ValueArray[ParamValue.ValueSeq] = BrironexConvert.ToDateTime(((BrironexRibbonDatePicker)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).Value).Date;
+                        if (!((BrironexRibbonDatePicker)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).ValueIsNull)
+                            ValueArray[ParamValue.ValueSeq] = BrironexConvert.ToDateTime(((BrironexRibbonDatePicker)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).Value).Date;
                         else
                             ValueArray[ParamValue.ValueSeq] = System.DBNull.Value;
                         break;
                     case "TimePicker":
-                        if (!((BrironexRibbonTimePicker)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).ValueIsNull)
-                            ValueArray[ParamValue.ValueSeq] = BrironexConvert.ToString(((BrironexRibbonTimePicker)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).Value);
+                        if (!((BrironexRibbonTimePicker)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).ValueIsNull)
+                            ValueArray[ParamValue.ValueSeq] = BrironexConvert.ToString(((BrironexRibbonTimePicker)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).Value);
                         else
                             ValueArray[ParamValue.ValueSeq] = System.DBNull.Value;
                         break;
                     default:
-                        object[] Values = ((BrironexRibbonControlHost)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).GetSelectedValues();
+                        object[] Values = ((BrironexRibbonControlHost)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]).GetSelectedValues();
                         if (Values != null)
                             if (Values.Length > 0)
                             {
@@ -146,7 +146,7 @@ namespace ReportBase
                                 }
                                 continue;
                             }
-                        BrironexRibbonControlHost ctrlHost = ((BrironexRibbonControlHost)((C1Ribbon)rbnBase).SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]);
+                        BrironexRibbonControlHost ctrlHost = ((BrironexRibbonControlHost)rbnBase.SelectedTab.Groups[ParamValue.RibbonGroup].Items[ParamValue.ControlName]);
 
                         // The base-type tests match only direct subclasses of each host class. A
                         // control that matches none of the tests leaves its slot null.

@@ -389,7 +389,7 @@ namespace ReportBase
             this.btnRemove.Text = "Remove";
             this.btnRemove.Click+=new EventHandler(btnRemove_Click);
             this.cboOpen=new BrironexComboBoxHost("cboOpen", "", 0, 165, true);
-            ((BrironexControls.ComboBoxRibbon)(this.cboOpen.Control)).ComboBox.BeforeDropDown += new BrironexComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
+            this.cboOpen.Control.ComboBox.BeforeDropDown += new BrironexComboBox.MyEventHandlerBeforeDropDown(cboOpen_BeforeDropDown);
             this.txtSave = new RibbonTextBox();
             this.txtSave.TextAreaWidth=160;
             this.btnSave=new BrironexButtonHost();

@@ -175,7 +175,7 @@ namespace ReportBase
             {
                 // Alt+T and Alt+U switch to the View tab first, then open the export or upload
                 // drop-down.
-                rbnBase.SelectedTab = (RibbonTab)rtabView;
+                rbnBase.SelectedTab = rtabView;
                 tsbExport.DroppedDown = true;
             }
             else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.V && tsbPreview.Visible && tsbPreview.Enabled)
@@ -201,7 +201,7 @@ namespace ReportBase
             }
             else if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.U && rsbUpload.Visible && rsbUpload.Enabled)
             {
-                rbnBase.SelectedTab = (RibbonTab)rtabView;
+                rbnBase.SelectedTab = rtabView;
                 rsbUpload.DroppedDown = true;
             }
             #endregion

@@ -429,7 +429,7 @@ namespace ReportBase
                 if (fdgRpt.Rows[fdgRpt.Row].Node != null)
                 {
                     IList arlList = ((IList)fdgRpt.Tag);
-                    DataRow[] drArr = (DataRow[])objDS.Tables[0].Select("ParameterName='XAxis'");
+                    DataRow[] drArr = objDS.Tables[0].Select("ParameterName='XAxis'");
                     if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
                     {
                         XAxisColumn = M.ToString(drArr[0]["ParameterValue"]);                       
@@ -445,7 +445,7 @@ namespace ReportBase
                         XAxisColumn = M.ToString(arlList[fdgRpt.Rows[fdgRpt.Row].Node.Level - 1]);
                     }
 
-                    drArr = (DataRow[])objDS.Tables[0].Select("ParameterName='YAxis'");
+                    drArr = objDS.Tables[0].Select("ParameterName='YAxis'");
                     if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
                     {
                         YAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
@@ -467,7 +467,7 @@ namespace ReportBase
             }
             else
             {
-                DataRow[] drArr = (DataRow[])objDS.Tables[0].Select("ParameterName='XAxis'");
+                DataRow[] drArr = objDS.Tables[0].Select("ParameterName='XAxis'");
                 if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
                 {
                     XAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
@@ -494,7 +494,7 @@ namespace ReportBase
                     }
                 }
 
-                drArr = (DataRow[])objDS.Tables[0].Select("ParameterName='YAxis'");
+                drArr = objDS.Tables[0].Select("ParameterName='YAxis'");
                 if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
                 {
                     YAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
