@@ -365,8 +365,7 @@ namespace ReportBase
             {
                 HeaderText = SetReportHeader(this.dtpFromDate, this.dtpToDate);
             }
-            string strCaption = ReportName + NewLineAdd(1) + HeaderText;
-            return strCaption;
+            return ReportName + NewLineAdd(1) + HeaderText;
         }
         public virtual void PrintTemplate()
         {

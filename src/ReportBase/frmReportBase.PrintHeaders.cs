@@ -400,8 +400,7 @@ namespace ReportBase
                 else
                     pd.DefaultPageSettings.Landscape = !IsPortrait;
 
-                C1.Win.C1FlexGrid.GridPrinter ppar = dg.PrintParameters;
-                ppar.HeaderFont = new Font("Arial", 9, FontStyle.Bold);
+                dg.PrintParameters.HeaderFont = new Font("Arial", 9, FontStyle.Bold);
 
                 strReport = HeaderSetting(this.ReportName);
                 // HeaderText is filled only once, when empty. Later calls reuse it even if the

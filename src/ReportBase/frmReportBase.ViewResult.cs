@@ -202,8 +202,7 @@ namespace ReportBase
                         // so later runs keep the list from the first run.
                         if (ColumnList == null || ColumnList.Count == 0)
                         {
-                            int k = 0;
-                            SetColumnList(k);
+                            SetColumnList(0);
                             PostSetColumnList(); // Sets Column Parameter
                             ReportbaseSetColumn(fdgRpt.Parent.Name + fdgRpt.Name + ReportName + ReportFlag);
                         }
