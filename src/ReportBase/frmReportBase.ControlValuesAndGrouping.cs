@@ -249,11 +249,11 @@ namespace ReportBase
             #region original code
 
             string SubTotalGroupOn = "{0}";
-            List<ColumnStr> ColumnStr1 = null, ColumnStr2 = null;
+            List<ColumnStr> TotalColumns = null, GrandTotalColumns = null;
             if (ColumnList != null)
             {
-                ColumnStr1 = ColumnList.FindAll(x => (x.ShowTotal == true));
-                ColumnStr2 = ColumnList.FindAll(x => (x.ShowGrandTotal == true));
+                TotalColumns = ColumnList.FindAll(x => (x.ShowTotal == true));
+                GrandTotalColumns = ColumnList.FindAll(x => (x.ShowGrandTotal == true));
             }
             // Clearing the tree and subtotals first stops repeated calls from stacking subtotal
             // rows.
@@ -305,12 +305,12 @@ namespace ReportBase
             fdg.BeginUpdate();
             // Group columns are moved to positions 1, 2, and so on in GroupList order, and then
             // hidden. With Area and Station, they end up at columns 1 and 2.
-            foreach (string ix in GroupList)
+            foreach (string GroupValue in GroupList)
             {
-                if (fdg.Cols.Contains(ix))
+                if (fdg.Cols.Contains(GroupValue))
                 {
-                    fdg.Cols[ix].Move(k);
-                    fdg.Cols[ix].Visible = false;
+                    fdg.Cols[GroupValue].Move(k);
+                    fdg.Cols[GroupValue].Visible = false;
                     k++;
                 }
             }
@@ -333,9 +333,9 @@ namespace ReportBase
                     }
                 }
             }
-            if (ColumnStr1 != null)
+            if (TotalColumns != null)
             {
-                if (ColumnStr1.Count > 0)
+                if (TotalColumns.Count > 0)
                 {
                     // The tree column is set only when some column has ShowTotal.
                     fdg.Tree.Column = fdg.LeftCol;
@@ -365,7 +365,7 @@ namespace ReportBase
                     {
                         if (fdg.Cols.Contains(GroupValue))
                         {
-                            if (ColumnStr1 == null || ColumnStr1.Count == 0)
+                            if (TotalColumns == null || TotalColumns.Count == 0)
                             {
                                 // With no total columns, AggregateEnum.None adds group rows that
                                 // carry only a caption.
@@ -373,7 +373,7 @@ namespace ReportBase
                             }
                             else
                             {
-                                foreach (ColumnStr WrkColumn in ColumnStr1)
+                                foreach (ColumnStr WrkColumn in TotalColumns)
                                 {
                                     if (fdg.Cols.Contains(WrkColumn.FieldName))
                                     {
@@ -397,7 +397,7 @@ namespace ReportBase
             fdg.AllowMerging = C1.Win.C1FlexGrid.AllowMergingEnum.None;
             // Merging stays off while subtotal rows are added, and it becomes Spill only when the
             // grid is grouped. With no column list there are no grand totals.
-            foreach (ColumnStr WrkColumn in ColumnStr2 ?? new List<ColumnStr>())
+            foreach (ColumnStr WrkColumn in GrandTotalColumns ?? new List<ColumnStr>())
             {
                 if (fdg.Cols.Contains(WrkColumn.FieldName))
                 {

@@ -718,7 +718,7 @@ namespace ReportBase
                     string strPath = ReportName + DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + (DateTime.Now.Hour).ToString() + (DateTime.Now.Minute).ToString() + (DateTime.Now.Second).ToString() + (DateTime.Now.Millisecond).ToString() + ".xls";
                     strPath = General.gblstrExecutableDir + "\\BRIRONEXTemp\\" +  strPath.Replace(":", " ").Replace("/", "");
                     // The ranges returned here are handed back to DesetGrid once mailing is done.
-                    CellRangeCollection SCol=SetGridForExportToExcel(dg.OlapGrid);
+                    CellRangeCollection objMergedRanges=SetGridForExportToExcel(dg.OlapGrid);
                     dg.OlapGrid.SaveGrid(strPath, FileFormatEnum.Excel, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
 
                     if (ScheduleReport)
@@ -740,7 +740,7 @@ namespace ReportBase
                             return;
                         }
                     }
-                    DesetGrid(dg.OlapGrid,SCol);
+                    DesetGrid(dg.OlapGrid,objMergedRanges);
                 }
                 else
                 {

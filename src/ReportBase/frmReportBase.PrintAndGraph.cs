@@ -223,18 +223,18 @@ namespace ReportBase
             // The caption is built from the full, unshrunk width total.
             String strCaption = SetRptHeaderToPrint(dg, dblSize);
             Decimal dblSplit = 0;
-            float dd;
+            float PrintableWidth;
             // The landscape case takes the printable height, so the comparison uses the distance
             // across the paper in the print direction.
             if (dg.PrintParameters.PrintDocument.DefaultPageSettings.Landscape == false )
             {
-                dd = dg.PrintParameters.PrintDocument.DefaultPageSettings.PrintableArea.Width;
+                PrintableWidth = dg.PrintParameters.PrintDocument.DefaultPageSettings.PrintableArea.Width;
             }
             else
             {
-                dd = dg.PrintParameters.PrintDocument.DefaultPageSettings.PrintableArea.Height;
+                PrintableWidth = dg.PrintParameters.PrintDocument.DefaultPageSettings.PrintableArea.Height;
             }
-            dblSplit = (decimal)dd;
+            dblSplit = (decimal)PrintableWidth;
             if (dblSize > dblSplit)
             {
                 decimal x;
@@ -249,21 +249,21 @@ namespace ReportBase
                         dg.Cols[i].WidthDisplay = (int)Math.Floor(dg.Cols[i].WidthDisplay * x);
                         if (dg.Cols[i].DataType == typeof(decimal))
                         {
-                            int DName;
-                            DName = dg.Cols[i].WidthDisplay;
+                            int ScaledWidth;
+                            ScaledWidth = dg.Cols[i].WidthDisplay;
                             // Decimal columns are auto-sized to measure how wide their numbers
                             // need to be. If that exceeds the scaled width, the font shrinks by
                             // the overflow (more than 25 gives 5pt, more than 15 gives 6pt,
                             // otherwise 7pt), and the scaled width is then put back. Example:
                             // scaled 60, needed 90, overflow 30, so 5pt.
                             dg.AutoSizeCol(i);
-                            if (dg.Cols[i].WidthDisplay > DName)
+                            if (dg.Cols[i].WidthDisplay > ScaledWidth)
                             {
-                                if (dg.Cols[i].WidthDisplay - DName > 25)
+                                if (dg.Cols[i].WidthDisplay - ScaledWidth > 25)
                                 {
                                     dg.Cols[i].Style.Font = new Font("Microsoft Sans Serif", 5f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                                 }
-                                else if ((dg.Cols[i].WidthDisplay - DName > 15))
+                                else if ((dg.Cols[i].WidthDisplay - ScaledWidth > 15))
                                 {
                                     dg.Cols[i].Style.Font = new Font("Microsoft Sans Serif", 6f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                                 }
@@ -271,7 +271,7 @@ namespace ReportBase
                                 {
                                     dg.Cols[i].Style.Font = new Font("Microsoft Sans Serif", 7f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                                 }
-                                dg.Cols[i].WidthDisplay = DName;
+                                dg.Cols[i].WidthDisplay = ScaledWidth;
                             }
                         }
                     }
@@ -295,12 +295,12 @@ namespace ReportBase
             if (olapRpt.OlapGrid.DataSource != null && olapRpt.OlapGrid.Rows.Count - olapRpt.OlapGrid.Rows.Fixed > 0)
             {
                 String strCaption = SetHeaderForAnalysis();
-                String strLineBreak2 = "";
+                String strFooter = "";
                 // "brironexLabel1" is the label's unset default, so like an empty label it adds no
                 // location line.
                 if (lblFooter.Text != "brironexLabel1" && lblFooter.Text != "")
                 {
-                    strLineBreak2 = "Location: " + lblFooter.Text + NewLineAdd(1);
+                    strFooter = "Location: " + lblFooter.Text + NewLineAdd(1);
                 }
                 try
                 {
@@ -312,11 +312,11 @@ namespace ReportBase
                     {
                         if (IsPreview)
                         {
-                            BaseForms.PrintData.PrintPreview(olapRpt, strCaption, strLineBreak2, ReportName, true);
+                            BaseForms.PrintData.PrintPreview(olapRpt, strCaption, strFooter, ReportName, true);
                         }
                         else
                         {
-                            BaseForms.PrintData.Print(olapRpt, strCaption, strLineBreak2, ReportName, true);
+                            BaseForms.PrintData.Print(olapRpt, strCaption, strFooter, ReportName, true);
                         }
                     }
                 }
@@ -324,7 +324,7 @@ namespace ReportBase
                 {
                     // A dot-matrix failure, or a failure on the direct path, falls back to
                     // preview.
-                    BaseForms.PrintData.PrintPreview(olapRpt, strCaption, strLineBreak2, ReportName, true);
+                    BaseForms.PrintData.PrintPreview(olapRpt, strCaption, strFooter, ReportName, true);
                 }
             }
             else
@@ -589,7 +589,7 @@ namespace ReportBase
             {
                 dtGraph = new DataTable();
                 int intSelectedRowLevel = fdgRpt.Rows[fdgRpt.Row].Node.Level;
-                bool IsChildNode = fdgRpt.Rows[fdgRpt.Row].IsNode;
+                bool IsNodeRow = fdgRpt.Rows[fdgRpt.Row].IsNode;
                 string strParentRowData = "";
                 if (intSelectedRowLevel > 0 && fdgRpt.Rows[fdgRpt.Row].Node.Parent != null)
                 {
@@ -603,7 +603,7 @@ namespace ReportBase
                     // selected row are charted. Below level 0 they must also share the parent's
                     // data. The parents are compared as text, so two parents with equal text are
                     // charted together.
-                    if (fdgRpt.Rows[i].IsNode == IsChildNode && fdgRpt.Rows[i].Node.Level == intSelectedRowLevel)
+                    if (fdgRpt.Rows[i].IsNode == IsNodeRow && fdgRpt.Rows[i].Node.Level == intSelectedRowLevel)
                     {
                         if (intSelectedRowLevel == 0 || (fdgRpt.Rows[i].Node.Parent != null && M.ToString(fdgRpt.Rows[i].Node.Parent.Data)
                             == strParentRowData))

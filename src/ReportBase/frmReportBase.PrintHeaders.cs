@@ -56,9 +56,9 @@ namespace ReportBase
                             if (strXHTML.Contains("$Grid$") == true)
                             {
                                 C1.C1Preview.C1PrintDocument PD = new C1.C1Preview.C1PrintDocument();
-                                C1.C1Preview.RenderImage BeforeImage = new C1.C1Preview.RenderImage(objFdg.CreateImage());
+                                C1.C1Preview.RenderImage GridImage = new C1.C1Preview.RenderImage(objFdg.CreateImage());
                                 
-                               PD.Body.Children.Add(BeforeImage);
+                               PD.Body.Children.Add(GridImage);
                                 PD.Generate();
                                 C1.C1Preview.Export.HtmlExporter Exp = new C1.C1Preview.Export.HtmlExporter();
                                 Exp.Document = PD;

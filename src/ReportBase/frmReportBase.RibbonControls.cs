@@ -177,13 +177,13 @@ namespace ReportBase
                         default:
                             var lvCustomControl = new object[] { lvParam.ControlName, lvParam.Label, lvParam.LabelWidth, lvParam.ControlWidth };
                             System.Reflection.Assembly lvasm = System.Reflection.Assembly.LoadFrom(System.Windows.Forms.Application.StartupPath + "\\BaseForms.dll");
-                            Boolean lvOldControlFlag = true;
+                            Boolean lvCreateControl = true;
                             int lvControlIndex = -1;
                             if (rbnBase.Tabs[lvParam.RibbonTab].Groups[lvParam.RibbonGroup].Items.Contains(lvParam.ControlName))
                             {
                                 if (rbnBase.Tabs[lvParam.RibbonTab].Groups[lvParam.RibbonGroup].Items[lvParam.ControlName].GetType().ToString() == "Trekker07.Custom_Controls." + lvParam.ControlType + "Host")
                                 {
-                                    lvOldControlFlag = false;
+                                    lvCreateControl = false;
                                 }
                                 else
                                 {
@@ -191,7 +191,7 @@ namespace ReportBase
                                     rbnBase.Tabs[lvParam.RibbonTab].Groups[lvParam.RibbonGroup].Items.Remove(rbnBase.Tabs[lvParam.RibbonTab].Groups[lvParam.RibbonGroup].Items[lvParam.ControlName]);
                                 }
                             }
-                            if (lvOldControlFlag)
+                            if (lvCreateControl)
                             {
                                 BrironexRibbonControlHost lvControl = (BrironexRibbonControlHost)lvasm.CreateInstance("Trekker07.Custom_Controls." + lvParam.ControlType + "Host", true, System.Reflection.BindingFlags.Default, null, lvCustomControl, null, null);
                                 lvControl.Control.TabIndex = lvParam.TabIndex;
@@ -232,13 +232,13 @@ namespace ReportBase
                                     }
                                     else if (lvControl.GetType().BaseType == typeof(BrironexCheckBoxHost))
                                     {
-                                        BrironexCheckBoxHost lvCombo = (BrironexCheckBoxHost)lvControl;
-                                        lvCombo.Checked = BrironexConvert.ToBoolean(lvParam.DefaultValue);
+                                        BrironexCheckBoxHost lvCheckBox = (BrironexCheckBoxHost)lvControl;
+                                        lvCheckBox.Checked = BrironexConvert.ToBoolean(lvParam.DefaultValue);
                                     }
                                     else if (lvControl.GetType().BaseType == typeof(BrironexRadioButtonHost))
                                     {
-                                        BrironexRadioButtonHost lvCombo = (BrironexRadioButtonHost)lvControl;
-                                        lvCombo.Checked = BrironexConvert.ToBoolean(lvParam.DefaultValue);
+                                        BrironexRadioButtonHost lvRadioButton = (BrironexRadioButtonHost)lvControl;
+                                        lvRadioButton.Checked = BrironexConvert.ToBoolean(lvParam.DefaultValue);
                                     }
                                     else if (lvControl.GetType() == typeof(AmountBoxHost) || lvControl.GetType() == typeof(IntTextBoxHost) || lvControl.GetType().BaseType == typeof(BrironexTextBoxHost))
                                     {
