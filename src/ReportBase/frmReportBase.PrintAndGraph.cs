@@ -17,7 +17,7 @@ using wsTrekkerWinServices;
 using win = C1.C1Preview;
 using C1.Win.C1Sizer;
 using System.Drawing.Imaging;
-using M=GeneralClass.BrironexConvert;
+using GeneralClass;
 
 namespace ReportBase
 {
@@ -35,9 +35,9 @@ namespace ReportBase
                     // an image loads, the row is resized to the global image size.
                     if (dsReport != null && dsReport.Tables.Count > 0 && dsReport.Tables[0].Columns.Contains("ImageID")
                         && e.Row >= fdgRpt.Rows.Fixed && e.Col == fdgRpt.Cols.IndexOf("ImageID")
-                        && M.ToString(fdgRpt[e.Row, e.Col]).Trim() != "")
+                        && BrironexConvert.ToString(fdgRpt[e.Row, e.Col]).Trim() != "")
                     {
-                        e.Image = UIGeneral.LoadImage(M.ToInt64(fdgRpt[e.Row, e.Col]), true);
+                        e.Image = UIGeneral.LoadImage(BrironexConvert.ToInt64(fdgRpt[e.Row, e.Col]), true);
                         if (e.Image != null)
                         {
                             fdgRpt.Rows[e.Row].Height = SystemClass.General.gblintImageSize;
@@ -45,9 +45,9 @@ namespace ReportBase
                     }
                     if (dsReport != null && dsReport.Tables.Count > 0 && dsReport.Tables[0].Columns.Contains("CUImageID")
                         && e.Row >= fdgRpt.Rows.Fixed && e.Col == fdgRpt.Cols.IndexOf("CUImageID")
-                        && M.ToString(fdgRpt[e.Row, e.Col]).Trim() != "")
+                        && BrironexConvert.ToString(fdgRpt[e.Row, e.Col]).Trim() != "")
                     {
-                        e.Image = UIGeneral.LoadCUImage(M.ToInt64(fdgRpt[e.Row, e.Col]));
+                        e.Image = UIGeneral.LoadCUImage(BrironexConvert.ToInt64(fdgRpt[e.Row, e.Col]));
                         if (e.Image != null)
                         {
                             fdgRpt.Rows[e.Row].Height = SystemClass.General.gblintImageSize;
@@ -429,25 +429,25 @@ namespace ReportBase
                 {
                     IList arlList = ((IList)fdgRpt.Tag);
                     DataRow[] drArr = objDS.Tables[0].Select("ParameterName='XAxis'");
-                    if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
+                    if (drArr.Length > 0 && BrironexConvert.ToString(drArr[0]["ParameterValue"]).Length > 0)
                     {
-                        XAxisColumn = M.ToString(drArr[0]["ParameterValue"]);                       
+                        XAxisColumn = BrironexConvert.ToString(drArr[0]["ParameterValue"]);                       
                     }
                     else if (fdgRpt.Rows[fdgRpt.Row].Node.Level == 0)
                     {
                         // A level-0 node takes the first group column. A node at level n takes
                         // entry n-1 of the group list held in Tag.
-                        XAxisColumn = M.ToString(arlList[fdgRpt.Rows[fdgRpt.Row].Node.Level]);
+                        XAxisColumn = BrironexConvert.ToString(arlList[fdgRpt.Rows[fdgRpt.Row].Node.Level]);
                     }
                     else
                     {
-                        XAxisColumn = M.ToString(arlList[fdgRpt.Rows[fdgRpt.Row].Node.Level - 1]);
+                        XAxisColumn = BrironexConvert.ToString(arlList[fdgRpt.Rows[fdgRpt.Row].Node.Level - 1]);
                     }
 
                     drArr = objDS.Tables[0].Select("ParameterName='YAxis'");
-                    if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
+                    if (drArr.Length > 0 && BrironexConvert.ToString(drArr[0]["ParameterValue"]).Length > 0)
                     {
-                        YAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
+                        YAxisColumn = BrironexConvert.ToString(drArr[0]["ParameterValue"]);
                     }
                     else
                     {
@@ -467,9 +467,9 @@ namespace ReportBase
             else
             {
                 DataRow[] drArr = objDS.Tables[0].Select("ParameterName='XAxis'");
-                if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
+                if (drArr.Length > 0 && BrironexConvert.ToString(drArr[0]["ParameterValue"]).Length > 0)
                 {
-                    XAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
+                    XAxisColumn = BrironexConvert.ToString(drArr[0]["ParameterValue"]);
                 }
                 else
                 {
@@ -494,9 +494,9 @@ namespace ReportBase
                 }
 
                 drArr = objDS.Tables[0].Select("ParameterName='YAxis'");
-                if (drArr.Length > 0 && M.ToString(drArr[0]["ParameterValue"]).Length > 0)
+                if (drArr.Length > 0 && BrironexConvert.ToString(drArr[0]["ParameterValue"]).Length > 0)
                 {
-                    YAxisColumn = M.ToString(drArr[0]["ParameterValue"]);
+                    YAxisColumn = BrironexConvert.ToString(drArr[0]["ParameterValue"]);
                 }
                 else
                 {
@@ -530,7 +530,7 @@ namespace ReportBase
                         // Display text is charted, so the grid's formatting shapes the X labels. Y
                         // is converted back to decimal from that text.
                         dr[XAxisColumn] = fdgRpt.GetDataDisplay(i, XAxisColumn);
-                        dr[YAxisColumn] = M.ToDecimal(fdgRpt.GetDataDisplay(i, YAxisColumn));
+                        dr[YAxisColumn] = BrironexConvert.ToDecimal(fdgRpt.GetDataDisplay(i, YAxisColumn));
                         dr["XSortKey"] = fdgRpt[i, XAxisColumn] ?? DBNull.Value;
                         dtGraph.Rows.Add(dr);
                     }
@@ -569,11 +569,11 @@ namespace ReportBase
                     IsfdgRptVisible = true;
                 }
                 chtBase.Visible = true;
-                if (M.ToString(XAxisColumn).Length > 0)
+                if (BrironexConvert.ToString(XAxisColumn).Length > 0)
                 {
                     cboXAxis.SelectedValue = XAxisColumn;
                 }
-                if (M.ToString(YAxisColumn).Length > 0)
+                if (BrironexConvert.ToString(YAxisColumn).Length > 0)
                 {
                     cboYAxis.SelectedValue = YAxisColumn;
                 }
@@ -593,7 +593,7 @@ namespace ReportBase
                 string strParentRowData = "";
                 if (intSelectedRowLevel > 0 && fdgRpt.Rows[fdgRpt.Row].Node.Parent != null)
                 {
-                    strParentRowData = M.ToString(fdgRpt.Rows[fdgRpt.Row].Node.Parent.Data);
+                    strParentRowData = BrironexConvert.ToString(fdgRpt.Rows[fdgRpt.Row].Node.Parent.Data);
                 }
                 dtGraph.Columns.Add(XAxisColumn);
                 dtGraph.Columns.Add(YAxisColumn, typeof(decimal));
@@ -605,14 +605,14 @@ namespace ReportBase
                     // charted together.
                     if (fdgRpt.Rows[i].IsNode == IsNodeRow && fdgRpt.Rows[i].Node.Level == intSelectedRowLevel)
                     {
-                        if (intSelectedRowLevel == 0 || (fdgRpt.Rows[i].Node.Parent != null && M.ToString(fdgRpt.Rows[i].Node.Parent.Data)
+                        if (intSelectedRowLevel == 0 || (fdgRpt.Rows[i].Node.Parent != null && BrironexConvert.ToString(fdgRpt.Rows[i].Node.Parent.Data)
                             == strParentRowData))
                         {
                             DataRow dr = dtGraph.NewRow();
                             // In a grouped grid the X value comes from the tree column, whatever
                             // column XAxisColumn names.
                             dr[XAxisColumn] = fdgRpt.GetDataDisplay(i, fdgRpt.Tree.Column);
-                            dr[YAxisColumn] = M.ToDecimal(fdgRpt.GetDataDisplay(i, YAxisColumn));
+                            dr[YAxisColumn] = BrironexConvert.ToDecimal(fdgRpt.GetDataDisplay(i, YAxisColumn));
                             dtGraph.Rows.Add(dr);
                         }
                     }
