@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Data;
 using SystemClass;
 using GeneralClass;
-using NW = BrironexControls;
+using BrironexControls;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
@@ -135,7 +135,7 @@ namespace ReportBase
         /// 25) + 2 lines. For example, 60 characters gives floor(35 * 6 / 150) + 2 = 3 lines, so
         /// the height is 51, and 26 characters gives 2 lines, so 34.
         /// </summary>
-        private void SetGridRowsHeight(NW.BrironexFlexGrid fdgRpt)
+        private void SetGridRowsHeight(BrironexFlexGrid fdgRpt)
         {
             long l;
             int lineheight;
@@ -191,7 +191,7 @@ namespace ReportBase
                 // The document is created while the grid is still in its export layout. DesetGrid
                 // restores the grid only after that.
                 PrintPreviewDialog printPreview = new PrintPreviewDialog();
-                printPreview.Document = new NW.FlexPrintDocument("Stock Ledger", fdgRpt);
+                printPreview.Document = new FlexPrintDocument("Stock Ledger", fdgRpt);
                 DesetGrid(fdgRpt);
                 IsFromPrint = false;
                 printPreview.Document.PrinterSettings = dlgPrint.PrinterSettings;
@@ -255,13 +255,13 @@ namespace ReportBase
 
         public void PrintPreviewMultipleGrid(ICollection Grids, string ReportName)
         {
-            foreach (NW.BrironexFlexGrid fdgRpt in Grids)
+            foreach (BrironexFlexGrid fdgRpt in Grids)
             {
                 SetGridForExportToExcel(fdgRpt);
             }
             PrintPreviewDialog printPreview = new PrintPreviewDialog();
-            printPreview.Document = new NW.FlexPrintDocument(ReportName, Grids);
-            foreach (NW.BrironexFlexGrid fdgRpt in Grids)
+            printPreview.Document = new FlexPrintDocument(ReportName, Grids);
+            foreach (BrironexFlexGrid fdgRpt in Grids)
             {
                 DesetGrid(fdgRpt);
             }
@@ -281,20 +281,20 @@ namespace ReportBase
             // with no combined document.
             if (IsDotMatrix || IsThermal)
             {
-                foreach (NW.BrironexFlexGrid fdgRpt in Grids)
+                foreach (BrironexFlexGrid fdgRpt in Grids)
                 {
                     Pd_DosPrinter(fdgRpt, false);
                 }
             }
             else
             {
-                foreach (NW.BrironexFlexGrid fdgRpt in Grids)
+                foreach (BrironexFlexGrid fdgRpt in Grids)
                 {
                     SetGridForExportToExcel(fdgRpt);
                 }
                 PrintPreviewDialog printPreview = new PrintPreviewDialog();
-                printPreview.Document = new NW.FlexPrintDocument(ReportName, Grids);
-                foreach (NW.BrironexFlexGrid fdgRpt in Grids)
+                printPreview.Document = new FlexPrintDocument(ReportName, Grids);
+                foreach (BrironexFlexGrid fdgRpt in Grids)
                 {
                     DesetGrid(fdgRpt);
                 }
@@ -373,7 +373,7 @@ namespace ReportBase
         /// <param name="dg">Set Left = 140 if PrintHeader=true</param>
         /// <param name="TotalWidth">If Mentioned Test Total Width else set it as 0 </param>
         /// <returns>Report Header String</returns>
-        public string SetRptHeaderToPrint(NW.BrironexFlexGrid dg, decimal TotalWidth)
+        public string SetRptHeaderToPrint(BrironexFlexGrid dg, decimal TotalWidth)
         {
             System.Drawing.Printing.PrintDocument pd = dg.PrintParameters.PrintDocument;
             pd.PrinterSettings = dlgPrint.PrinterSettings;
@@ -451,7 +451,7 @@ namespace ReportBase
 
                 }
                 PrintPreviewDialog printPreview = new PrintPreviewDialog();
-                printPreview.Document = new NW.FlexPrintDocument(this.ReportName, fdgRpt);
+                printPreview.Document = new FlexPrintDocument(this.ReportName, fdgRpt);
                 DesetGrid(fdgRpt);
                 IsFromPrint = false;
                 printPreview.Document.PrinterSettings = dlgPrint.PrinterSettings;
