@@ -68,21 +68,21 @@ namespace ReportBase
                                         {
                                             if (BrironexConvert.ToString(foundRows[0]["ParameterValue"]) != string.Empty && ((BrironexRibbonCheckBox)_RibbonItem).IsSave)
                                             {
-                                                ((RibbonCheckBox)(BrironexRibbonCheckBox)_RibbonItem).Checked = BrironexConvert.ToBoolean(foundRows[0]["ParameterValue"]);
+                                                ((BrironexRibbonCheckBox)_RibbonItem).Checked = BrironexConvert.ToBoolean(foundRows[0]["ParameterValue"]);
                                             }
                                         }
                                         else if (_RibbonItem is BrironexRibbonTextBox)
                                         {
                                             if (BrironexConvert.ToString(foundRows[0]["ParameterValue"]) != string.Empty && ((BrironexRibbonTextBox)_RibbonItem).IsSave)
                                             {
-                                                ((RibbonTextBox)(BrironexRibbonTextBox)_RibbonItem).Text = BrironexConvert.ToString(foundRows[0]["ParameterValue"]);
+                                                ((BrironexRibbonTextBox)_RibbonItem).Text = BrironexConvert.ToString(foundRows[0]["ParameterValue"]);
                                             }
                                         }
                                         else if (_RibbonItem is BrironexRibbonComboBox)
                                         {
                                             if (BrironexConvert.ToString(foundRows[0]["ParameterValue"]) != string.Empty && ((BrironexRibbonComboBox)_RibbonItem).IsSave)
                                             {
-                                                ((RibbonComboBox)(BrironexRibbonComboBox)_RibbonItem).Text = BrironexConvert.ToString(foundRows[0]["ParameterValue"]);
+                                                ((BrironexRibbonComboBox)_RibbonItem).Text = BrironexConvert.ToString(foundRows[0]["ParameterValue"]);
                                             }
                                         }
                                         else if (_RibbonItem is BrironexComboBoxHost)
@@ -131,7 +131,7 @@ namespace ReportBase
                                             {
                                                 if (BrironexConvert.ToString(foundRows[0]["ParameterValue"]) != string.Empty && ((BrironexRibbonToggleButton)_RibbonItem).IsSave)
                                                 {
-                                                    ((RibbonToggleButton)(BrironexRibbonToggleButton)_RibbonItem).Pressed = BrironexConvert.ToBoolean(foundRows[0]["ParameterValue"]);
+                                                    ((BrironexRibbonToggleButton)_RibbonItem).Pressed = BrironexConvert.ToBoolean(foundRows[0]["ParameterValue"]);
                                                 }
                                             }
                                         }
@@ -327,7 +327,7 @@ namespace ReportBase
                     // The grid is prepared before saving and reset by DesetGrid afterwards. The
                     // catch block resets it as well, so a failed save does not leave the grid in
                     // its export state.
-                    SetGridForExportToExcel((C1FlexGrid)dg);
+                    SetGridForExportToExcel(dg);
                     if (ReportName == "")
                     {
                         ReportName = this.Text;
@@ -350,7 +350,7 @@ namespace ReportBase
                     {
                         Process.Start(Path);
                     }
-                    DesetGrid((C1FlexGrid)dg);
+                    DesetGrid(dg);
                 }
                 else
                 {
@@ -365,7 +365,7 @@ namespace ReportBase
                 // the original export error.
                 try
                 {
-                    DesetGrid((C1FlexGrid)dg);
+                    DesetGrid(dg);
                 }
                 catch { }
                 GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportExcelData");
@@ -471,7 +471,7 @@ namespace ReportBase
                 {
                     // RTF uses the same grid preparation and reset as Excel. PDF and HTML export
                     // the grid as it is.
-                    SetGridForExportToExcel((C1FlexGrid)dg);
+                    SetGridForExportToExcel(dg);
                     if (ReportName == "")
                     {
                         ReportName = this.Text;
@@ -481,7 +481,7 @@ namespace ReportBase
 
                     dg.ExportToRtf(Path);
                     Process.Start(Path);
-                    DesetGrid((C1FlexGrid)dg);
+                    DesetGrid(dg);
                 }
                 else
                 {
@@ -492,7 +492,7 @@ namespace ReportBase
             {
                 try
                 {
-                    DesetGrid((C1FlexGrid)dg);
+                    DesetGrid(dg);
                 }
                 catch { }
                 GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportRtfData");

@@ -77,14 +77,13 @@ namespace ReportBase
                     // Adds the caption header rows and hides column 0. Exceptions from the export
                     // are caught inside this branch, so DesetGrid below is still reached with the
                     // same grid.
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    SetGridForExportToExcel((BrironexControls.BrironexFlexGrid) ActiveControl);
 
                     if (!IsFromUpload)
                         {
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
                             //open saved document
                             System.Diagnostics.Process.Start(Path);
                             }
@@ -101,8 +100,7 @@ namespace ReportBase
                                     // The retry writes to the file chosen in the dialog (Path), with the .pdf
                                     // extension.
                                     Path = System.IO.Path.ChangeExtension(Path, sExt);
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
                                     //open saved document
                                     System.Diagnostics.Process.Start(Path);
                                     }
@@ -133,8 +131,7 @@ namespace ReportBase
                         bool Saved = false;
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
                             Saved = true;
                             }
                         catch (IOException err)
@@ -147,8 +144,7 @@ namespace ReportBase
                                     // temporary name, and that file is what gets uploaded and
                                     // deleted below.
                                     UploadPath = Path;
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
                                     Saved = true;
                                     }
                                 }
@@ -178,7 +174,7 @@ namespace ReportBase
                         }
                     // Must follow both the local export and the upload path, so the grid is reset
                     // either way.
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    DesetGrid((BrironexControls.BrironexFlexGrid) ActiveControl);
 
 
 
@@ -542,7 +538,7 @@ namespace ReportBase
                     ))
 
                     {
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    SetGridForExportToExcel((BrironexControls.BrironexFlexGrid) ActiveControl);
                     if (!IsFromUpload)
                         {
                         // Unlike the PDF export, the file is chosen only when a grid with data is
@@ -550,8 +546,7 @@ namespace ReportBase
                         GetFileNameToExport(".htm"); // open file for saving. 
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                             //open saved document
                             System.Diagnostics.Process.Start(Path);
                             }
@@ -563,8 +558,7 @@ namespace ReportBase
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK) //if file in use, save as
                                     {
                                     Path = System.IO.Path.ChangeExtension(Path, ".htm");
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                                     //open saved document
                                     System.Diagnostics.Process.Start(Path);
                                     }
@@ -593,8 +587,7 @@ namespace ReportBase
                         bool Saved = false;
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
                             Saved = true;
                             }
 
@@ -605,8 +598,7 @@ namespace ReportBase
                                 if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                     {
                                     UploadPath = Path;
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
                                     Saved = true;
 
                                     }
@@ -635,7 +627,7 @@ namespace ReportBase
                         }
                     #endregion
 
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    DesetGrid((BrironexControls.BrironexFlexGrid) ActiveControl);
 
                     return;
                     }

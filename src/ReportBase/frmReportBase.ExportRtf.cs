@@ -58,18 +58,18 @@ namespace ReportBase
             //BrironexFlexGrid
             if (this.ActiveControl.GetType() == typeof(BrironexFlexGrid))
             {
-             Object Gs =  ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexFlexGrid)this.ActiveControl)).DataSource;
+             Object Gs =  ((BrironexControls.BrironexFlexGrid)this.ActiveControl).DataSource;
              // Data counts only when it has at least one row. A DataSet is checked through the
              // table named by DataMember, and a DataView through the row count of its underlying
              // Table, not the filtered view. Any other source type gives the no-data message.
              if (Gs != null &&
-                 (((Gs.GetType().IsSubclassOf(typeof(System.Data.DataSet)) || Gs.GetType() == typeof(System.Data.DataSet)) && ((System.Data.DataSet)Gs).Tables[((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexFlexGrid)this.ActiveControl)).DataMember].Rows.Count > 0)
+                 (((Gs.GetType().IsSubclassOf(typeof(System.Data.DataSet)) || Gs.GetType() == typeof(System.Data.DataSet)) && ((System.Data.DataSet)Gs).Tables[((BrironexControls.BrironexFlexGrid)this.ActiveControl).DataMember].Rows.Count > 0)
                 || ((Gs.GetType().IsSubclassOf(typeof(System.Data.DataTable)) || Gs.GetType() == typeof(System.Data.DataTable)) && ((System.Data.DataTable)Gs).Rows.Count > 0)
-                || (Gs.GetType() == typeof(System.Data.DataView) && ((System.Data.DataView)((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexFlexGrid)this.ActiveControl)).DataSource).Table.Rows.Count > 0)))
+                || (Gs.GetType() == typeof(System.Data.DataView) && ((System.Data.DataView)((BrironexControls.BrironexFlexGrid)this.ActiveControl).DataSource).Table.Rows.Count > 0)))
               {
                     // DesetGrid below undoes this preparation, so each path through this branch is
                     // meant to reach it.
-                    SetGridForExportToExcel((C1FlexGrid)(((BrironexControls.BrironexFlexGrid)this.ActiveControl)));
+                    SetGridForExportToExcel((BrironexControls.BrironexFlexGrid)this.ActiveControl);
                     if (IsFromUpload == false)
                     {
                         // An IOException, such as a locked target file, opens the save dialog for
@@ -152,7 +152,7 @@ namespace ReportBase
                         }
                     }
                     // Restores the grid after the export or upload.
-                    DesetGrid((C1FlexGrid)(((BrironexControls.BrironexFlexGrid)this.ActiveControl)));
+                    DesetGrid((BrironexControls.BrironexFlexGrid)this.ActiveControl);
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace ReportBase
             {
                 // The pivot grid is used only while it has focus and a data source. No row count
                 // is checked here, unlike the plain grid branch.
-                if (((C1.Win.Olap.C1OlapPage)((BrironexOLAPPage)this.ActiveControl)).OlapGrid.Focused == true && ((BrironexOLAPPage)this.ActiveControl).OlapGrid.DataSource != null)
+                if (((BrironexOLAPPage)this.ActiveControl).OlapGrid.Focused == true && ((BrironexOLAPPage)this.ActiveControl).OlapGrid.DataSource != null)
                 {
                     // The ranges returned here are passed back to DesetGrid, so the pivot grid is
                     // restored to its prior state.
@@ -177,7 +177,7 @@ namespace ReportBase
                         // SaveGrid writes tab-separated text and includes the fixed header cells.
                         try
                         {
-                            ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            ((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                             Process.Start(Path);
                         }
                         catch (System.IO.IOException Exp)
@@ -187,7 +187,7 @@ namespace ReportBase
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
                                     Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
-                                    ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    ((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Process.Start(Path); // This line is to Open a file when
                                 }
                             }
@@ -208,7 +208,7 @@ namespace ReportBase
                         bool Saved = false;
                         try
                         {
-                            ((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            ((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                             Saved = true;
                         }
                         catch (System.IO.IOException Exp)
@@ -218,7 +218,7 @@ namespace ReportBase
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
                                     UploadPath = Path;
-                                    (((C1.Win.C1FlexGrid.C1FlexGridBase)((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid)).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    ((BrironexControls.BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Saved = true;
                                 }
                             }
@@ -240,7 +240,7 @@ namespace ReportBase
                     }
                     DesetGrid((((BrironexControls.BrironexOLAPPage)this.ActiveControl)).OlapGrid, Cr);
                 }
-                else if (((BrironexOLAPPage)this.ActiveControl).RawDataGrid.Focused == true && ((C1FlexGrid)((BrironexOLAPPage)this.ActiveControl).RawDataGrid).DataSource != null)
+                else if (((BrironexOLAPPage)this.ActiveControl).RawDataGrid.Focused == true && ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.DataSource != null)
                 {
                     // The raw data grid is checked only when the pivot grid is not the focused
                     // one.
@@ -249,7 +249,7 @@ namespace ReportBase
                     {
                         try
                         {
-                            ((C1FlexGrid)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid)).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                             Process.Start(Path);
                         }
                         catch (System.IO.IOException Exp)
@@ -259,7 +259,7 @@ namespace ReportBase
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
                                     Path = System.IO.Path.ChangeExtension(Path, DefaultExt);
-                                    (((C1FlexGrid)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid))).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Process.Start(Path); // This line is to Open a file when
                                 }
                             }
@@ -280,7 +280,7 @@ namespace ReportBase
                         bool Saved = false;
                         try
                         {
-                            ((C1FlexGrid)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid)).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                             Saved = true;
                         }
                         catch (System.IO.IOException Exp)
@@ -290,7 +290,7 @@ namespace ReportBase
                                 if (System.Windows.Forms.DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
                                     UploadPath = Path;
-                                    (((C1.Win.C1FlexGrid.C1FlexGridBase)(((BrironexOLAPPage)this.ActiveControl).RawDataGrid))).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, FileFlags.IncludeFixedCells);
                                     Saved = true;
                                 }
                             }
