@@ -75,9 +75,8 @@ namespace ReportBase
                 // The layout is stored as the "ReportDef" parameter under RptName followed
                 // directly by the typed name, with no separator. An empty name stores it under
                 // RptName alone.
-                string strReportDef = this.olapRpt.ViewDefinition;
                 string[] strParam = { "ReportDef" };
-                object[] strValue = { strReportDef };
+                object[] strValue = { this.olapRpt.ViewDefinition };
                 this.objwsGeneral.wsSetRptParameter(strParam, strValue, this.RptName + this.txtSave.TextBox.Text, false);
 
                 // Reloads the list so the new name shows up.

@@ -749,23 +749,15 @@ namespace ReportBase
         {
 
             dsParameter.Clear();
-            RibbonGroupCollection grps;
-            RibbonTab tab;
-            RibbonItemCollection items;
-            RibbonGroup grp;
-            foreach (RibbonTab tab_loopVariable in rbnBase.Tabs)
+            foreach (RibbonTab tab in rbnBase.Tabs)
             {
-                tab = tab_loopVariable;
                 if (tab.Visible == true)
                 {
-                    grps = tab.Groups;
-                    foreach (RibbonGroup grp_loopVariable in grps)
+                    foreach (RibbonGroup grp in tab.Groups)
                     {
-                        grp = grp_loopVariable;
                         if (grp.Visible == true)
                         {
-                            items = grp.Items;
-                            foreach (RibbonItem item in items)
+                            foreach (RibbonItem item in grp.Items)
                             {
                                 if (item.Visible == true && GeneralClass.BrironexConvert.ToString(item.Name) != "")
                                 {

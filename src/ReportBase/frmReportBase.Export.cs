@@ -48,13 +48,11 @@ namespace ReportBase
                 {
                     if (_RibbonTab.Visible)
                     {
-                        RibbonGroupCollection LibNames = _RibbonTab.Groups;
-                        foreach (RibbonGroup _RibbonGroup in LibNames)
+                        foreach (RibbonGroup _RibbonGroup in _RibbonTab.Groups)
                         {
                             if (_RibbonGroup.Visible)
                             {
-                                RibbonItemCollection ItmCollect = _RibbonGroup.Items;
-                                foreach (RibbonItem _RibbonItem in ItmCollect)
+                                foreach (RibbonItem _RibbonItem in _RibbonGroup.Items)
                                 {
                                     // Items are matched to rows by their Name. When several rows
                                     // match, only the first one is used.
@@ -508,8 +506,7 @@ namespace ReportBase
             try
             {
                 dlgSave.Filter = "C1Document Files (*.C1d)|*.C1d";
-                string FileType = ".C1d";
-                GetFileNameToExport(FileType);
+                GetFileNameToExport(".C1d");
 
                 if (this.ActiveControl.GetType() == typeof(BrironexFlexGrid))
                 {

@@ -502,8 +502,7 @@ namespace ReportBase
                 // The grid branches get their file name inside XMLReportData; this branch writes
                 // the file directly, so it sets the filter and calls GetFileNameToExport itself.
                 dlgSave.Filter = "XML Files(*.xml)|";
-                string FileType = ".xml";
-                GetFileNameToExport(FileType);
+                GetFileNameToExport(".xml");
 
                 C1PrintPreviewControl pp = (C1PrintPreviewControl)this.ActiveControl;
 
