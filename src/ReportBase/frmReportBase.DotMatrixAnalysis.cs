@@ -35,7 +35,7 @@ namespace ReportBase
             int PageNo = 1;
             int LineNo = 0;
             int AddSpaces = 0;
-            int AddSpaces1 = NoOfCols;
+            int LineWidth = NoOfCols;
             string s = "";
             string Str;
 
@@ -48,7 +48,7 @@ namespace ReportBase
             // starts at after a break.
             int FixedPrintLine = 0;
             decimal TotalWidth = new decimal(0);
-            decimal IChar = new decimal(0);
+            decimal PixelsPerChar = new decimal(0);
             int Chars = 0;
             int VisibleCols = 0;
             int ExtraChars = 0;
@@ -60,7 +60,7 @@ namespace ReportBase
             // columns become 136.
             if (PrintCompress)
             {
-                AddSpaces1 = (int)(NoOfCols * 1.7);
+                LineWidth = (int)(NoOfCols * 1.7);
             }
             Str = GetCompanyHeader();
             LineNo = NoOfLineInHeader;
@@ -114,7 +114,7 @@ namespace ReportBase
 
             // The rule is two characters shorter than the line width. For example, 80 columns give
             // 78 underscores.
-            objBuilder.Append("_".PadRight(AddSpaces1 - 2, '_') + "\r\n");
+            objBuilder.Append("_".PadRight(LineWidth - 2, '_') + "\r\n");
             LineNo = LineNo + 1;
             FixedPrintLine = FixedPrintLine + 1;
 
@@ -129,20 +129,20 @@ namespace ReportBase
                     VisibleCols = VisibleCols + 1;
                 }
             }
-            //Calculating No of char for 1 px.
-            IChar = TotalWidth / (AddSpaces1 - 1);
+            //Calculating No of px for 1 char.
+            PixelsPerChar = TotalWidth / (LineWidth - 1);
             //Now calculate No of char for each col.
             for (int i = 0; i < dg.Cols.Count; i++)
             {
                 if (dg.Cols[i].WidthDisplay > 0)
                 {
-                    Chars = Chars + (int)(dg.Cols[i].WidthDisplay / IChar);
+                    Chars = Chars + (int)(dg.Cols[i].WidthDisplay / PixelsPerChar);
                 }
             }
             // Truncating each column's width leaves some characters unused. They all go to the
             // first visible column, so every line fills the full width. Ten columns each losing
             // 0.5 of a character give 5 extra.
-            ExtraChars = (AddSpaces1 - 1) - Chars;
+            ExtraChars = (LineWidth - 1) - Chars;
             #endregion
             int Continue = 0;
 
@@ -163,7 +163,7 @@ namespace ReportBase
                 {
                     if (dg.Cols[j].WidthDisplay > 0)
                     {
-                        Chars = (int)(dg.Cols[j].WidthDisplay / IChar);
+                        Chars = (int)(dg.Cols[j].WidthDisplay / PixelsPerChar);
                         // Each visible column gives up one character to the single-space separator
                         // that follows it.
                         if (LoopColForExtraChar < VisibleCols)
@@ -331,7 +331,7 @@ namespace ReportBase
                         {
                             if (dg.Cols[k].WidthDisplay > 0)
                             {
-                                Chars = (int)(dg.Cols[k].WidthDisplay / IChar);
+                                Chars = (int)(dg.Cols[k].WidthDisplay / PixelsPerChar);
                                 if (LoopColForExtraChar < VisibleCols)
                                 {
                                     Chars = Chars - 1;
@@ -400,7 +400,7 @@ namespace ReportBase
                 }
             }
             #endregion
-            objBuilder.Append("_".PadRight(AddSpaces1 - 2, '_') + "\r\n");
+            objBuilder.Append("_".PadRight(LineWidth - 2, '_') + "\r\n");
             FixedPrintLine = FixedPrintLine + 1;
             LineNo = LineNo + 1;
 
@@ -426,7 +426,7 @@ namespace ReportBase
                     {
                         if (dg.Cols[j].WidthDisplay > 0)
                         {
-                            Chars = (int)(dg.Cols[j].WidthDisplay / IChar);
+                            Chars = (int)(dg.Cols[j].WidthDisplay / PixelsPerChar);
                             if (LoopColForExtraChar < VisibleCols)
                             {
                                 Chars = Chars - 1;
@@ -454,7 +454,7 @@ namespace ReportBase
                                     // are skipped.
                                     for (int k = rgCellRange.LeftCol + 1; k <= rgCellRange.RightCol; k++)
                                     {
-                                        Chars = Chars + (int)(dg.Cols[k].WidthDisplay / IChar);
+                                        Chars = Chars + (int)(dg.Cols[k].WidthDisplay / PixelsPerChar);
                                     }
                                 }
                                 else
@@ -520,7 +520,7 @@ namespace ReportBase
                     // first page's limit.
                     if (IsDotMatrix && LineNo == 65)
                     {
-                        objBuilder1.AppendLine("_".PadRight(AddSpaces1 - 2, '_'));
+                        objBuilder1.AppendLine("_".PadRight(LineWidth - 2, '_'));
                         if (PrintDate && PrintPageNo && PrintTime)
                         {
                             // The date and time patterns are picked by position from the current
@@ -554,7 +554,7 @@ namespace ReportBase
                         {
                             if (PrintPageNo)
                             {
-                                objBuilder1.AppendLine(("Continued On " + PageNo + ".......").PadLeft(AddSpaces1 - 1));
+                                objBuilder1.AppendLine(("Continued On " + PageNo + ".......").PadLeft(LineWidth - 1));
                             }
                         }
                         else
@@ -584,7 +584,7 @@ namespace ReportBase
                     {
                         objBuilder1.AppendLine("");
                     }
-                    objBuilder1.AppendLine("_".PadRight(AddSpaces1 - 2, '_'));
+                    objBuilder1.AppendLine("_".PadRight(LineWidth - 2, '_'));
                     if (PrintDate && PrintPageNo && PrintTime)
                     {
                         objBuilder1.AppendLine("Date: " + System.DateTime.Now.GetDateTimeFormats()[10] + ", " + System.DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNo);

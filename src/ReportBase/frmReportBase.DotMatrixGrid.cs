@@ -39,12 +39,12 @@ namespace ReportBase
             if (IsPreview == false && SystemClass.General.gblboolUseZeroTearFacility == true)
             {
                 //Calculate Break Value
-                int intLineePage = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
+                int intLinesToMove = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 int intBreakNo;
                 // The reverse feed is 36 per line to move: one ESC "j" 216 step per six lines (the
                 // quotient), then ESC "j" with the remainder. 36 * 8 = 288 gives one step and 72,
                 // the same eight lines that are fed forward after the report.
-                int intSteps = Math.DivRem(36 * intLineePage, 216, out intBreakNo);
+                int intSteps = Math.DivRem(36 * intLinesToMove, 216, out intBreakNo);
 
                 // The ESC "j" sequences go before the company header, and they add one line to
                 // the header count.
@@ -607,8 +607,8 @@ namespace ReportBase
             // that produced the codes placed before the company header.
             if (IsPreview == false && SystemClass.General.gblboolUseZeroTearFacility == true)
             {
-                int intLineePage1 = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
-                for (int i = 0; i < intLineePage1; i++)
+                int intLinesToMove = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
+                for (int i = 0; i < intLinesToMove; i++)
                 {
                     strBldrForHeader.Append("\r\n");
                 }
