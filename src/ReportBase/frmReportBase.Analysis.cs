@@ -121,10 +121,10 @@ namespace ReportBase
 
         private void btnImport_Click(object sender, System.EventArgs e)
         {
-            OpenFileDialog dlgSave = new OpenFileDialog();
-            if (DialogResult.OK == dlgSave.ShowDialog(this))
+            OpenFileDialog dlgOpen = new OpenFileDialog();
+            if (DialogResult.OK == dlgOpen.ShowDialog(this))
             {
-                this.Path = dlgSave.FileName.ToString();
+                this.Path = dlgOpen.FileName.ToString();
                 DataSet dsTemp = new DataSet();
                 // DTD processing is prohibited and no resolver is set, so reading the chosen file
                 // cannot pull in a DTD or external resources.

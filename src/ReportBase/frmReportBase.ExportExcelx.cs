@@ -27,8 +27,8 @@ namespace ReportBase
         public void ExportUpLoadExcelxData(bool IsFromUpload)
         {
             dlgSave.Filter = "Excel Files(*.xlsx)|";             // *.xlsx
-            string DefaultPathAndExtension = ".xlsx";
-            GetFileNameToExport(DefaultPathAndExtension);
+            string Extn = ".xlsx";
+            GetFileNameToExport(Extn);
 
 
             // Setting focus on a grid inside the tab control makes it the ActiveControl, so the
@@ -110,7 +110,7 @@ namespace ReportBase
                                     {
                                         // The extension is given to Path before the retry, so a Path of
                                         // "C:\Temp\Pay" or "C:\Temp\Pay.xlsx" becomes "C:\Temp\Pay.xlsx".
-                                        Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
+                                        Path = System.IO.Path.ChangeExtension(Path, Extn);
                                         ((BrironexFlexGrid)ActiveControl).SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                         System.Diagnostics.Process.Start(Path);
                                     }
@@ -221,7 +221,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
+                                    Path = System.IO.Path.ChangeExtension(Path, Extn);
                                     ((C1OlapPage)ActiveControl).OlapGrid.SaveExcel(Path,
                                        FileFlags.VisibleOnly | FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges | FileFlags.OpenXml);
 
@@ -298,7 +298,7 @@ namespace ReportBase
                             {
                                 if (DialogResult.OK == dlgSave.ShowDialog(this))
                                 {
-                                    Path = System.IO.Path.ChangeExtension(Path, DefaultPathAndExtension);
+                                    Path = System.IO.Path.ChangeExtension(Path, Extn);
                                     ((C1OlapPage)ActiveControl).RawDataGrid.SaveExcel(Path, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                                     System.Diagnostics.Process.Start(Path);
                                 }

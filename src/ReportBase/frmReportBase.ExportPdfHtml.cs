@@ -503,7 +503,7 @@ namespace ReportBase
             {
             // This is the format key for GetFileNameAndPath, which maps "HTML" to ".htm". The
             // local export passes ".htm" directly.
-            string sExt = "HTML";
+            string sFormat = "HTML";
 
             object DGGetData;
             #region MultipleTabPages in Reports
@@ -581,7 +581,7 @@ namespace ReportBase
                     else
                         {
                        
-                        UploadFormat = sExt;
+                        UploadFormat = sFormat;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         
                         bool Saved = false;
@@ -659,7 +659,7 @@ namespace ReportBase
                     else
                         {
                         #region File to Upload
-                        UploadFormat = sExt;
+                        UploadFormat = sFormat;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
                         bool Saved = false;
@@ -785,7 +785,7 @@ namespace ReportBase
             // tmp must hold at least NoOfLineInHeader entries, because line i goes into header row
             // i.
             string[] tmp = SetNoOfLinesInHeader();
-            var intRef = 0;
+            var VisibleColumn = 0;
             // Runs once per header line, so N lines grow Rows.Fixed by N and leave rows 0 to N-1
             // free for the caption text. For example, one fixed row and two header lines end with
             // Fixed = 3 and the old header text in row 2.
@@ -801,12 +801,12 @@ namespace ReportBase
                         {
                         dg.SetData(j, gdcols, dg.GetData(j - 1, gdcols));
                         dg.SetData(j - 1, gdcols, "");
-                        // intRef ends as the first visible column from index 1 on, and is found on
+                        // VisibleColumn ends as the first visible column from index 1 on, and is found on
                         // the first pass. If there are no header lines or no such column it stays
                         // 0, and the non-print branch then writes the captions into column 0,
                         // which is hidden below.
-                        if (dg.Cols[gdcols].Visible && intRef == 0)
-                            intRef = gdcols;
+                        if (dg.Cols[gdcols].Visible && VisibleColumn == 0)
+                            VisibleColumn = gdcols;
                         }
                     }
                 }
@@ -836,12 +836,12 @@ namespace ReportBase
                 {
                 for (int i = 0; i < NoOfLineInHeader; i++)
                     {
-                    dg.SetData(i, intRef, tmp[i]);
+                    dg.SetData(i, VisibleColumn, tmp[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;
                     }
 
                 }
-            VisibleColumnIndex = intRef;
+            VisibleColumnIndex = VisibleColumn;
             // Column 0 was skipped by all the copying above and is hidden so it stays out of the
             // export. VisibleColumnIndex keeps the column the captions went into.
             dg.Cols[0].Visible = false;
