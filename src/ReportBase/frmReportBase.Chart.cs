@@ -30,14 +30,14 @@ namespace ReportBase
             // This is the number of fixed rows the grid had before the title lines were added.
             // Those rows now sit below the title lines and are copied back to the top. For
             // example, with Fixed 5 and NoOfLineInHeader 3, rows 3 and 4 return to rows 0 and 1.
-            int L_intBlankLinesToAdd = dg.Rows.Fixed - NoOfLineInHeader;
+            int L_intOrigFixedRows = dg.Rows.Fixed - NoOfLineInHeader;
 
             int L_NoOfLineInHeader = NoOfLineInHeader;
             int L_intDGLastIndex = dg.Rows.Fixed - 1;
 
             // Both indices walk downwards, so the original block is copied from its last row to
             // its first. This overload does not copy column 0.
-            for (int rowIdx = L_intBlankLinesToAdd - 1; rowIdx >= 0; rowIdx--)
+            for (int rowIdx = L_intOrigFixedRows - 1; rowIdx >= 0; rowIdx--)
             {
                 for (int colIdx = 1; colIdx < dg.Cols.Count; colIdx++)
                 {
@@ -45,7 +45,7 @@ namespace ReportBase
                 }
                 L_intDGLastIndex -= 1;
             }
-            for (int rowIdx = L_intBlankLinesToAdd; rowIdx < L_intDGLastIndex; rowIdx++)
+            for (int rowIdx = L_intOrigFixedRows; rowIdx < L_intDGLastIndex; rowIdx++)
             {
                 dg.SetData(rowIdx, VisibleColumnIndex, "");
             }
@@ -160,14 +160,14 @@ namespace ReportBase
         /// </summary>
         public void DesetGrid(C1OlapGrid dg, C1.Win.C1FlexGrid.CellRangeCollection objMergedRanges)
         {
-            int L_intBlankLinesToAdd = dg.Rows.Fixed - NoOfLineInHeader;
+            int L_intOrigFixedRows = dg.Rows.Fixed - NoOfLineInHeader;
 
            
             int L_NoOfLineInHeader = NoOfLineInHeader;
             int L_intDGLastIndex = dg.Rows.Fixed - 1;
 
 
-            for (int rowIdx = L_intBlankLinesToAdd - 1; rowIdx >= 0; rowIdx--)
+            for (int rowIdx = L_intOrigFixedRows - 1; rowIdx >= 0; rowIdx--)
             {
                 for (int colIdx = 0; colIdx < dg.Cols.Count; colIdx++)
                 {
@@ -175,7 +175,7 @@ namespace ReportBase
                 }
                 L_intDGLastIndex -= 1;
             }
-            for (int rowIdx = L_intBlankLinesToAdd; rowIdx < L_intDGLastIndex; rowIdx++)
+            for (int rowIdx = L_intOrigFixedRows; rowIdx < L_intDGLastIndex; rowIdx++)
             {
                 dg.SetData(rowIdx, VisibleColumnIndex, "");
             }
