@@ -20,7 +20,7 @@ namespace ReportBase
         {
             int Page = 1, TotLineCopied = 0, PosOfBlankChar = 0;
             int ColSpace = NoOfCols, ColStartPos = 0;
-            string ColHeader = "", ColValue = "";
+            string CompanyHeader = "", ColValue = "";
             StringBuilder strBldrForHeader = new StringBuilder();
             StringBuilder strBldrTemp = new StringBuilder();
             int TotColCopied = 0;
@@ -33,7 +33,7 @@ namespace ReportBase
                 // Compressed print fits more characters per line: 80 columns become 136.
                 ColSpace = (int)(NoOfCols * 1.70);
             }
-            ColHeader = GetCompanyHeader();
+            CompanyHeader = GetCompanyHeader();
 
             NoOfRowHeader = NoOfLineInHeader;
             if (IsPreview == false && SystemClass.General.gblboolUseZeroTearFacility == true)
@@ -48,10 +48,10 @@ namespace ReportBase
 
                 // The ESC "j" sequences go before the company header, and they add one line to
                 // the header count.
-                ColHeader = (char)27 + "j" + (char)intBreakNo + "\r\n" + ColHeader;
+                CompanyHeader = (char)27 + "j" + (char)intBreakNo + "\r\n" + CompanyHeader;
                 for (int k = 0; k < intSteps; k++)
                 {
-                    ColHeader = (char)27 + "j" + 'Ø' + ColHeader;
+                    CompanyHeader = (char)27 + "j" + 'Ø' + CompanyHeader;
                 }
                 NoOfRowHeader = NoOfRowHeader + 1;
             }
@@ -390,7 +390,7 @@ namespace ReportBase
 
             // The company header goes first and the compress code after it, so only the lines that
             // follow print compressed. COMP_OFF is sent at the end, before any cut command.
-            strBldrForHeader.Append(ColHeader);
+            strBldrForHeader.Append(CompanyHeader);
             if (IsPreview == false)
             {
                 if (PrintCompress == true)
