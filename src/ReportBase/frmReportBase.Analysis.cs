@@ -65,7 +65,7 @@ namespace ReportBase
             // The source table must contain a ParameterName column, which is hidden here.
             cboOpen.Splits[0].DisplayColumns["ParameterName"].Visible = false;
             cboOpen.ExtendRightColumn = true;
-            ((ComboBoxRibbon)((BrironexControls.BrironexComboBoxHost)cboOpen).Control).ComboBox.FilterOnKeyPress = false;
+            ((ComboBoxRibbon)cboOpen.Control).ComboBox.FilterOnKeyPress = false;
         }
 
         private void btnSave_Click(object sender, System.EventArgs e)
@@ -75,9 +75,8 @@ namespace ReportBase
                 // The layout is stored as the "ReportDef" parameter under RptName followed
                 // directly by the typed name, with no separator. An empty name stores it under
                 // RptName alone.
-                string strReportDef = this.olapRpt.ViewDefinition;
                 string[] strParam = { "ReportDef" };
-                object[] strValue = { strReportDef };
+                object[] strValue = { this.olapRpt.ViewDefinition };
                 this.objwsGeneral.wsSetRptParameter(strParam, strValue, this.RptName + this.txtSave.TextBox.Text, false);
 
                 // Reloads the list so the new name shows up.
@@ -122,10 +121,10 @@ namespace ReportBase
 
         private void btnImport_Click(object sender, System.EventArgs e)
         {
-            OpenFileDialog dlgSave = new OpenFileDialog();
-            if (DialogResult.OK == dlgSave.ShowDialog(this))
+            OpenFileDialog dlgOpen = new OpenFileDialog();
+            if (DialogResult.OK == dlgOpen.ShowDialog(this))
             {
-                this.Path = dlgSave.FileName.ToString();
+                this.Path = dlgOpen.FileName.ToString();
                 DataSet dsTemp = new DataSet();
                 // DTD processing is prohibited and no resolver is set, so reading the chosen file
                 // cannot pull in a DTD or external resources.

@@ -77,14 +77,13 @@ namespace ReportBase
                     // Adds the caption header rows and hides column 0. Exceptions from the export
                     // are caught inside this branch, so DesetGrid below is still reached with the
                     // same grid.
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    SetGridForExportToExcel((BrironexControls.BrironexFlexGrid) ActiveControl);
 
                     if (!IsFromUpload)
                         {
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
                             //open saved document
                             System.Diagnostics.Process.Start(Path);
                             }
@@ -101,8 +100,7 @@ namespace ReportBase
                                     // The retry writes to the file chosen in the dialog (Path), with the .pdf
                                     // extension.
                                     Path = System.IO.Path.ChangeExtension(Path, sExt);
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(Path);
                                     //open saved document
                                     System.Diagnostics.Process.Start(Path);
                                     }
@@ -133,8 +131,7 @@ namespace ReportBase
                         bool Saved = false;
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
                             Saved = true;
                             }
                         catch (IOException err)
@@ -147,8 +144,7 @@ namespace ReportBase
                                     // temporary name, and that file is what gets uploaded and
                                     // deleted below.
                                     UploadPath = Path;
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToPdf(UploadPath);
                                     Saved = true;
                                     }
                                 }
@@ -178,7 +174,7 @@ namespace ReportBase
                         }
                     // Must follow both the local export and the upload path, so the grid is reset
                     // either way.
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    DesetGrid((BrironexControls.BrironexFlexGrid) ActiveControl);
 
 
 
@@ -507,7 +503,7 @@ namespace ReportBase
             {
             // This is the format key for GetFileNameAndPath, which maps "HTML" to ".htm". The
             // local export passes ".htm" directly.
-            string sExt = "HTML";
+            string sFormat = "HTML";
 
             object DGGetData;
             #region MultipleTabPages in Reports
@@ -542,7 +538,7 @@ namespace ReportBase
                     ))
 
                     {
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    SetGridForExportToExcel((BrironexControls.BrironexFlexGrid) ActiveControl);
                     if (!IsFromUpload)
                         {
                         // Unlike the PDF export, the file is chosen only when a grid with data is
@@ -550,8 +546,7 @@ namespace ReportBase
                         GetFileNameToExport(".htm"); // open file for saving. 
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                             //open saved document
                             System.Diagnostics.Process.Start(Path);
                             }
@@ -563,8 +558,7 @@ namespace ReportBase
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK) //if file in use, save as
                                     {
                                     Path = System.IO.Path.ChangeExtension(Path, ".htm");
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(Path);
                                     //open saved document
                                     System.Diagnostics.Process.Start(Path);
                                     }
@@ -587,14 +581,13 @@ namespace ReportBase
                     else
                         {
                        
-                        UploadFormat = sExt;
+                        UploadFormat = sFormat;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                         
                         bool Saved = false;
                         try
                             {
-                            ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                             (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                            ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
                             Saved = true;
                             }
 
@@ -605,8 +598,7 @@ namespace ReportBase
                                 if (DialogResult.OK == dlgSave.ShowDialog(this)) //if file in use, save as
                                     {
                                     UploadPath = Path;
-                                    ((C1.Win.C1FlexGrid.C1FlexGridPrintable) (C1.Win.C1FlexGrid.C1FlexGrid)
-                                     (BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
+                                    ((BrironexControls.BrironexFlexGrid) ActiveControl).ExportToHtml(UploadPath);
                                     Saved = true;
 
                                     }
@@ -635,7 +627,7 @@ namespace ReportBase
                         }
                     #endregion
 
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid) (BrironexControls.BrironexFlexGrid) ActiveControl);
+                    DesetGrid((BrironexControls.BrironexFlexGrid) ActiveControl);
 
                     return;
                     }
@@ -667,7 +659,7 @@ namespace ReportBase
                     else
                         {
                         #region File to Upload
-                        UploadFormat = sExt;
+                        UploadFormat = sFormat;
                         GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
 
                         bool Saved = false;
@@ -793,7 +785,7 @@ namespace ReportBase
             // tmp must hold at least NoOfLineInHeader entries, because line i goes into header row
             // i.
             string[] tmp = SetNoOfLinesInHeader();
-            var intRef = 0;
+            var VisibleColumn = 0;
             // Runs once per header line, so N lines grow Rows.Fixed by N and leave rows 0 to N-1
             // free for the caption text. For example, one fixed row and two header lines end with
             // Fixed = 3 and the old header text in row 2.
@@ -809,12 +801,12 @@ namespace ReportBase
                         {
                         dg.SetData(j, gdcols, dg.GetData(j - 1, gdcols));
                         dg.SetData(j - 1, gdcols, "");
-                        // intRef ends as the first visible column from index 1 on, and is found on
+                        // VisibleColumn ends as the first visible column from index 1 on, and is found on
                         // the first pass. If there are no header lines or no such column it stays
                         // 0, and the non-print branch then writes the captions into column 0,
                         // which is hidden below.
-                        if (dg.Cols[gdcols].Visible && intRef == 0)
-                            intRef = gdcols;
+                        if (dg.Cols[gdcols].Visible && VisibleColumn == 0)
+                            VisibleColumn = gdcols;
                         }
                     }
                 }
@@ -844,12 +836,12 @@ namespace ReportBase
                 {
                 for (int i = 0; i < NoOfLineInHeader; i++)
                     {
-                    dg.SetData(i, intRef, tmp[i]);
+                    dg.SetData(i, VisibleColumn, tmp[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;
                     }
 
                 }
-            VisibleColumnIndex = intRef;
+            VisibleColumnIndex = VisibleColumn;
             // Column 0 was skipped by all the copying above and is hidden so it stays out of the
             // export. VisibleColumnIndex keeps the column the captions went into.
             dg.Cols[0].Visible = false;
