@@ -117,7 +117,7 @@ namespace Trekker07
             SetFormLoad();
             // The form's Tag is used as its menu ID to look up the user's rights. The Tag must
             // convert to a number.
-            drUserRights = (DataRow)General.gbldsRights?.Tables[0].Rows.Find(BrironexConvert.ToInt64(this.Tag));
+            drUserRights = General.gbldsRights?.Tables[0].Rows.Find(BrironexConvert.ToInt64(this.Tag));
             if (drUserRights != null)
             {
                 // One right, RightLockPrint, controls e-mail, export and upload together.
@@ -203,7 +203,7 @@ namespace Trekker07
                 return;
 
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.A && tsbEmail.Visible && tsbEmail.Enabled) { EmailData(sender, e); return; } 
-            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.F && btnFind.Visible && btnFind.Enabled) { FindData((object)sender, (EventArgs)e); return; } 
+            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.F && btnFind.Visible && btnFind.Enabled) { FindData(sender, e); return; } 
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.G && tsbSetGridLayout.Visible && tsbSetGridLayout.Enabled) { BaseSetColumns(sender, e); return; }
             // Alt+H opens a new help window each time it is pressed.
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.H) { ReportBase.frmHelp _Form = new ReportBase.frmHelp(); _Form.Show(); return; }

@@ -465,7 +465,7 @@ namespace Trekker07
                         // The grid is prepared before saving and restored by DesetGrid afterwards.
                         // The catch block restores it too, so a failed save does not leave the
                         // grid in export layout.
-                        SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                        SetGridForExportToExcel(dg);
                         // ReportName is a field. Once it is filled from the title it is kept for
                         // later exports, and cleaning it again causes no harm.
                         if (ReportName == "")
@@ -491,7 +491,7 @@ namespace Trekker07
                             // registered for .xls.
                             Process.Start(Path);
                         }
-                        DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                        DesetGrid(dg);
 
                         
                     }
@@ -512,7 +512,7 @@ namespace Trekker07
                 // export error is the one reported.
                 try
                 {
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                    DesetGrid(dg);
                 }
                 catch { }
                 SystemClass.GlobalError.ErrorHandling("NtValid", ex, true, ex.Message, "frmReportbase_ExportExcelData");
@@ -674,7 +674,7 @@ namespace Trekker07
                         // The RTF export uses the same grid preparation as Excel and restores the
                         // grid after the file is opened. Unlike Excel, there is no restore in the
                         // catch block.
-                        SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                        SetGridForExportToExcel(dg);
                         if (ReportName == "")
                         {
                             ReportName = this.Text;
@@ -686,7 +686,7 @@ namespace Trekker07
                         Path = SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + ReportName + ".rtf";
                         dg.ExportToRtf(Path);
                         Process.Start(Path);
-                       DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                       DesetGrid(dg);
 
                     }
                     else

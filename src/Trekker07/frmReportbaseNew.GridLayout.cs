@@ -24,7 +24,7 @@ namespace Trekker07
             // Report types are added as "caption;code" items; the hidden second column supplies
             // the code as the selected value.
             this.cboReportType.ClearItems();
-            ((ComboBoxRibbon)cboReportType.Control).ComboBox.DataMode = C1.Win.C1List.DataModeEnum.AddItem;
+            cboReportType.Control.ComboBox.DataMode = C1.Win.C1List.DataModeEnum.AddItem;
 
             if (this.SummaryReport)
             {
@@ -62,7 +62,7 @@ namespace Trekker07
 
             // Display and value members are set only when at least one type was added, since the
             // split columns are read here.
-            if (((ComboBoxRibbon)this.cboReportType.Control).ComboBox.ListCount > 0)
+            if (this.cboReportType.Control.ComboBox.ListCount > 0)
             {
                 this.cboReportType.ValueMember = cboReportType.Splits[0].DisplayColumns[1].Name;
                 this.cboReportType.DisplayMember = cboReportType.Splits[0].DisplayColumns[0].Name;

@@ -249,7 +249,7 @@ namespace Trekker07
                     // Grid settings are changed for export here and restored by DesetGrid after
                     // the file is written. The restore must run before the mail step so the
                     // on-screen grid is left as it was.
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                    SetGridForExportToExcel(dg);
 
 
                     switch (this.AttachmentType)
@@ -288,7 +288,7 @@ namespace Trekker07
                             dg.SaveGrid(strpath, FileFormatEnum.Excel, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                             break;
                     }
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                    DesetGrid(dg);
                     // Scheduled sends pass the file path to the mail service together with the
                     // machine name. Interactive sends open the mail dialog, which first checks
                     // that the file exists.
