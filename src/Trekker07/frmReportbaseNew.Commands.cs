@@ -629,8 +629,7 @@ namespace Trekker07
 			{
 				this.HeaderText = SetReportHeader(dtpFromDate, dtpToDate);
 			}
-			string strHeader = ReportName + this.NewLineAdd(1) + this.HeaderText;
-			return strHeader;
+			return ReportName + this.NewLineAdd(1) + this.HeaderText;
 		}
 		public virtual void PrintTemplate()
 		{

@@ -206,7 +206,7 @@ namespace Trekker07
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.F && btnFind.Visible && btnFind.Enabled) { FindData(sender, e); return; } 
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.G && tsbSetGridLayout.Visible && tsbSetGridLayout.Enabled) { BaseSetColumns(sender, e); return; }
             // Alt+H opens a new help window each time it is pressed.
-            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.H) { ReportBase.frmHelp _Form = new ReportBase.frmHelp(); _Form.Show(); return; }
+            if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.H) { new ReportBase.frmHelp().Show(); return; }
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.L && tsbSaveColumn.Visible && tsbSaveColumn.Enabled) { SetGridLayOut(); return; }
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.O && tsbPrintOption.Visible && tsbPrintOption.Enabled) { SetPrintOption(); return; }
             if (!e.Control && !e.Shift && e.Alt && e.KeyCode == Keys.P && tsbPrint.Visible && tsbPrint.Enabled) { PrintData(false); return; }

@@ -642,9 +642,7 @@ namespace Trekker07
             {
                 if (con is BrironexFlexGrid)
                 {
-                    BrironexFlexGrid ReportGrid;
-                    ReportGrid = (BrironexFlexGrid)con;
-                    SaveGridColProperties(ReportGrid);
+                    SaveGridColProperties((BrironexFlexGrid)con);
                 }
                 else if (con is TabPage)
                 {
