@@ -633,17 +633,17 @@ namespace Trekker07
 		}
 		public virtual void PrintTemplate()
 		{
-			string strName = "";
-			long lLen = 0;
-			string strFile = "";
-			string extension = "";
+			string strXHTML = "";
+			long formid = 0;
+			string strGridImg = "";
+			string filename = "";
 			objWsTextEditor = new wsTrekkerWinServices.wsTextEditor();
 			dsText = objWsTextEditor.dsText;
 			System.IO.MemoryStream ms = new System.IO.MemoryStream();
 			// Templates work only when a report grid is the active control.
 			if (this.ActiveControl.GetType() == typeof(BrironexControls.BrironexFlexGrid))
 			{
-				GetReportImg(ref strName, ref lLen, ref strFile, ref extension, (BrironexControls.BrironexFlexGrid)this.ActiveControl);
+				GetReportImg(ref strXHTML, ref formid, ref strGridImg, ref filename, (BrironexControls.BrironexFlexGrid)this.ActiveControl);
 			}
 			else
 			{

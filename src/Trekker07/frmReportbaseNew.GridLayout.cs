@@ -242,8 +242,8 @@ namespace Trekker07
                     {
                         // The fixed schema sets visibility from whether the grid has that column
                         // and shows it, with width taken from MaxLength.
-                        object[] aa = new object[] { x.ColumnName, x.Caption == "" ? x.ColumnName : x.Caption, x.MaxLength.ToString(), "", Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), true, 0, true };
-                        dtColList.Rows.Add(aa);
+                        object[] newRow = new object[] { x.ColumnName, x.Caption == "" ? x.ColumnName : x.Caption, x.MaxLength.ToString(), "", Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), true, 0, true };
+                        dtColList.Rows.Add(newRow);
                     }
                 }
                 this.SetColumn(this.dtColList, dgPOPrint);
@@ -733,8 +733,8 @@ namespace Trekker07
                 // 17 pixels = 85.
                 if (strStr.Length > BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(150) / 6)))
                 {
-                    Int64 Var = strStr.Length - (BrironexConvert.ToInt16(Math.Ceiling(BrironexConvert.ToDecimal(150) / 6)));
-                    int len = (BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(Var * 6) / 150))) + 2;
+                    Int64 extraChars = strStr.Length - (BrironexConvert.ToInt16(Math.Ceiling(BrironexConvert.ToDecimal(150) / 6)));
+                    int len = (BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(extraChars * 6) / 150))) + 2;
                     fdgRpt.Rows[i].Height = 17 * len;
                 }
                 else

@@ -27,7 +27,7 @@ namespace Trekker07
             // array is always one line longer than the text, ending with an empty spacer line.
             string[] Headerstring = SetNoOfLinesInHeader();
             //depended on Visible column
-            int Temp = 0;
+            int headerCol = 0;
             // Each pass adds one fixed row and shifts every fixed row down by one, so existing
             // column captions end up below the inserted header lines. Column 0 is never shifted
             // here.
@@ -42,12 +42,12 @@ namespace Trekker07
                     {
                         dg.SetData(i, j, dg.GetData(i - 1, j));
                         dg.SetData(i - 1, j, "");
-                        // Temp ends up as the first visible column from 1 onward. It stays 0 when
+                        // headerCol ends up as the first visible column from 1 onward. It stays 0 when
                         // no column after 0 is visible, and the header text then goes into column
                         // 0, which is hidden below.
-                        if (dg.Cols[j].Visible && Temp == 0)
+                        if (dg.Cols[j].Visible && headerCol == 0)
                         {
-                            Temp = j;
+                            headerCol = j;
                         }
                     }
                 }
@@ -84,12 +84,12 @@ namespace Trekker07
                 // header line, without merging; the column captions below them are kept.
                 for (int i = 0; i < NoOfLineInHeader; i++)
                 {
-                    dg.SetData(i, Temp, Headerstring[i]);
+                    dg.SetData(i, headerCol, Headerstring[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;
                 }
             }
             // Stored so that DesetGrid can blank the same column again later.
-            VisibleColumnIndex = Temp;
+            VisibleColumnIndex = headerCol;
             dg.Cols[0].Visible = false;
         }
         /// <summary>
@@ -127,7 +127,7 @@ namespace Trekker07
             dg.Cols[0].Visible = true;
         }
         /// <summary>
-        /// This OLAP version shifts column 0 as well and starts Temp at -1, so column 0 can be
+        /// This OLAP version shifts column 0 as well and starts headerCol at -1, so column 0 can be
         /// chosen as the header column. It returns the grid's merged ranges so that DesetGrid can
         /// put them back.
         /// </summary>
@@ -137,7 +137,7 @@ namespace Trekker07
             
             
             //depended on Visible column
-            int Temp = -1;
+            int headerCol = -1;
             for (int ii = 0; ii < NoOfLineInHeader; ii++)
             {
                 dg.Rows.Fixed++;
@@ -147,9 +147,9 @@ namespace Trekker07
                     {
                         dg.SetData(i, j, dg.GetData(i-1, j));
                         dg.SetData(i-1, j, "");
-                        if (dg.Cols[j].Visible && Temp == -1)
+                        if (dg.Cols[j].Visible && headerCol == -1)
                  {
-                     Temp = j;
+                     headerCol = j;
                  }
                     }
                 }
@@ -178,11 +178,11 @@ namespace Trekker07
             {
                 for (int i = 0; i < NoOfLineInHeader; i++)
                 {
-                    dg.SetData(i, Temp, Headerstring[i]);
+                    dg.SetData(i, headerCol, Headerstring[i]);
                     dg.Rows[i].StyleDisplay.BackColor = Color.LightGray;
                 }
             }
-            VisibleColumnIndex = Temp;
+            VisibleColumnIndex = headerCol;
             // The ranges are cleared so they do not merge across the shifted header rows.
             CellRangeCollection objMergedRanges  = ((C1FlexGrid)dg).MergedRanges;
             ((C1FlexGrid)dg).MergedRanges.Clear();
@@ -590,10 +590,10 @@ namespace Trekker07
             // Every component must also appear as a row in the same table, or DataFreeProduct[0]
             // throws.
             DataRow[] dr = dsRetailDisplay.Tables[0].Select("IsVirtual = 1");
-            for (int Rows = 0; Rows < dr.Length; Rows++)
+            for (int rowIndex = 0; rowIndex < dr.Length; rowIndex++)
             {
                 MinFreeStock = 0;
-                dsVirtualProd = objWsProduct.wsGetLinkActualProduct(BrironexConvert.ToInt64(dr[Rows]["FKProdID"]));
+                dsVirtualProd = objWsProduct.wsGetLinkActualProduct(BrironexConvert.ToInt64(dr[rowIndex]["FKProdID"]));
                 for (int i = 0; i < dsVirtualProd.Tables[0].Rows.Count; i++)
                 {
                     DataRow[] DataFreeProduct = dsRetailDisplay.Tables[0].Select("FKProdID = " + BrironexConvert.ToInt64(dsVirtualProd.Tables[0].Rows[i]["AFKProdID"]));
@@ -632,15 +632,15 @@ namespace Trekker07
                 // loaded stock, and the deduction below becomes zero.
                 if (MinFreeStock > 0)
                 {
-                    dr[Rows]["Stock(Unit1)"] = MinFreeStock / BrironexConvert.ToDecimal(dr[Rows]["ProdConv1"]);
+                    dr[rowIndex]["Stock(Unit1)"] = MinFreeStock / BrironexConvert.ToDecimal(dr[rowIndex]["ProdConv1"]);
                     // SellLoose rows show Stock in the second unit, others in the first unit.
-                    if (BrironexConvert.ToBoolean(dr[Rows]["SellLoose"]))
+                    if (BrironexConvert.ToBoolean(dr[rowIndex]["SellLoose"]))
                     {
-                        dr[Rows]["Stock"] = MinFreeStock;
+                        dr[rowIndex]["Stock"] = MinFreeStock;
                     }
                     else
                     {
-                        dr[Rows]["Stock"] = MinFreeStock / BrironexConvert.ToDecimal(dr[Rows]["ProdConv1"]);
+                        dr[rowIndex]["Stock"] = MinFreeStock / BrironexConvert.ToDecimal(dr[rowIndex]["ProdConv1"]);
                     }
                 }
                 // The deduction runs after the bundle total is fixed, so a component shared with a

@@ -146,7 +146,7 @@ namespace Trekker07
         /// subclasses), a DataTable or a DataView. Otherwise the user is told there is nothing to
         /// print.
         /// </summary>
-        private void GetReportImg(ref string strXHTML, ref Int64 formid, ref string strfdg, ref string filename, BrironexFlexGrid objFdg)
+        private void GetReportImg(ref string strXHTML, ref Int64 formid, ref string strGridImg, ref string filename, BrironexFlexGrid objFdg)
         {
             if (objFdg.DataSource != null &&
                 ((objFdg.DataSource.GetType() == typeof(DataSet) || objFdg.DataSource.GetType().IsSubclassOf(typeof(DataSet))) && ((DataSet)objFdg.DataSource).Tables[objFdg.DataMember].Rows.Count > 0 ||
@@ -195,8 +195,8 @@ namespace Trekker07
 
                             if (System.IO.File.Exists(strpath))
                             {
-                                strfdg = "<img src=\"" + strpath + "\" border=0/>";
-                                strXHTML = strXHTML.Replace("$Grid$", strfdg);
+                                strGridImg = "<img src=\"" + strpath + "\" border=0/>";
+                                strXHTML = strXHTML.Replace("$Grid$", strGridImg);
                                 objText = new frmTextEditor(strXHTML, filename, strpath, formid);
                                 objText.MdiParent = this.MdiParent;
                                 objText.Show();
