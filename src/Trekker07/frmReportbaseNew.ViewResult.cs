@@ -703,21 +703,21 @@ namespace Trekker07
             {
                 // The array is sized to the full control count, so slots after the last disabled
                 // control stay null and are skipped when enabling.
-                this.control = new System.Windows.Forms.Control[this.Controls.Count];
+                this.disabledControls = new System.Windows.Forms.Control[this.Controls.Count];
                 int i = 0;
                 foreach (System.Windows.Forms.Control ctl in this.Controls)
                 {
                     if (ctl.Enabled == true && ctl.Name != "fdgRpt" && ctl.Name != "tsRptBase" && ctl.Name != this.gbBase.Name)
                     {
                         ctl.Enabled = IsEnable;
-                        control[i] = ctl;
+                        disabledControls[i] = ctl;
                         i++;
                     }
                 }
             }
             else
             {
-                foreach (System.Windows.Forms.Control ctl in control)
+                foreach (System.Windows.Forms.Control ctl in disabledControls)
                 {
                     if (ctl != null)
                     {

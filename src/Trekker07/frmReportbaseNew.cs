@@ -90,7 +90,7 @@ namespace Trekker07
         /// </summary>
         public DataTable dtColList = new DataTable();
         public DataSet dsProduct = new DataSet();
-        private System.Windows.Forms.Control[] control;
+        private System.Windows.Forms.Control[] disabledControls;
         public DataSet dsFilterProduct = new DataSet();
         public DataSet dsRptDefParameter = new DataSet();
         public DataSet dsFilterXml;
