@@ -479,7 +479,7 @@ namespace Trekker07
                         ReportName = ReportName.Replace(":", " ");
                         ReportName = ReportName.Replace(".", " ");
 
-                        // Files go to BRIRONEXTemp under the executable folder with a fixed name
+                        // Files go to SWILTemp under the executable folder with a fixed name
                         // per report. Exporting the same report again overwrites the earlier file.
                         Path = SystemClass.General.gblstrExecutableDir + @"\SWILTemp\" + ReportName + ".xls";
                         // Fixed cells are included so column headers are written, and only visible
