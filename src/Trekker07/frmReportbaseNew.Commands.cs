@@ -196,8 +196,8 @@ namespace Trekker07
                         {
                             dsM.Tables.Add(dt.Copy());
                         }
-                        BaseForms.Report objReport = new BaseForms.Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
-                        BaseForms.PrintData.Print(objReport, IsPrintPreview, "REPT", 1, 0, false, null, "", dsM, null);
+                        BaseForms.Report objFormatReport = new BaseForms.Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
+                        BaseForms.PrintData.Print(objFormatReport, IsPrintPreview, "REPT", 1, 0, false, null, "", dsM, null);
                     }
                     else
                     {

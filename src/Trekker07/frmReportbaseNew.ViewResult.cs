@@ -230,7 +230,7 @@ namespace Trekker07
                 ms.Connect();
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Printer");
 
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject printer in searcher.Get())
                 {
                     isPrinter = true; ;
                     break;
@@ -337,7 +337,7 @@ namespace Trekker07
                 ms.Connect();
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Printer");
 
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject printer in searcher.Get())
                 {
                     isPrinter = true; ;
                     break;
