@@ -196,8 +196,8 @@ namespace Trekker07
                         {
                             dsM.Tables.Add(dt.Copy());
                         }
-                        BaseForms.Report objReport = new BaseForms.Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
-                        BaseForms.PrintData.Print(objReport, IsPrintPreview, "REPT", 1, 0, false, null, "", dsM, null);
+                        BaseForms.Report objFormatReport = new BaseForms.Report("REPT", this.cboFormat.SelectedItem, false, IsDotMatrix);
+                        BaseForms.PrintData.Print(objFormatReport, IsPrintPreview, "REPT", 1, 0, false, null, "", dsM, null);
                     }
                     else
                     {
@@ -629,22 +629,21 @@ namespace Trekker07
 			{
 				this.HeaderText = SetReportHeader(dtpFromDate, dtpToDate);
 			}
-			string strHeader = ReportName + this.NewLineAdd(1) + this.HeaderText;
-			return strHeader;
+			return ReportName + this.NewLineAdd(1) + this.HeaderText;
 		}
 		public virtual void PrintTemplate()
 		{
-			string strName = "";
-			long lLen = 0;
-			string strFile = "";
-			string extension = "";
+			string strXHTML = "";
+			long formid = 0;
+			string strGridImg = "";
+			string filename = "";
 			objWsTextEditor = new wsTrekkerWinServices.wsTextEditor();
 			dsText = objWsTextEditor.dsText;
 			System.IO.MemoryStream ms = new System.IO.MemoryStream();
 			// Templates work only when a report grid is the active control.
 			if (this.ActiveControl.GetType() == typeof(BrironexControls.BrironexFlexGrid))
 			{
-				GetReportImg(ref strName, ref lLen, ref strFile, ref extension, (BrironexControls.BrironexFlexGrid)this.ActiveControl);
+				GetReportImg(ref strXHTML, ref formid, ref strGridImg, ref filename, (BrironexControls.BrironexFlexGrid)this.ActiveControl);
 			}
 			else
 			{

@@ -24,7 +24,7 @@ namespace Trekker07
             // Report types are added as "caption;code" items; the hidden second column supplies
             // the code as the selected value.
             this.cboReportType.ClearItems();
-            ((ComboBoxRibbon)cboReportType.Control).ComboBox.DataMode = C1.Win.C1List.DataModeEnum.AddItem;
+            cboReportType.Control.ComboBox.DataMode = C1.Win.C1List.DataModeEnum.AddItem;
 
             if (this.SummaryReport)
             {
@@ -62,7 +62,7 @@ namespace Trekker07
 
             // Display and value members are set only when at least one type was added, since the
             // split columns are read here.
-            if (((ComboBoxRibbon)this.cboReportType.Control).ComboBox.ListCount > 0)
+            if (this.cboReportType.Control.ComboBox.ListCount > 0)
             {
                 this.cboReportType.ValueMember = cboReportType.Splits[0].DisplayColumns[1].Name;
                 this.cboReportType.DisplayMember = cboReportType.Splits[0].DisplayColumns[0].Name;
@@ -242,8 +242,8 @@ namespace Trekker07
                     {
                         // The fixed schema sets visibility from whether the grid has that column
                         // and shows it, with width taken from MaxLength.
-                        object[] aa = new object[] { x.ColumnName, x.Caption == "" ? x.ColumnName : x.Caption, x.MaxLength.ToString(), "", Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), true, 0, true };
-                        dtColList.Rows.Add(aa);
+                        object[] newRow = new object[] { x.ColumnName, x.Caption == "" ? x.ColumnName : x.Caption, x.MaxLength.ToString(), "", Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), Convert.ToBoolean(dgPOPrint.Cols.Contains(x.ColumnName) && dgPOPrint.Cols[x.ColumnName].Visible), true, 0, true };
+                        dtColList.Rows.Add(newRow);
                     }
                 }
                 this.SetColumn(this.dtColList, dgPOPrint);
@@ -642,9 +642,7 @@ namespace Trekker07
             {
                 if (con is BrironexFlexGrid)
                 {
-                    BrironexFlexGrid ReportGrid;
-                    ReportGrid = (BrironexFlexGrid)con;
-                    SaveGridColProperties(ReportGrid);
+                    SaveGridColProperties((BrironexFlexGrid)con);
                 }
                 else if (con is TabPage)
                 {
@@ -735,8 +733,8 @@ namespace Trekker07
                 // 17 pixels = 85.
                 if (strStr.Length > BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(150) / 6)))
                 {
-                    Int64 Var = strStr.Length - (BrironexConvert.ToInt16(Math.Ceiling(BrironexConvert.ToDecimal(150) / 6)));
-                    int len = (BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(Var * 6) / 150))) + 2;
+                    Int64 extraChars = strStr.Length - (BrironexConvert.ToInt16(Math.Ceiling(BrironexConvert.ToDecimal(150) / 6)));
+                    int len = (BrironexConvert.ToInt16(Math.Floor(BrironexConvert.ToDecimal(extraChars * 6) / 150))) + 2;
                     fdgRpt.Rows[i].Height = 17 * len;
                 }
                 else

@@ -146,7 +146,7 @@ namespace Trekker07
         /// subclasses), a DataTable or a DataView. Otherwise the user is told there is nothing to
         /// print.
         /// </summary>
-        private void GetReportImg(ref string strXHTML, ref Int64 formid, ref string strfdg, ref string filename, BrironexFlexGrid objFdg)
+        private void GetReportImg(ref string strXHTML, ref Int64 formid, ref string strGridImg, ref string filename, BrironexFlexGrid objFdg)
         {
             if (objFdg.DataSource != null &&
                 ((objFdg.DataSource.GetType() == typeof(DataSet) || objFdg.DataSource.GetType().IsSubclassOf(typeof(DataSet))) && ((DataSet)objFdg.DataSource).Tables[objFdg.DataMember].Rows.Count > 0 ||
@@ -195,8 +195,8 @@ namespace Trekker07
 
                             if (System.IO.File.Exists(strpath))
                             {
-                                strfdg = "<img src=\"" + strpath + "\" border=0/>";
-                                strXHTML = strXHTML.Replace("$Grid$", strfdg);
+                                strGridImg = "<img src=\"" + strpath + "\" border=0/>";
+                                strXHTML = strXHTML.Replace("$Grid$", strGridImg);
                                 objText = new frmTextEditor(strXHTML, filename, strpath, formid);
                                 objText.MdiParent = this.MdiParent;
                                 objText.Show();
@@ -230,7 +230,7 @@ namespace Trekker07
                 ms.Connect();
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Printer");
 
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject printer in searcher.Get())
                 {
                     isPrinter = true; ;
                     break;
@@ -249,7 +249,7 @@ namespace Trekker07
                     // Grid settings are changed for export here and restored by DesetGrid after
                     // the file is written. The restore must run before the mail step so the
                     // on-screen grid is left as it was.
-                    SetGridForExportToExcel((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                    SetGridForExportToExcel(dg);
 
 
                     switch (this.AttachmentType)
@@ -288,7 +288,7 @@ namespace Trekker07
                             dg.SaveGrid(strpath, FileFormatEnum.Excel, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                             break;
                     }
-                    DesetGrid((C1.Win.C1FlexGrid.C1FlexGrid)dg);
+                    DesetGrid(dg);
                     // Scheduled sends pass the file path to the mail service together with the
                     // machine name. Interactive sends open the mail dialog, which first checks
                     // that the file exists.
@@ -337,7 +337,7 @@ namespace Trekker07
                 ms.Connect();
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Printer");
 
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject printer in searcher.Get())
                 {
                     isPrinter = true; ;
                     break;
@@ -703,21 +703,21 @@ namespace Trekker07
             {
                 // The array is sized to the full control count, so slots after the last disabled
                 // control stay null and are skipped when enabling.
-                this.control = new System.Windows.Forms.Control[this.Controls.Count];
+                this.disabledControls = new System.Windows.Forms.Control[this.Controls.Count];
                 int i = 0;
                 foreach (System.Windows.Forms.Control ctl in this.Controls)
                 {
                     if (ctl.Enabled == true && ctl.Name != "fdgRpt" && ctl.Name != "tsRptBase" && ctl.Name != this.gbBase.Name)
                     {
                         ctl.Enabled = IsEnable;
-                        control[i] = ctl;
+                        disabledControls[i] = ctl;
                         i++;
                     }
                 }
             }
             else
             {
-                foreach (System.Windows.Forms.Control ctl in control)
+                foreach (System.Windows.Forms.Control ctl in disabledControls)
                 {
                     if (ctl != null)
                     {
