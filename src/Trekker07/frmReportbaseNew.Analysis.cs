@@ -101,7 +101,7 @@ namespace Trekker07
             // ParameterName is hidden so the list shows only the layout names.
             this.cboOpen.Splits[0].DisplayColumns["ParameterName"].Visible = false;
             this.cboOpen.ExtendRightColumn = true;
-            ((BrironexControls.ComboBoxRibbon)cboOpen.Control).ComboBox.FilterOnKeyPress = false;
+            cboOpen.Control.ComboBox.FilterOnKeyPress = false;
         }
 
         /// <summary>

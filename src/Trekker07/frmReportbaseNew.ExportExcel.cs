@@ -435,7 +435,7 @@ namespace Trekker07
                             SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
                         }
                     }
-                    DesetGrid((C1FlexGrid)((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
+                    DesetGrid(((BrironexOLAPPage)this.ActiveControl).RawDataGrid);
                     return;
                 }
                 else

@@ -50,7 +50,7 @@ namespace Trekker07
                         {
                             try
                             {
-                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                 // Process.Start opens the saved file with the application
                                 // associated with its extension.
                                 Process.Start(Path);
@@ -66,7 +66,7 @@ namespace Trekker07
                                         // before the save is retried. Cancelling the dialog skips
                                         // the retry and nothing is opened.
                                         Path = System.IO.Path.ChangeExtension(Path, File_Extension);
-                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                         Process.Start(Path);
                                     }
                                 }
@@ -90,7 +90,7 @@ namespace Trekker07
                             bool Saved = false;
                             try
                             {
-                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                 Saved = true;
                             }
                             catch (IOException exIO)
@@ -103,7 +103,7 @@ namespace Trekker07
                                         // follows it. The upload and delete below then act on that
                                         // same file.
                                         UploadPath = Path;
-                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                        ((BrironexFlexGrid)this.ActiveControl).SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                         Saved = true;
                                     }
                                 }
@@ -165,7 +165,7 @@ namespace Trekker07
                     {
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                             Process.Start(Path);
                         }
                         catch (IOException exIO)
@@ -175,7 +175,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     Path = System.IO.Path.ChangeExtension(Path, File_Extension);
-                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                     Process.Start(Path);
                                 }
                             }
@@ -198,7 +198,7 @@ namespace Trekker07
                         bool Saved = false;
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                             Saved = true;
                         }
                         catch (IOException exIO)
@@ -208,7 +208,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     UploadPath = Path;
-                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    ((BrironexOLAPPage)this.ActiveControl).OlapGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                     Saved = true;
                                 }
                             }
@@ -245,7 +245,7 @@ namespace Trekker07
                     {
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                             Process.Start(Path);
                         }
                         catch (IOException exIO)
@@ -255,7 +255,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     Path = System.IO.Path.ChangeExtension(Path, File_Extension);
-                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(Path, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                     Process.Start(Path);
                                 }
                             }
@@ -276,7 +276,7 @@ namespace Trekker07
                         bool Saved = false;
                         try
                         {
-                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                            ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                             Saved = true;
                         }
                         catch (IOException exIO)
@@ -286,7 +286,7 @@ namespace Trekker07
                                 if (dlgSave.ShowDialog(this) == DialogResult.OK)
                                 {
                                     UploadPath = Path;
-                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, ((C1.Win.C1FlexGrid.FileFlags)((C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly))));
+                                    ((BrironexOLAPPage)this.ActiveControl).RawDataGrid.SaveGrid(UploadPath, C1.Win.C1FlexGrid.FileFormatEnum.TextComma, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells | C1.Win.C1FlexGrid.FileFlags.VisibleOnly);
                                     Saved = true;
                                 }
                             }
@@ -574,7 +574,7 @@ namespace Trekker07
                     {
                         // WriteSchema embeds the schema, so the file carries column types and
                         // table structure along with the rows.
-                        dsReportData.WriteXml(@Path, XmlWriteMode.WriteSchema);
+                        dsReportData.WriteXml(Path, XmlWriteMode.WriteSchema);
                     }
                     else if (dtReportData != null)
                     {
