@@ -254,7 +254,7 @@ namespace Trekker07
                         {
                             UIGeneral.UploadOnWeb(UploadFileName, UploadPath);
                             // The temporary file is removed once UploadOnWeb returns; it lives only in
-                            // the BRIRONEXTemp folder.
+                            // the SWILTemp folder.
                             File.Delete(UploadPath);
                             SystemClass.GlobalError.Show("Uploaded", "Reports", MessageBoxButtons.OK);
                         }
