@@ -26,7 +26,6 @@ namespace Trekker07
         /// </summary>
         public void ExportUpLoadHTMLData()
         {
-            string UploadType = "HTML";
             // This is an exact type comparison, so a control derived from BrironexFlexGrid does
             // not match and nothing is exported.
             if (this.ActiveControl.GetType() == typeof(BrironexFlexGrid))
@@ -91,7 +90,7 @@ namespace Trekker07
                         {
                             // UploadFormat must be set before GetFileNameAndPath, which receives
                             // it to build the upload name and path.
-                            UploadFormat = UploadType;
+                            UploadFormat = "HTML";
                             GetFileNameAndPath(out UploadFileName, out UploadPath, UploadFormat);
                             bool Saved = false;
                             try
@@ -536,11 +535,9 @@ namespace Trekker07
         /// </summary>
         private void SetPieChart()
         {
-            var graphDs = chtBase.ChartGroups[0].ChartData;
-            var cdss = graphDs.SeriesList;
             // Series and labels are cleared first so switching to pie repeatedly does not add
             // duplicate slices.
-            cdss.Clear();
+            chtBase.ChartGroups[0].ChartData.SeriesList.Clear();
             chtBase.ChartLabels.LabelsCollection.Clear();
             C1.Win.C1Chart.ChartDataSeries cds;
             foreach (DataRow dr in dtGraph.Rows)

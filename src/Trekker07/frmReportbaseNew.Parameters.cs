@@ -261,19 +261,15 @@ namespace Trekker07
             // The rows are rebuilt from scratch on every save, so a control that is hidden or has
             // IsSave off on this pass leaves no row behind.
             dsParameter.Clear();
-            RibbonGroupCollection G;
             foreach (RibbonTab T in rbnBase.Tabs)
             {
                 if (T.Visible)
                 {
-                    G = T.Groups;
-                    foreach (RibbonGroup RG in G)
+                    foreach (RibbonGroup RG in T.Groups)
                     {
                         if (RG.Visible)
                         {
-                            RibbonItemCollection N = RG.Items;
-
-                            foreach (RibbonItem C in N)
+                            foreach (RibbonItem C in RG.Items)
                             {
                                 if (C.Visible && GeneralClass.BrironexConvert.ToString(C.Name) != "")
                                 {
@@ -478,18 +474,15 @@ namespace Trekker07
 
                 DataRow[] r;
 
-                RibbonGroupCollection G;
                 foreach (RibbonTab T in this.rbnBase.Tabs)
                 {
                     if (T.Visible)
                     {
-                        G = T.Groups;
-                        foreach (RibbonGroup RG in G)
+                        foreach (RibbonGroup RG in T.Groups)
                         {
                             if (RG.Visible)
                             {
-                                RibbonItemCollection C = RG.Items;
-                                foreach (RibbonItem Ri in C)
+                                foreach (RibbonItem Ri in RG.Items)
                                 {
 
                                     // Each visible ribbon item is matched to its saved row by its
