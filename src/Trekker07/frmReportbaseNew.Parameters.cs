@@ -113,13 +113,13 @@ namespace Trekker07
                 {
                     // The global value is a comma list. Example: "3,7," gives a PKID element and
                     // a row for each of 3 and 7, because empty pieces are skipped.
-                    string[] gblstrUserLocationID = SystemClass.General.gblstrUserLocationID.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] strLocationArr = SystemClass.General.gblstrUserLocationID.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     strFilterLocation = (SystemClass.General.gblboolIsAdmin) ? null :
-                                        "<NewDataSet><Table1><PKID>" + string.Join("</PKID></Table1><Table1><PKID>", gblstrUserLocationID) + "</PKID></Table1></NewDataSet>";
+                                        "<NewDataSet><Table1><PKID>" + string.Join("</PKID></Table1><Table1><PKID>", strLocationArr) + "</PKID></Table1></NewDataSet>";
                     dtFilterLocation = new DataTable();
                     dtFilterLocation.Columns.Add("PKID", typeof(System.Int64));
                     DataRow r;
-                    foreach (string s in gblstrUserLocationID)
+                    foreach (string s in strLocationArr)
                     {
                         if (GeneralClass.BrironexConvert.ToString(s).Length > 0)
                         {
