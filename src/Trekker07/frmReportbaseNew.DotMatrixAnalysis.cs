@@ -21,8 +21,8 @@ namespace Trekker07
         {
             int PageNo = 1;
             int NoOfLinesPrinted = 0;
-            int NoOfMergedCellsInRow = 0;
-            int ExtraSpacesInRow = NoOfCols;
+            int TreeIndent = 0;
+            int TotalPrintWidth = NoOfCols;
             string strRow = "";
             string strHeader;
 
@@ -30,7 +30,7 @@ namespace Trekker07
             StringBuilder PrintString = new StringBuilder();
             int TotalLines = 0;
 
-            decimal ACTUALRATIO = 0, RATIO2 = 0;
+            decimal ACTUALRATIO = 0, GridWidth = 0;
             int PRINTRATIO = 0;
             int EXTRACOLS = 0;
             int WIDTHCOUNT = 0;
@@ -39,7 +39,7 @@ namespace Trekker07
 
             if (PrintCompress)
             {
-                ExtraSpacesInRow = (int)(NoOfCols*1.7);
+                TotalPrintWidth = (int)(NoOfCols*1.7);
             }
             strHeader = GetCompanyHeader();
 
@@ -90,7 +90,7 @@ namespace Trekker07
             retString.AppendLine("");
             TotalLines += 1;
             NoOfLinesPrinted += 1;
-            retString.Append("_".PadRight(ExtraSpacesInRow - 2, '_') + "\r\n");
+            retString.Append("_".PadRight(TotalPrintWidth - 2, '_') + "\r\n");
             TotalLines += 1;
             NoOfLinesPrinted += 1;
 
@@ -99,15 +99,15 @@ namespace Trekker07
             {
                 if (dg.Cols[i].WidthDisplay > 0)
                 {
-                    RATIO2 = RATIO2 + dg.Cols[i].WidthDisplay;
+                    GridWidth = GridWidth + dg.Cols[i].WidthDisplay;
                     WIDTHCOUNT += 1;
                 }
             }
             // ACTUALRATIO is the number of grid width units per printed character. Visible widths
-            // totalling 900 across 91 usable characters (ExtraSpacesInRow 92) give about 9.89
-            // units per character. If every column is hidden, RATIO2 is zero, so ACTUALRATIO is
+            // totalling 900 across 91 usable characters (TotalPrintWidth 92) give about 9.89
+            // units per character. If every column is hidden, GridWidth is zero, so ACTUALRATIO is
             // zero and the divisions below would throw.
-            ACTUALRATIO = RATIO2 / (ExtraSpacesInRow - 1);
+            ACTUALRATIO = GridWidth / (TotalPrintWidth - 1);
             for (int i = 0; i < dg.Cols.Count; i++)
             {
                 if (dg.Cols[i].WidthDisplay > 0)
@@ -119,7 +119,7 @@ namespace Trekker07
             }
             // EXTRACOLS holds the characters lost to truncation. The first visible column absorbs
             // them, so every row comes out at the full line width.
-            EXTRACOLS = ExtraSpacesInRow - 1 - PRINTRATIO;
+            EXTRACOLS = TotalPrintWidth - 1 - PRINTRATIO;
             //------------------END OF LOGIC---------------
 
             int MultiLines = 0;
@@ -132,7 +132,7 @@ namespace Trekker07
 
                 if (dg.Tree.MaximumLevel > 0)
                 {
-                    NoOfMergedCellsInRow = (dg.Tree.MaximumLevel + 1);
+                    TreeIndent = (dg.Tree.MaximumLevel + 1);
                 }
 
                 WIDTHADJUST = 0;
@@ -175,9 +175,9 @@ namespace Trekker07
                                     // tree depth. The indent is then padded after the text, so the
                                     // total column width stays the same. The indent is reset after
                                     // the first use, so only one column per row takes it.
-                                    PRINTRATIO -= NoOfMergedCellsInRow;
-                                    strRow = strRow + BrironexConvert.ToString(dg.GetDataDisplay(i, j)).PadRight(PRINTRATIO).Substring(0, PRINTRATIO) + "".PadRight(NoOfMergedCellsInRow, ' ') + strSeparator;
-                                    NoOfMergedCellsInRow = 0;
+                                    PRINTRATIO -= TreeIndent;
+                                    strRow = strRow + BrironexConvert.ToString(dg.GetDataDisplay(i, j)).PadRight(PRINTRATIO).Substring(0, PRINTRATIO) + "".PadRight(TreeIndent, ' ') + strSeparator;
+                                    TreeIndent = 0;
                                     // Text longer than the column turns on continuation lines.
                                     // MultiLines is 1 when the text overflows once, and 2 when it
                                     // is more than twice the width. No more than two extra lines
@@ -352,9 +352,9 @@ namespace Trekker07
                                                || dg.Cols[j].TextAlign == TextAlignEnum.LeftBottom
                                                || dg.Cols[j].TextAlign == TextAlignEnum.LeftCenter)
                                             {
-                                                PRINTRATIO -= NoOfMergedCellsInRow;
-                                                strRow = strRow + BrironexConvert.ToString(dg.GetDataDisplay(i, j)).PadRight(PRINTRATIO * (m + 1), ' ').Substring(PRINTRATIO * m, PRINTRATIO) + "".PadRight(NoOfMergedCellsInRow, ' ') + strSeparator;
-                                                NoOfMergedCellsInRow = 0;
+                                                PRINTRATIO -= TreeIndent;
+                                                strRow = strRow + BrironexConvert.ToString(dg.GetDataDisplay(i, j)).PadRight(PRINTRATIO * (m + 1), ' ').Substring(PRINTRATIO * m, PRINTRATIO) + "".PadRight(TreeIndent, ' ') + strSeparator;
+                                                TreeIndent = 0;
                                             }
                                             else
                                             {
@@ -384,7 +384,7 @@ namespace Trekker07
             }
             //---------------END OF FIXED ROWS------------------------
 
-            retString.Append("_".PadRight(ExtraSpacesInRow - 2, '_') + "\r\n");
+            retString.Append("_".PadRight(TotalPrintWidth - 2, '_') + "\r\n");
             TotalLines += 1;
             NoOfLinesPrinted += 1;
 
@@ -405,7 +405,7 @@ namespace Trekker07
                 if (dg.Rows[i].IsVisible)
                 {
                     strRow = "";
-                    NoOfMergedCellsInRow = 0;
+                    TreeIndent = 0;
                     WIDTHADJUST = 0;
                     for (int j = 0; j < dg.Cols.Count; j++)
                     {
@@ -466,20 +466,20 @@ namespace Trekker07
                                         {
                                             if (dg.Rows[i].IsNode)
                                             {
-                                                NoOfMergedCellsInRow = dg.Rows[i].Node.Level;
+                                                TreeIndent = dg.Rows[i].Node.Level;
                                             }
                                             else
                                             {
                                                 if (dg.Tree.MaximumLevel > 0)
                                                 {
-                                                    NoOfMergedCellsInRow = (dg.Tree.MaximumLevel + 1);
+                                                    TreeIndent = (dg.Tree.MaximumLevel + 1);
                                                 }
                                             }
-                                            strRow = "".PadRight(NoOfMergedCellsInRow, ' ');
-                                            PRINTRATIO -= NoOfMergedCellsInRow;
+                                            strRow = "".PadRight(TreeIndent, ' ');
+                                            PRINTRATIO -= TreeIndent;
                                         }
                                         strRow = strRow + dg.GetDataDisplay(i, j).ToString().PadRight(PRINTRATIO).Substring(0, PRINTRATIO) + strSeparator;
-                                        NoOfMergedCellsInRow = 0;
+                                        TreeIndent = 0;
                                     }
                                     else
                                     {
@@ -503,7 +503,7 @@ namespace Trekker07
                     {
                         if (TotalLines == 65)
                         {
-                            PrintString.AppendLine("_".PadRight(ExtraSpacesInRow - 2, '_'));
+                            PrintString.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
                             if (PrintDate && PrintPageNo && PrintTime)
                             {
                                 PrintString.AppendLine("Date: " + System.DateTime.Now.GetDateTimeFormats()[10] + ", " + System.DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNo);
@@ -538,7 +538,7 @@ namespace Trekker07
                             {
                                 if (PrintPageNo)
                                 {
-                                    PrintString.AppendLine(("Continued On " + PageNo.ToString() + ".......").PadLeft(ExtraSpacesInRow - 1));
+                                    PrintString.AppendLine(("Continued On " + PageNo.ToString() + ".......").PadLeft(TotalPrintWidth - 1));
                                 }
                             }
                             else
@@ -567,7 +567,7 @@ namespace Trekker07
                     {
                         PrintString.AppendLine("");
                     }
-                    PrintString.AppendLine("_".PadRight(ExtraSpacesInRow - 2, '_'));
+                    PrintString.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
                     if (PrintDate && PrintPageNo && PrintTime)
                     {
                         PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNo);
@@ -623,7 +623,7 @@ namespace Trekker07
             }
 
             string strCustomCommand;
-            int VirginLineIndexOf;
+            int index;
             // CutCommand is a "+"-separated list of decimal character codes, and each code is sent
             // as a single character. Anything after the last "+" is appended as literal text. A
             // leading "+" has index 0, so it fails the > 0 test and the whole remainder is sent as
@@ -631,14 +631,14 @@ namespace Trekker07
             if (IsThermal)
             {
                 strCustomCommand = CutCommand;
-                VirginLineIndexOf = 0;
+                index = 0;
                 while (strCustomCommand != "")
                 {
-                    VirginLineIndexOf = strCustomCommand.IndexOf("+");
-                    if (VirginLineIndexOf > 0)
+                    index = strCustomCommand.IndexOf("+");
+                    if (index > 0)
                     {
-                        PrintString.Append(GeneralClass.BrironexConvert.ToString((char)GeneralClass.BrironexConvert.ToInt32(strCustomCommand.Substring(0, VirginLineIndexOf))));
-                        strCustomCommand = strCustomCommand.Substring(VirginLineIndexOf + 1);
+                        PrintString.Append(GeneralClass.BrironexConvert.ToString((char)GeneralClass.BrironexConvert.ToInt32(strCustomCommand.Substring(0, index))));
+                        strCustomCommand = strCustomCommand.Substring(index + 1);
                     }
                     else
                     {
