@@ -112,7 +112,7 @@ namespace Trekker07
             ///<Summary>Contains Current Line Count.</Summary>
             System.Text.StringBuilder strRetLine = new System.Text.StringBuilder();
             ///<Summary>Contains String.</Summary>
-            System.Text.StringBuilder enullStr = new System.Text.StringBuilder();
+            System.Text.StringBuilder PrintString = new System.Text.StringBuilder();
             ///<Summary>Used For Count No. Of Columns In Normal Line.</Summary>
             int LineCount = 0;
             ///<Summary>Contains 1 character Width.</Summary>
@@ -429,10 +429,10 @@ namespace Trekker07
                                 {
                                     if (dg[R, cr] != null)
                                     {
-                                        CellRange ColMange = dg.GetMergedRange(R, cr, false);
+                                        CellRange MergedRange = dg.GetMergedRange(R, cr, false);
                                         // Merged headings are never wrapped: their columns add only
                                         // blanks of their width here, so later columns stay in place.
-                                        if (ColMange.IsSingleCell == true || ColMange.LeftCol == ColMange.RightCol)
+                                        if (MergedRange.IsSingleCell == true || MergedRange.LeftCol == MergedRange.RightCol)
                                         {
                                             if (dg.Cols[cr].TextAlign == TextAlignEnum.LeftBottom || dg.Cols[cr].TextAlign == TextAlignEnum.LeftCenter || dg.Cols[cr].TextAlign == TextAlignEnum.LeftTop)
                                             {
@@ -475,11 +475,11 @@ namespace Trekker07
             strRetLine.Append("_".PadRight(TotalPrintWidth - 2, '_') + "\r\n");
             RowsCount++;
             LineCount++;
-            enullStr.Append(strCompanyHeader);
+            PrintString.Append(strCompanyHeader);
 
             if (!IsPreview && PrintCompress)
-                enullStr.Append(COMP);
-            enullStr.Append(strRetLine);
+                PrintString.Append(COMP);
+            PrintString.Append(strRetLine);
 
             for (int R = dg.Rows.Fixed; R <= dg.Rows.Count - 1; R++)
             {
@@ -562,31 +562,31 @@ namespace Trekker07
                             }
                         }
                     }
-                    enullStr.Append(strLine.Substring(0, strLine.Length) + "\r\n");
+                    PrintString.Append(strLine.Substring(0, strLine.Length) + "\r\n");
                     RowsCount++;
                     // On dot-matrix printers a page footer goes in after 65 lines. That suits a
                     // 66-line form, so the page header line count (LineCount) must stay well below
                     // 65.
                     if (IsDotMatrix && RowsCount == 65)
                     {
-                        enullStr.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
+                        PrintString.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
                         // GetDateTimeFormats indexes 10 and 107 depend on the current culture.
                         // They are picked by position, so they must stay in step with the
                         // end-of-report footer below.
                         if (PrintDate && PrintPageNo && PrintTime)
-                            enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNumber.ToString());
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNumber.ToString());
                         else if (PrintDate && PrintTime)
-                            enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
                         else if (PrintDate && PrintPageNo)
-                            enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + PageNumber.ToString());
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + PageNumber.ToString());
                         else if (PrintDate)
-                            enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
                         else if (PrintPageNo)
-                            enullStr.AppendLine("Page No:" + PageNumber.ToString());
+                            PrintString.AppendLine("Page No:" + PageNumber.ToString());
                         else
-                            enullStr.AppendLine("");
+                            PrintString.AppendLine("");
 
-                        enullStr.AppendLine("");
+                        PrintString.AppendLine("");
 
                         PageNumber = PageNumber + 1;
 
@@ -595,18 +595,18 @@ namespace Trekker07
                         if (R + 1 < dg.Rows.Count)
                         {
                             if (PrintPageNo)
-                                enullStr.AppendLine(("Continued On " + PageNumber.ToString() + ".......").PadLeft(TotalPrintWidth - 1));
+                                PrintString.AppendLine(("Continued On " + PageNumber.ToString() + ".......").PadLeft(TotalPrintWidth - 1));
                         }
                         else
                         {
-                            enullStr.AppendLine("");
+                            PrintString.AppendLine("");
                         }
-                        enullStr.AppendLine("");
-                        enullStr.AppendLine("");
-                        enullStr.AppendLine("");
+                        PrintString.AppendLine("");
+                        PrintString.AppendLine("");
+                        PrintString.AppendLine("");
                         if (R + 1 < dg.Rows.Count)
                         {
-                            enullStr.Append(strRetLine);
+                            PrintString.Append(strRetLine);
                             // After the column header is repeated, the count starts again at the
                             // header's height. The company header is not repeated on later pages.
                             RowsCount = LineCount;
@@ -621,26 +621,26 @@ namespace Trekker07
             {
                 for (; RowsCount < 65; RowsCount++)
                 {
-                    enullStr.AppendLine("");
+                    PrintString.AppendLine("");
                 }
-                enullStr.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
+                PrintString.AppendLine("_".PadRight(TotalPrintWidth - 2, '_'));
                 if (PrintDate && PrintPageNo && PrintTime)
-                    enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNumber.ToString());
+                    PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + PageNumber.ToString());
                 else if (PrintDate && PrintTime)
-                    enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
+                    PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
                 else if (PrintDate && PrintPageNo)
-                    enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + PageNumber.ToString());
+                    PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + PageNumber.ToString());
                 else if (PrintDate)
-                    enullStr.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
+                    PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
                 else if (PrintPageNo)
-                    enullStr.AppendLine("Page No:" + PageNumber.ToString());
+                    PrintString.AppendLine("Page No:" + PageNumber.ToString());
                 else
-                    enullStr.AppendLine("");
-                enullStr.AppendLine("");
-                enullStr.AppendLine("");
-                enullStr.AppendLine("");
-                enullStr.AppendLine("");
-                enullStr.AppendLine("");
+                    PrintString.AppendLine("");
+                PrintString.AppendLine("");
+                PrintString.AppendLine("");
+                PrintString.AppendLine("");
+                PrintString.AppendLine("");
+                PrintString.AppendLine("");
             }
 
             if (!IsPreview && SystemClass.General.gblboolUseZeroTearFacility)
@@ -650,12 +650,12 @@ namespace Trekker07
                 // the header, so the paper leaves the cutter at the spot it started from.
                 for (int k = 0; k < i; k++)
                 {
-                    enullStr.Append("\r\n");
+                    PrintString.Append("\r\n");
                 }
             }
 
             if (!IsPreview && PrintCompress)
-                enullStr.Append(COMP_OFF);
+                PrintString.Append(COMP_OFF);
 
             if (IsThermal)
             {
@@ -669,12 +669,12 @@ namespace Trekker07
                     index=newstr.IndexOf("+");
                     if(index > 0)
                     {
-                        enullStr.Append(BrironexConvert.ToString((char)BrironexConvert.ToInt32(newstr.Substring(0, index))));    
+                        PrintString.Append(BrironexConvert.ToString((char)BrironexConvert.ToInt32(newstr.Substring(0, index))));    
                         newstr = newstr.Substring(index +1);
                     }
                     else
                     {
-                        enullStr.Append(BrironexConvert.ToString(newstr));
+                        PrintString.Append(BrironexConvert.ToString(newstr));
                         newstr = "";
                     }
                 }
@@ -682,12 +682,12 @@ namespace Trekker07
 
             if (!IsPreview)
             {
-                PrintStringToPrinter(enullStr.ToString());
+                PrintStringToPrinter(PrintString.ToString());
             }
             else
             {
                 BaseForms.Report frmNew = new BaseForms.Report();
-                frmNew.txtDosPreview.Text = BrironexConvert.ToString(enullStr);
+                frmNew.txtDosPreview.Text = BrironexConvert.ToString(PrintString);
                 frmNew.c1PrintPreviewControl1.Visible = false;
                 frmNew.txtDosPreview.Visible = true;
                 frmNew.ShowDialog(this);
