@@ -96,8 +96,8 @@ namespace wsTrekkerWinServices
                 string lvUser = setAsDefault ? "" : General.gblstrUserID;
                 for (int i = 0; i < names.Length; i++)
                 {
-                    string lvName = "ReptName = " + ServerStore.Quote(reportKey) + " AND ParameterName = " + ServerStore.Quote(names[i]);
-                    foreach (DataRow lvOld in lvAll.Select(lvName + " AND (" + UserFilter(lvUser) + (setAsDefault ? " OR " + UserFilter(General.gblstrUserID) : "") + ")"))
+                    string lvFilter = "ReptName = " + ServerStore.Quote(reportKey) + " AND ParameterName = " + ServerStore.Quote(names[i]);
+                    foreach (DataRow lvOld in lvAll.Select(lvFilter + " AND (" + UserFilter(lvUser) + (setAsDefault ? " OR " + UserFilter(General.gblstrUserID) : "") + ")"))
                     {
                         lvOld.Delete();
                     }
