@@ -348,12 +348,8 @@ namespace C1.Win.C1FlexGrid
                                 tr.Width += cols[k].Size;
                             }
                         }
-                        CellStyle ts = style;
-                        Color tf = fore;
                         object raw = GetData(r, c);
-                        string t = text;
-                        Rectangle trc = tr;
-                        texts.Add(new KeyValuePair<Rectangle, Action>(trc, () => DrawText(g, sf, t, trc, ts, tf, raw, fixedCell)));
+                        texts.Add(new KeyValuePair<Rectangle, Action>(tr, () => DrawText(g, sf, text, tr, style, fore, raw, fixedCell)));
                     }
                     foreach (KeyValuePair<Rectangle, Action> t in texts) t.Value();
                 }

@@ -275,14 +275,13 @@ namespace C1.Win.C1Ribbon
                 {
                     continue;
                 }
-                RibbonTab t = tab;
                 Button header = new RibbonViewButton();
                 header.FlatStyle = FlatStyle.Flat;
                 header.Text = tab.Text;
                 header.Font = new Font(Font, tab == current ? FontStyle.Bold : FontStyle.Regular);
                 header.BackColor = tab == current ? SystemColors.Window : SystemColors.Control;
                 header.Size = new Size(RibbonItem.MeasureWidth(tab.Text, header.Font) + 20, StripHeight - 4);
-                header.Click += delegate { SelectedTab = t; };
+                header.Click += delegate { SelectedTab = tab; };
                 header.Location = new Point(x, StripHeight + 2);
                 Controls.Add(header);
                 x += header.Width + 2;

@@ -99,8 +99,7 @@ namespace C1.Win.C1Ribbon
 
         internal void NotifyLayout()
         {
-            IRibbonHost host = FindHost();
-            host?.LayoutChanged();
+            FindHost()?.LayoutChanged();
         }
 
         protected virtual void OnPropertyChanged()

@@ -320,7 +320,6 @@ namespace C1.Win.C1Ribbon
                 {
                     continue;
                 }
-                RibbonItem it = item;
                 if (item is RibbonLabel && item.Text.Length == 0)
                 {
                     menu.Add(new ToolStripSeparator());
@@ -342,7 +341,7 @@ namespace C1.Win.C1Ribbon
                 {
                     FillMenu(mi.DropDownItems, ((RibbonSplitButton)item).Items);
                 }
-                mi.Click += delegate { it.PerformClick(); };
+                mi.Click += delegate { item.PerformClick(); };
                 menu.Add(mi);
             }
         }

@@ -217,8 +217,7 @@ namespace BaseForms
             lvTabs.TabPages.Add(lvProducts);
             lvTabs.TabPages.Add(lvLocations);
             Controls.Add(lvTabs);
-            Panel lvButtons = CheckListGrid.Buttons(this, dgvProducts, Confirm);
-            Controls.Add(lvButtons);
+            Controls.Add(CheckListGrid.Buttons(this, dgvProducts, Confirm));
         }
 
         protected override void OnLoad(EventArgs e)
