@@ -99,7 +99,7 @@ namespace C1.Win.C1FlexGrid
 
         private Dictionary<Row, int> _rowIndex;
 
-        /// <summary>Position of a row from the layout pass (-1 when the layout is out of date).</summary>
+        /// <summary>Position of a row from the layout pass (-1 when it is not in the grid, -2 when the layout is out of date).</summary>
         internal int CachedIndex(Row row)
         {
             if (_layoutDirty || _rowIndex == null || _rowY.Length != Rows.Count + 1) return -2;
@@ -520,8 +520,7 @@ namespace C1.Win.C1FlexGrid
             }
             foreach (string v in values)
             {
-                string value = v;
-                menu.Items.Add(v.Length == 0 ? "(Blank)" : v, null, (s, a) => ApplyFilter(col, value));
+                menu.Items.Add(v.Length == 0 ? "(Blank)" : v, null, (s, a) => ApplyFilter(col, v));
             }
             menu.Show(this, at);
         }
