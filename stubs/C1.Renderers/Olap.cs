@@ -366,7 +366,7 @@ namespace C1.Win.Olap
             {
                 return false;
             }
-            Action<string, C1OlapFieldList> list = (name, fields) =>
+            Action<string, C1OlapFieldList> readFields = (name, fields) =>
             {
                 if (view.Attribute(name) != null)
                 {
@@ -377,9 +377,9 @@ namespace C1.Win.Olap
                     }
                 }
             };
-            list("RowFields", OlapEngine.RowFields);
-            list("ColumnFields", OlapEngine.ColumnFields);
-            list("ValueFields", OlapEngine.ValueFields);
+            readFields("RowFields", OlapEngine.RowFields);
+            readFields("ColumnFields", OlapEngine.ColumnFields);
+            readFields("ValueFields", OlapEngine.ValueFields);
             ChartType type;
             ColorGeneration palette;
             ShowTotals totals;
