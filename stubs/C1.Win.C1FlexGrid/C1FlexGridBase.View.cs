@@ -99,7 +99,7 @@ namespace C1.Win.C1FlexGrid
 
         private Dictionary<Row, int> _rowIndex;
 
-        /// <summary>Position of a row from the layout pass (-1 when the layout is out of date).</summary>
+        /// <summary>Position of a row from the layout pass (-1 when it is not in the grid, -2 when the layout is out of date).</summary>
         internal int CachedIndex(Row row)
         {
             if (_layoutDirty || _rowIndex == null || _rowY.Length != Rows.Count + 1) return -2;
@@ -348,12 +348,8 @@ namespace C1.Win.C1FlexGrid
                                 tr.Width += cols[k].Size;
                             }
                         }
-                        CellStyle ts = style;
-                        Color tf = fore;
                         object raw = GetData(r, c);
-                        string t = text;
-                        Rectangle trc = tr;
-                        texts.Add(new KeyValuePair<Rectangle, Action>(trc, () => DrawText(g, sf, t, trc, ts, tf, raw, fixedCell)));
+                        texts.Add(new KeyValuePair<Rectangle, Action>(tr, () => DrawText(g, sf, text, tr, style, fore, raw, fixedCell)));
                     }
                     foreach (KeyValuePair<Rectangle, Action> t in texts) t.Value();
                 }
@@ -524,8 +520,7 @@ namespace C1.Win.C1FlexGrid
             }
             foreach (string v in values)
             {
-                string value = v;
-                menu.Items.Add(v.Length == 0 ? "(Blank)" : v, null, (s, a) => ApplyFilter(col, value));
+                menu.Items.Add(v.Length == 0 ? "(Blank)" : v, null, (s, a) => ApplyFilter(col, v));
             }
             menu.Show(this, at);
         }
