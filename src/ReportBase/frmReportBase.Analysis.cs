@@ -65,7 +65,7 @@ namespace ReportBase
             // The source table must contain a ParameterName column, which is hidden here.
             cboOpen.Splits[0].DisplayColumns["ParameterName"].Visible = false;
             cboOpen.ExtendRightColumn = true;
-            ((ComboBoxRibbon)cboOpen.Control).ComboBox.FilterOnKeyPress = false;
+            cboOpen.Control.ComboBox.FilterOnKeyPress = false;
         }
 
         private void btnSave_Click(object sender, System.EventArgs e)

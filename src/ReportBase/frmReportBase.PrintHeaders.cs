@@ -32,7 +32,7 @@ namespace ReportBase
         public bool IsPrintGroupWsReq = false;
         public bool IsPrintGroupWs = false;
 
-        private void GetReportImg(ref  string strXHTML, ref  System.Int64 formid, ref string strfdg, ref string filename, BrironexControls.BrironexFlexGrid objFdg)
+        private void GetReportImg(ref  string strXHTML, ref  System.Int64 formid, ref string strGridImg, ref string filename, BrironexControls.BrironexFlexGrid objFdg)
         {
             if (objFdg.DataSource != null)
             {
@@ -82,8 +82,8 @@ namespace ReportBase
                                 filePath = Path + "\\" + i + ".png";
                                 if (System.IO.File.Exists(filePath))
                                 {
-                                    strfdg = "<img src=\"" + filePath + "\" border=" + (0) + "/>";
-                                    strXHTML = strXHTML.Replace("$Grid$", strfdg);
+                                    strGridImg = "<img src=\"" + filePath + "\" border=" + (0) + "/>";
+                                    strXHTML = strXHTML.Replace("$Grid$", strGridImg);
                                     objText = new Trekker07.TextEditor.frmTextEditor(strXHTML, filename, filePath, formid);
                                     objText.MdiParent = MdiParent;
                                     objText.Show();

@@ -109,7 +109,7 @@ namespace Trekker07
             string strLine = "";
             ///<Summary>Contains Company Header String.</Summary>
             string strCompanyHeader;
-            ///<Summary>Contains Current Line Count.</Summary>
+            ///<Summary>Contains the column header lines.</Summary>
             System.Text.StringBuilder strRetLine = new System.Text.StringBuilder();
             ///<Summary>Contains String.</Summary>
             System.Text.StringBuilder PrintString = new System.Text.StringBuilder();

@@ -53,9 +53,7 @@ namespace Trekker07
                 pd.DefaultPageSettings.Landscape = !IsPortrait;
 
                 //HeaderSetting
-                C1.Win.C1FlexGrid.GridPrinter gridPrinter = default(C1.Win.C1FlexGrid.GridPrinter);
-                gridPrinter = dg.PrintParameters;
-                gridPrinter.HeaderFont = new Font("Arial", 9, FontStyle.Bold);
+                dg.PrintParameters.HeaderFont = new Font("Arial", 9, FontStyle.Bold);
                 HeaderString = HeaderSetting(ReportName);
 
                 // HeaderText is filled from the date pickers only while it is still empty. Once
