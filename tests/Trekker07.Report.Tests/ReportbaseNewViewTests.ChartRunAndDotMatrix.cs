@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Trekker07.Report.Tests
 {
-    /// <summary>frmReportbaseNew: the faults mended in frmReportBase, where the same input reaches the same code here.</summary>
+    /// <summary>frmReportbaseNew: the chart title, View pressed during a run, and the dot-matrix header of the grid and the pivot.</summary>
     public partial class ReportbaseNewViewTests
     {
         [Fact]
