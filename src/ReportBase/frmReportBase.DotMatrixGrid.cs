@@ -114,14 +114,14 @@ namespace ReportBase
             // WidthSum becomes display pixels per printed character, so each column gets its share
             // of ColSpace - 1 characters. Example: visible widths 100, 200 and 100 with ColSpace
             // 80 give 400 / 79 ≈ 5.06, which is 19, 39 and 19 characters.
-            WidthSum = WidthSum / (decimal)(ColSpace - 1);
+            WidthSum = WidthSum / (ColSpace - 1);
 
             for (int Colno = 0; Colno <= dg.Cols.Count - 1; Colno++)
             {
                 if (dg.Cols[Colno].WidthDisplay > 0)
                 {
                     // ControlNo sums the truncated character widths of the visible columns.
-                    ControlNo = ControlNo + (int)((decimal)dg.Cols[Colno].WidthDisplay / WidthSum);
+                    ControlNo = ControlNo + (int)(dg.Cols[Colno].WidthDisplay / WidthSum);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace ReportBase
                 {
                     if (dg.Cols[Colno].WidthDisplay > 0)
                     {
-                        ControlCol = (int)((decimal)dg.Cols[Colno].WidthDisplay / WidthSum);
+                        ControlCol = (int)(dg.Cols[Colno].WidthDisplay / WidthSum);
                         // ColStartPos counts visible columns from 0 and stays below TotColCopied.
                         // So every column, the last one included, gives up one character to the
                         // trailing space in CurrJust.
@@ -239,7 +239,7 @@ namespace ReportBase
                                             // case the caption is padded on both sides plus a
                                             // trailing space, and "|" marks are dropped instead of
                                             // copied.
-                                            if (tempLeftRigt - (decimal)tempval > 0)
+                                            if (tempLeftRigt - tempval > 0)
                                             {
                                                 strForChkMerge1 = "".PadLeft(tempval > 0 ? tempval : 0, ' ') + strForChkMerge1.Replace("|", "") + "".PadRight(tempval > 0 ? tempval : 0, ' ') + CurrJust;
                                             }
@@ -320,7 +320,7 @@ namespace ReportBase
                         {
                             if (dg.Cols[Colno].WidthDisplay > 0)
                             {
-                                ControlCol = (int)((decimal)dg.Cols[Colno].WidthDisplay / WidthSum);
+                                ControlCol = (int)(dg.Cols[Colno].WidthDisplay / WidthSum);
                                 if (ColStartPos < TotColCopied)
                                 {
                                     ControlCol = ControlCol - 1;
@@ -410,8 +410,8 @@ namespace ReportBase
                     {
                         if (dg.Cols[Colno].WidthDisplay > 0)
                         {
-                            ControlCol = (int)((decimal)dg.Cols[Colno].WidthDisplay / WidthSum)-1;
-                            ControlCol = (int)((decimal)dg.Cols[Colno].WidthDisplay / WidthSum);
+                            ControlCol = (int)(dg.Cols[Colno].WidthDisplay / WidthSum)-1;
+                            ControlCol = (int)(dg.Cols[Colno].WidthDisplay / WidthSum);
                             if (ColStartPos < TotColCopied)
                             {
                                 ControlCol = ControlCol - 1;
@@ -439,7 +439,7 @@ namespace ReportBase
                                 {
                                     for (int intMerge = mergeRange.LeftCol + 1; intMerge <= mergeRange.RightCol; intMerge++)
                                     {
-                                        ControlCol = ControlCol + (int)((decimal)dg.Cols[intMerge].WidthDisplay / WidthSum);
+                                        ControlCol = ControlCol + (int)(dg.Cols[intMerge].WidthDisplay / WidthSum);
                                     }
                                 }
                                 else

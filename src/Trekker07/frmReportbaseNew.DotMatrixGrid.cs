@@ -206,7 +206,7 @@ namespace Trekker07
                 // keeps the width maths the same across all the loops.
                 if (dg.Cols[i].WidthDisplay > 0)
                 {
-                    GridWidth = GridWidth + (decimal)dg.Cols[i].WidthDisplay;
+                    GridWidth = GridWidth + dg.Cols[i].WidthDisplay;
                     TotalVisibleCol++;
                 }
             }
@@ -219,7 +219,7 @@ namespace Trekker07
             {
                 if (dg.Cols[i].WidthDisplay > 0)
                 {
-                    ColWidth = ColWidth + (int)((decimal)dg.Cols[i].WidthDisplay / OneCharacterWidth);
+                    ColWidth = ColWidth + (int)(dg.Cols[i].WidthDisplay / OneCharacterWidth);
                 }
             }
             // Truncating every column leaves some characters unused. They all go to the first
@@ -241,7 +241,7 @@ namespace Trekker07
                 {
                     if (dg.Cols[c].WidthDisplay > 0)
                     {
-                        ColWidth = (int)((decimal)dg.Cols[c].WidthDisplay / OneCharacterWidth);
+                        ColWidth = (int)(dg.Cols[c].WidthDisplay / OneCharacterWidth);
                         // TotalVisibleCol counts every visible column and ActualVisibleCol is
                         // raised only after this test, so it is always true. Every visible column
                         // therefore loses one char to the trailing space.
@@ -409,7 +409,7 @@ namespace Trekker07
                         {
                             if (dg.Cols[cr].WidthDisplay > 0)
                             {
-                                ColWidth = (int)((decimal)dg.Cols[cr].WidthDisplay / OneCharacterWidth);
+                                ColWidth = (int)(dg.Cols[cr].WidthDisplay / OneCharacterWidth);
                                 if (ActualVisibleCol < TotalVisibleCol)
                                 {
                                     ColWidth = ColWidth - 1;
@@ -492,7 +492,7 @@ namespace Trekker07
                     {
                         if (dg.Cols[c].WidthDisplay > 0)
                         {
-                            ColWidth = (int)((decimal)dg.Cols[c].WidthDisplay / OneCharacterWidth);
+                            ColWidth = (int)(dg.Cols[c].WidthDisplay / OneCharacterWidth);
                             if (ActualVisibleCol < TotalVisibleCol)
                             {
                                 ColWidth = ColWidth - 1;
@@ -517,7 +517,7 @@ namespace Trekker07
                                 {
                                     for (int i = cr.LeftCol + 1; i <= cr.RightCol; i++)
                                     {
-                                        ColWidth = ColWidth + (int)((decimal)dg.Cols[i].WidthDisplay / OneCharacterWidth);
+                                        ColWidth = ColWidth + (int)(dg.Cols[i].WidthDisplay / OneCharacterWidth);
                                     }
                                 }
                                 else

@@ -156,7 +156,7 @@ namespace Trekker07
             }
             if (IsFromPrint)
             {
-                ((C1FlexGrid)dg).AllowMerging = AllowMergingEnum.FixedOnly;
+                dg.AllowMerging = AllowMergingEnum.FixedOnly;
                 for (int s = 0; s < NoOfLineInHeader;s++)
                 {
                     dg.Rows[s].AllowMerging = true;
@@ -184,8 +184,8 @@ namespace Trekker07
             }
             VisibleColumnIndex = headerCol;
             // The ranges are cleared so they do not merge across the shifted header rows.
-            CellRangeCollection objMergedRanges  = ((C1FlexGrid)dg).MergedRanges;
-            ((C1FlexGrid)dg).MergedRanges.Clear();
+            CellRangeCollection objMergedRanges  = dg.MergedRanges;
+            dg.MergedRanges.Clear();
             return objMergedRanges;
         }
         /// <summary>
@@ -214,7 +214,7 @@ namespace Trekker07
             }
             foreach (CellRange range in objMergedRanges)
             {
-                ((C1FlexGrid)dg).MergedRanges.Add(range);
+                dg.MergedRanges.Add(range);
             }
         }
         /// <summary>
