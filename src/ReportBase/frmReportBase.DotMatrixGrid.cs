@@ -21,7 +21,7 @@ namespace ReportBase
             int Page = 1, TotLineCopied = 0, PosOfBlankChar = 0;
             int ColSpace = NoOfCols, ColStartPos = 0;
             string CompanyHeader = "", ColValue = "";
-            StringBuilder strBldrForHeader = new StringBuilder();
+            StringBuilder PrintString = new StringBuilder();
             StringBuilder strBldrTemp = new StringBuilder();
             int TotColCopied = 0;
             decimal WidthSum = 0;
@@ -390,15 +390,15 @@ namespace ReportBase
 
             // The company header goes first and the compress code after it, so only the lines that
             // follow print compressed. COMP_OFF is sent at the end, before any cut command.
-            strBldrForHeader.Append(CompanyHeader);
+            PrintString.Append(CompanyHeader);
             if (IsPreview == false)
             {
                 if (PrintCompress == true)
                 {
-                    strBldrForHeader.Append(COMP);
+                    PrintString.Append(COMP);
                 }
             }
-            strBldrForHeader.Append(strBldrTemp);
+            PrintString.Append(strBldrTemp);
             for (int RowNo = dg.Rows.Fixed; RowNo <= dg.Rows.Count - 1; RowNo++)
             {
                 if (dg.Rows[RowNo].IsVisible)
@@ -492,7 +492,7 @@ namespace ReportBase
                     // Newlines inside a cell would add printed lines that the page counter does
                     // not see.
                     ColValue=ColValue.Replace("\n", " ");
-                    strBldrForHeader.Append(ColValue.Substring(0, ColValue.Length) + "\r\n");
+                    PrintString.Append(ColValue.Substring(0, ColValue.Length) + "\r\n");
                     NoOfRowHeader = NoOfRowHeader + 1;
                     // NoOfRowHeader counts lines on the current page, starting from the company
                     // header's lines. At 65 a footer is written. If more rows follow, the
@@ -500,38 +500,38 @@ namespace ReportBase
                     // TotLineCopied, that block's line count. The company header is not repeated.
                     if (IsDotMatrix == true && NoOfRowHeader == 65)
                     {
-                        strBldrForHeader.AppendLine("_".PadRight(ColSpace - 2, '_'));
+                        PrintString.AppendLine("_".PadRight(ColSpace - 2, '_'));
                         if (PrintDate == true && PrintPageNo == true && PrintTime == true)
                         {
                             // GetDateTimeFormats indexes into the current culture's format list,
                             // so the printed patterns depend on the machine's culture settings.
-                            strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + Page);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + Page);
                         }
                         else if (PrintDate == true && PrintPageNo == true)
                         {
-                            strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + Page);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + Page);
 
                         }
                         else if (PrintDate == true && PrintTime == true)
                         {
-                            strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
 
                         }
                         else if (PrintDate == true)
                         {
-                            strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
+                            PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
 
                         }
                         else if (PrintPageNo == true)
                         {
-                            strBldrForHeader.AppendLine("Page No:" + Page);
+                            PrintString.AppendLine("Page No:" + Page);
                         }
                         else
                         {
-                            strBldrForHeader.AppendLine("");
+                            PrintString.AppendLine("");
                         }
                         
-                        strBldrForHeader.AppendLine("");
+                        PrintString.AppendLine("");
                         Page = Page + 1;
                         // Rows left are counted by index, hidden ones included. When no row is
                         // left to print, no "Continued On" line or new header is written and the
@@ -540,19 +540,19 @@ namespace ReportBase
                         {
                             if (PrintPageNo == true)
                             {
-                                strBldrForHeader.AppendLine(("Continued On " + Page + ".......").PadLeft(ColSpace - 1));
+                                PrintString.AppendLine(("Continued On " + Page + ".......").PadLeft(ColSpace - 1));
                             }
                         }
                         else
                         {
-                            strBldrForHeader.AppendLine("");
+                            PrintString.AppendLine("");
                         }
-                        strBldrForHeader.AppendLine("");
-                        strBldrForHeader.AppendLine("");
-                        strBldrForHeader.AppendLine("");
+                        PrintString.AppendLine("");
+                        PrintString.AppendLine("");
+                        PrintString.AppendLine("");
                         if ((RowNo + 1) < dg.Rows.Count)
                         {
-                            strBldrForHeader.Append(strBldrTemp);
+                            PrintString.Append(strBldrTemp);
                             NoOfRowHeader = TotLineCopied;
                         }
                     }
@@ -565,39 +565,39 @@ namespace ReportBase
                 {
                     for (int ss1 = NoOfRowHeader; ss1 < 65; ss1 = ss1 + 1)
                     {
-                        strBldrForHeader.AppendLine("");
+                        PrintString.AppendLine("");
                     }
-                    strBldrForHeader.AppendLine("_".PadRight(ColSpace - 2, '_'));
+                    PrintString.AppendLine("_".PadRight(ColSpace - 2, '_'));
                     if (PrintDate == true && PrintPageNo == true && PrintTime == true)
                     {
-                        strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + Page);
+                        PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107] + "\tPage No:" + Page);
                     }
                     else if (PrintDate == true && PrintTime == true)
                     {
-                        strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
+                        PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + ", " + DateTime.Now.GetDateTimeFormats()[107]);
 
                     }
                     else if (PrintDate == true && PrintPageNo == true)
                     {
-                        strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + Page);
+                        PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10] + "\tPage No:" + Page);
                     }
                     else if (PrintDate == true)
                     {
-                        strBldrForHeader.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
+                        PrintString.AppendLine("Date: " + DateTime.Now.GetDateTimeFormats()[10]);
                     }
                     else if (PrintPageNo == true)
                     {
-                        strBldrForHeader.AppendLine("Page No:" + Page);
+                        PrintString.AppendLine("Page No:" + Page);
                     }
                     else
                     {
-                        strBldrForHeader.AppendLine("");
+                        PrintString.AppendLine("");
                     }
-                    strBldrForHeader.AppendLine("");
-                    strBldrForHeader.AppendLine("");
-                    strBldrForHeader.AppendLine("");
-                    strBldrForHeader.AppendLine("");
-                    strBldrForHeader.AppendLine("");
+                    PrintString.AppendLine("");
+                    PrintString.AppendLine("");
+                    PrintString.AppendLine("");
+                    PrintString.AppendLine("");
+                    PrintString.AppendLine("");
                 }
             }
 
@@ -610,13 +610,13 @@ namespace ReportBase
                 int intLinesToMove = BrironexConvert.ToInt32(SystemClass.General.gblstrNoOfLinesToMoveForward);
                 for (int i = 0; i < intLinesToMove; i++)
                 {
-                    strBldrForHeader.Append("\r\n");
+                    PrintString.Append("\r\n");
                 }
             }
 
             if (IsPreview == false && PrintCompress == true)
             {
-                strBldrForHeader.Append(COMP_OFF);
+                PrintString.Append(COMP_OFF);
             }
             //For Tail Line of Cutter Pirnter
             if (IsThermal == true)
@@ -632,26 +632,26 @@ namespace ReportBase
                     index = s.IndexOf("+");
                     if (index > 0)
                     {
-                        strBldrForHeader.Append(BrironexConvert.ToString((char)(BrironexConvert.ToInt32(s.Substring(0, index)))));
+                        PrintString.Append(BrironexConvert.ToString((char)(BrironexConvert.ToInt32(s.Substring(0, index)))));
                         s = s.Substring(index + 1);
                     }
                     else
                     {
-                        strBldrForHeader.Append(BrironexConvert.ToString(s));
+                        PrintString.Append(BrironexConvert.ToString(s));
                         s = "";
                     }
                 }
             }
             if (IsPreview == false)
             {
-                PrintStringToPrinter(strBldrForHeader.ToString());
+                PrintStringToPrinter(PrintString.ToString());
             }
             else
             {
                 // The preview shows the same text, without compress or tear codes, in a modal text
                 // box, and the form is disposed once it closes.
                 Report r = new Report();
-                r.txtDosPreview.Text = BrironexConvert.ToString(strBldrForHeader);
+                r.txtDosPreview.Text = BrironexConvert.ToString(PrintString);
                 r.c1PrintPreviewControl1.Visible = false;
                 r.txtDosPreview.Visible = true;
                 r.ShowDialog(this);

@@ -383,7 +383,7 @@ namespace Trekker07
         /// <param name="conCollection"></param>
         public virtual void GetFocusedControl(Control.ControlCollection conCollection)
         {
-            BrironexFlexGrid dtGrid;
+            BrironexFlexGrid fdgBase;
             // Walks the control tree and opens the find dialog for each focused grid it reaches.
             // Group boxes are searched one level deep, while tab controls and tab pages are
             // searched recursively. A grid nested deeper inside a group box is reached only
@@ -397,11 +397,11 @@ namespace Trekker07
                        
                         if (con1 is BrironexFlexGrid)
                         {
-                            dtGrid = (BrironexFlexGrid)con1;
+                            fdgBase = (BrironexFlexGrid)con1;
                             
-                            if (dtGrid.Focused)
+                            if (fdgBase.Focused)
                             {
-                                FindData(dtGrid);
+                                FindData(fdgBase);
                             }
                         }
                         else if (con1 is BrironexTabControl)
@@ -421,10 +421,10 @@ namespace Trekker07
                 }
                 else if (con is BrironexFlexGrid)
                 {
-                    dtGrid = (BrironexFlexGrid)con;
-                    if (dtGrid.Focused)
+                    fdgBase = (BrironexFlexGrid)con;
+                    if (fdgBase.Focused)
                     {
-                        FindData(dtGrid);
+                        FindData(fdgBase);
                     }
 
                 }
